@@ -1,0 +1,23 @@
+public class BonusTestSeasonalRewardAvailable : BonusTest
+{
+  /// <summary>
+  /// Shows after cooldown with an active seasonal theme and a claimable reward.
+  /// </summary>
+  public override bool conditions_are_met()
+  {
+    if (!this.IsCooldownExpired)
+      return false;
+    if (MonoBehaviourSingleton<SeasonalContentManager>.Instance.ActiveTheme == SeasonalTheme.NULL)
+      return false;
+    SeasonalContentBase currentSeasonalContent = MonoBehaviourSingleton<SeasonalContentManager>.Instance.CurrentSeasonalContent;
+    if ((UnityEngine.Object) currentSeasonalContent == (UnityEngine.Object) null)
+      return false;
+    return currentSeasonalContent.HasClaimableReward;
+  }
+
+  protected override void Awake()
+  {
+    // Uses the serialized cooldown, not an AB variable.
+    this.LastDisplayCountValue = -this.DisplayCooldown;
+  }
+}

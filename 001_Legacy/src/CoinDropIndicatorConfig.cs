@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Inspector flag read through HasCoinDropLimiter.
+/// </summary>
+public class CoinDropIndicatorConfig : MonoBehaviour
+{
+	[SerializeField] private bool m_has_coin_drop_limiter = true;
+	
+	public bool HasCoinDropLimiter
+	{
+		get { return m_has_coin_drop_limiter; }
+	}
+}

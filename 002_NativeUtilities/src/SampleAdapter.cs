@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Placeholder ad adapter that does nothing
+/// </summary>
+public sealed class SampleAdapter : AdWrapperBase, IInterstitial, IBanner
+{
+	public SampleAdapter() {}
+	
+	public override string get_identity() { return "SampleAdapter"; }
+
+	public override void initialize(string callback_handler) { }
+
+	public override void shutdown() { }
+
+	public override void enable_test_mode() { }
+
+	public override void create_platform_banner(Dictionary<string, object> value_table) { }
+
+	public override void create_platform_interstitial(Dictionary<string, object> value_table) { }
+
+
+
+	#region IInterstitial
+	void IInterstitial.show(string placement_alias, string placement_id) { }
+
+	void IInterstitial.cache(string placement_alias, string placement_id) { }
+
+	bool IInterstitial.has_cached(string placement_id)
+	{
+		return false;
+	}
+
+	void IInterstitial.on_pause() { }
+
+	void IInterstitial.on_unpause() { }
+
+	void IInterstitial.on_quit() { }
+	#endregion
+
+	#region IBanner
+	bool IBanner.enable(int refresh_frequency_in_sec, AdSystemBannerPosition position, string params_in)
+	{
+		// Reports success so callers go on as if a banner was created, though none exists.
+		return true;
+	}
+
+	void IBanner.disable() { }
+
+	void IBanner.show() { }
+
+	void IBanner.hide() { }
+
+	void IBanner.next() { }
+	#endregion
+}
