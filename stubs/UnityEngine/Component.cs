@@ -1,0 +1,104 @@
+// Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_game_object;
+
+        public GameObject gameObject { get { return m_game_object; } }
+        public Transform transform { get { return m_game_object?.transform; } }
+
+        public override string name
+        {
+            get { return m_game_object != null ? m_game_object.name : base.name; }
+            set { if (m_game_object != null) m_game_object.name = value; else base.name = value; }
+        }
+
+        public string tag
+        {
+            get { return gameObject.tag; }
+            set { gameObject.tag = value; }
+        }
+
+        public bool CompareTag(string t) { return gameObject.CompareTag(t); }
+
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+        public Component GetComponent(string type_name) { return gameObject.GetComponent(type_name); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+        public void GetComponents<T>(List<T> results) { gameObject.GetComponents(results); }
+        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool include_inactive) { return gameObject.GetComponentInChildren<T>(include_inactive); }
+        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool include_inactive) { return gameObject.GetComponentsInChildren<T>(include_inactive); }
+        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+        public T[] GetComponentsInParent<T>(bool include_inactive = false) { return gameObject.GetComponentsInParent<T>(include_inactive); }
+
+        public void SendMessage(string method_name) { gameObject.SendMessage(method_name); }
+        public void SendMessage(string method_name, object value) { gameObject.SendMessage(method_name, value); }
+        public void SendMessage(string method_name, object value, SendMessageOptions options) { gameObject.SendMessage(method_name, value, options); }
+        public void SendMessage(string method_name, SendMessageOptions options) { gameObject.SendMessage(method_name, options); }
+        public void BroadcastMessage(string method_name, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(method_name, value, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        private bool m_enabled = true;
+        internal bool m_awoken;
+
+        public bool enabled
+        {
+            get { return m_enabled; }
+            set
+            {
+                if (m_enabled == value) return;
+                m_enabled = value;
+                if (m_awoken && gameObject != null && gameObject.activeInHierarchy)
+                    Engine.CallMessage(this, value ? "OnEnable" : "OnDisable");
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return m_enabled && gameObject != null && gameObject.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool m_started;
+
+        public bool useGUILayout { get; set; } = true;
+
+        public static void print(object message) { Debug.Log(message); }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (gameObject == null || !gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            return Engine.StartCoroutine(this, routine, null);
+        }
+
+        public Coroutine StartCoroutine(string method_name, object value = null)
+        {
+            IEnumerator routine = Engine.Invoke(this, method_name, value) as IEnumerator;
+            return routine == null ? null : Engine.StartCoroutine(this, routine, method_name);
+        }
+
+        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
+        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_root == routine); }
+        public void StopCoroutine(string method_name) { Engine.StopCoroutines(this, c => c.m_method_name == method_name); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
+
+        public void Invoke(string method_name, float time) { Engine.AddInvoke(this, method_name, time, -1f); }
+        public void InvokeRepeating(string method_name, float time, float repeat_rate) { Engine.AddInvoke(this, method_name, time, repeat_rate); }
+        public void CancelInvoke() { Engine.CancelInvokes(this, null); }
+        public void CancelInvoke(string method_name) { Engine.CancelInvokes(this, method_name); }
+        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
+        public bool IsInvoking(string method_name) { return Engine.IsInvoking(this, method_name); }
+    }
+}

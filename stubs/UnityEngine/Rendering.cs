@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine: rendering assets and components. Values are kept; nothing is drawn.
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+}

@@ -1,0 +1,40 @@
+// Stand-in for the Unity engine: Time, on a fixed frame clock (1/60 s a frame) so runs repeat.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float timeSinceLevelLoad { get { return time - s_level_load_time; } }
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        public static float fixedTime { get; internal set; }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
+
+        private static float s_level_load_time;
+
+        internal static void Reset()
+        {
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = s_level_load_time = 0f;
+            fixedDeltaTime = 0.02f;
+            timeScale = 1f;
+            frameCount = 0;
+        }
+
+        internal static void Advance()
+        {
+            frameCount++;
+            unscaledDeltaTime = 1f / Engine.FRAMES_PER_SECOND;
+            unscaledTime = frameCount / (float)Engine.FRAMES_PER_SECOND;
+            deltaTime = unscaledDeltaTime * timeScale;
+            time += deltaTime;
+        }
+
+        internal static void LevelLoaded() { s_level_load_time = time; }
+    }
+}
