@@ -42,6 +42,19 @@ namespace UnityEngine
         }
 
         public static void Quit() { Engine.Quit(); }
+
+        public delegate void LogCallback(string condition, string stack_trace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        internal static void RaiseLogMessage(string text, LogType type) { logMessageReceived?.Invoke(text, string.Empty, type); }
+    }
+
+    /// <summary>Stand-in for the device's vibration motor: counts the requests.</summary>
+    public static class Handheld
+    {
+        public static int VibrationCount { get; private set; }
+        public static void Vibrate() { VibrationCount++; }
     }
 }
 

@@ -11,15 +11,12 @@ namespace UnityEngine
         /// <summary>Not a Unity API: how many errors and exceptions were logged, for the host and the tests.</summary>
         public static int ErrorCount { get; private set; }
 
-        /// <summary>Not a Unity API: every logged line goes here too; the tests listen to it.</summary>
-        public static event Action<LogType, string> LogWritten;
-
         private static void write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
             if (type == LogType.Error || type == LogType.Exception) ErrorCount++;
             Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
-            LogWritten?.Invoke(type, text);
+            Application.RaiseLogMessage(text, type);
         }
 
         public static void Log(object message) { write(LogType.Log, message); }

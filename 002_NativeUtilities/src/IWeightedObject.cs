@@ -1,0 +1,6 @@
+/// <summary>
+/// Something drawn at random in proportion to its weight.
+/// </summary>
+public interface IWeightedObject {
+	float Weight { get; }
+}

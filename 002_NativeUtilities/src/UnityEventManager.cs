@@ -1,0 +1,15 @@
+using System;
+
+/// <summary>
+/// Lets plain classes run each frame: on_unity_update_event is raised from Update.
+/// </summary>
+public class UnityEventManager : MonoBehaviourSingleton<UnityEventManager> {
+
+	public event Action on_unity_update_event;
+
+	private void Update() {
+		if (on_unity_update_event != null) {
+			on_unity_update_event();
+		}
+	}
+}
