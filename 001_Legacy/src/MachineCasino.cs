@@ -171,8 +171,8 @@ public class MachineCasino : Machine
 		foreach (var item in coin_types) {
 			// Weight keys take the form "<KEY_CHIP_WEIGHTS>.<type>.<sub-key>", and both values are
 			// clamped to at least 0.
-			var init = ABVariables.get_float(string.Format("{0}.{1}.{2}", ABVariables.KEY_CHIP_WEIGHTS, item, ABVariables.KEY_CHIP_WEIGHTS_SUB_INIT), min: 0f);
-			var max = ABVariables.get_float(string.Format("{0}.{1}.{2}", ABVariables.KEY_CHIP_WEIGHTS, item, ABVariables.KEY_CHIP_WEIGHTS_SUB_MAX), min: 0f);
+			var init = Mathf.Max(0f, ABVariables.get_float(string.Format("{0}.{1}.{2}", ABVariables.CHIP_WEIGHTS_KEY, item, ABVariables.INITIAL_KEY)));
+			var max = Mathf.Max(0f, ABVariables.get_float(string.Format("{0}.{1}.{2}", ABVariables.CHIP_WEIGHTS_KEY, item, ABVariables.MAX_KEY)));
 			// Every group is added disabled; only those enabled below can be chosen before the
 			// rubberbanded path turns on Wall, XP and Silver as they unlock.
 			RandomCoinSelector.add_item(item, init, max, false);

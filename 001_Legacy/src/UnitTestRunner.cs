@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class UnitTestRunner : MonoBehaviour
@@ -14,6 +15,16 @@ public class UnitTestRunner : MonoBehaviour
 
     void Awake()
     {
-        
+        s_test_resource_id = m_empty_valid_test_resource;
+        StartCoroutine(run_unit_tests());
+    }
+
+    private IEnumerator run_unit_tests()
+    {
+        UnitTest.TestRunner runner = new UnitTest.TestRunner();
+        runner.run_static_suite(typeof(ConfigUnitTest));
+        runner.run_static_suite(typeof(UtilityUnitTest));
+        yield return runner.run_test_cases();
+        runner.report();
     }
 }

@@ -340,6 +340,11 @@ public class ABVariables
 	public static readonly ABVariableBool FTUE_PRIZE_SCRIPT_ENABLED = new ABVariableBool("FTUESpawnSystem.PrizeScriptEnabled", true);
 	public static readonly ABVariableString FTUE_SPECIAL_COIN_SCRIPT = new ABVariableString("FTUESpawnSystem.SpecialCoinScript", "Teal,0.00,-1.9,Red,-0.25,-1.00,ChipStack3,0.00,0.00,ChipSlots,-0.85,-1.00,ChipStack2,0.00,-1.00,Blue,0.25,-1.00,Gem,0.00,0.30,ChipStack4,-0.25,-0.50,Red,0.25,-1.90,Blue,0.00,-1.00,ChipStack4,0.25,-0.50,ChipStack2,-0.75,-0.25,ChipSlots,0.50,-0.29,Teal,-0.65,-0.29,Gem,0.65,0.00,Red,0.75,-.20,ChipStack2,-0.75,-1.50,ChipStack2,0.65,-1.75,ChipStack3,0.25,-0.29,ChipStack2,-0.50,-0.50");
 	public static readonly ABVariableString FTUE_PRIZE_SCRIPT = new ABVariableString("FTUESpawnSystem.PrizeScript", "Purse.Purple,Jet.Blue,Purse.Green,RingBox.White,Purse.Blue,Purse.White,DollarBrooch.Green,ClassicCar.Purple");
+	public static readonly ABVariableBool FTUE_TUTORIAL_ENABLED = new ABVariableBool("FTUE.Tutorial.Enabled", true);
+	public static readonly ABVariableBool FTUE_COLLECTION_SECTION_ENABLED = new ABVariableBool("FTUE.Tutorial.CollectionSectionEnabled", true);
+	public static readonly ABVariableBool FTUE_PRIZE_SECTION_ENABLED = new ABVariableBool("FTUE.Tutorial.PrizeSectionEnabled", true);
+	public static readonly ABVariableBool COIN_SHOP_FTUE_ENABLED = new ABVariableBool("FTUE.CoinShopTutorial.Enabled", true);
+	public static readonly ABVariableInt COIN_DROP_TUTORIAL_DISMISS_COIN_DROP_REQUIREMENT = new ABVariableInt("FTUE.CoinDropTutorial.DismissCoinDropRequirement", 4, 0);
 
 	//////// REGEN
 
@@ -660,6 +665,7 @@ public class ABVariables
 
 	// Themed Sales AB Tests Group
 	public static readonly ABVariableInt THEMED_SALES_THEME = new ABVariableInt("Shop.ThemedSales.Details.Theme", 10);
+	public static readonly ABVariableBool OLD_SHOP_SALES_ENABLED = new ABVariableBool("Shop.OldShopSales.Enabled", false);
 	/// <summary>
 	/// The date strings are parsed elsewhere. Keep the same layout when overriding remotely.
 	/// </summary>
@@ -722,9 +728,9 @@ public class ABVariables
 	public static readonly ABVariableInt DEFAULT_SALE_PACK_PRIMARY_CURRENCY = new ABVariableInt("StarterPackSystem.DefaultSalePack.PrimaryCurrency", 1000);
 	public static readonly ABVariableInt DEFAULT_SALE_PACK_PREMIUM_CURRENCY = new ABVariableInt("StarterPackSystem.DefaultSalePack.PremiumCurrency", 100);
 	public static readonly ABVariableInt DEFAULT_SALE_PACK_SECONDARY_CURRENCY = new ABVariableInt("StarterPackSystem.DefaultSalePack.SecondaryCurrency", 250);
-	private static readonly string DEFAULT_SALE_PACK_PRODUCT_ID_DEFAULT = "offer.sale.pack.one";
+	private const string DEFAULT_SALE_PACK_PRODUCT_ID_DEFAULT = "offer.sale.pack.one";
 	public static readonly ABVariableString DEFAULT_SALE_PACK_DECOY_PRODUCT_ID = new ABVariableString("StarterPackSystem.DefaultSalePack.DecoyProductID", DEFAULT_SALE_PACK_DECOY_PRODUCT_ID_DEFAULT);
-	private static readonly string DEFAULT_SALE_PACK_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.four";
+	private const string DEFAULT_SALE_PACK_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.four";
 	public static readonly ABVariableString DEFAULT_SALE_PACK_OFFER_VALUE = new ABVariableString("StarterPackSystem.DefaultSalePack.OfferValue", "200%");
 	public static readonly ABVariableString DEFAULT_SALE_PACK_OFFER_TEXT = new ABVariableString("StarterPackSystem.DefaultSalePack.OfferText", "EXTRA");
 
@@ -734,9 +740,9 @@ public class ABVariables
 	public static readonly ABVariableInt SEASONAL_EVENT_PACK_PRIMARY_CURRENCY = new ABVariableInt("StarterPackSystem.SeasonalEventPack.PrimaryCurrency", 2000);
 	public static readonly ABVariableInt SEASONAL_EVENT_PACK_PREMIUM_CURRENCY = new ABVariableInt("StarterPackSystem.SeasonalEventPack.PremiumCurrency", 200);
 	public static readonly ABVariableInt SEASONAL_EVENT_PACK_SECONDARY_CURRENCY = new ABVariableInt("StarterPackSystem.SeasonalEventPack.SecondaryCurrency", 500);
-	private static readonly string SEASONAL_EVENT_PACK_PRODUCT_ID_DEFAULT = "offer.sale.pack.p20";
+	private const string SEASONAL_EVENT_PACK_PRODUCT_ID_DEFAULT = "offer.sale.pack.p20";
 	public static readonly ABVariableString SEASONAL_EVENT_PACK_DECOY_PRODUCT_ID = new ABVariableString("StarterPackSystem.SeasonalEventPack.DecoyProductID", SEASONAL_EVENT_PACK_DECOY_PRODUCT_ID_DEFAULT);
-	private static readonly string SEASONAL_EVENT_PACK_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.70";
+	private const string SEASONAL_EVENT_PACK_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.70";
 	public static readonly ABVariableString SEASONAL_EVENT_PACK_OFFER_VALUE = new ABVariableString("StarterPackSystem.SeasonalEventPack.OfferValue", "250%");
 	/// <summary>
 	/// Unlike the other date defaults, the day and hour here are not zero-padded. A parser must
@@ -751,9 +757,9 @@ public class ABVariables
 	public static readonly ABVariableInt LIFE_CYCLE_EVENT_PACK_PRIMARY_CURRENCY = new ABVariableInt("StarterPackSystem.LifeCycleEventPack.PrimaryCurrency", 1000);
 	public static readonly ABVariableInt LIFE_CYCLE_EVENT_PACK_PREMIUM_CURRENCY = new ABVariableInt("StarterPackSystem.LifeCycleEventPack.PremiumCurrency", 100);
 	public static readonly ABVariableInt LIFE_CYCLE_EVENT_PACK_SECONDARY_CURRENCY = new ABVariableInt("StarterPackSystem.LifeCycleEventPack.SecondaryCurrency", 100);
-	private static readonly string LIFE_CYCLE_EVENT_PACK_PRODUCT_ID_DEFAULT = "offer.event.pack.p10";
+	private const string LIFE_CYCLE_EVENT_PACK_PRODUCT_ID_DEFAULT = "offer.event.pack.p10";
 	public static readonly ABVariableString LIFE_CYCLE_EVENT_PACK_DECOY_PRODUCT_ID = new ABVariableString("StarterPackSystem.LifeCycleEventPack.DecoyProductID", LIFE_CYCLE_EVENT_PACK_DECOY_PRODUCT_ID_DEFAULT);
-	private static readonly string LIFE_CYCLE_EVENT_PACK_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.eight";
+	private const string LIFE_CYCLE_EVENT_PACK_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.eight";
 	public static readonly ABVariableString LIFE_CYCLE_EVENT_PACK_OFFER_VALUE = new ABVariableString("StarterPackSystem.LifeCycleEventPack.OfferValue", "200%");
 
 	// Starter Pack 01
@@ -762,9 +768,9 @@ public class ABVariables
 	public static readonly ABVariableInt STARTER_PACK_01_PRIMARY_CURRENCY = new ABVariableInt("StarterPackSystem.StarterPack01.PrimaryCurrency", 350);
 	public static readonly ABVariableInt STARTER_PACK_01_PREMIUM_CURRENCY = new ABVariableInt("StarterPackSystem.StarterPack01.PremiumCurrency", 30);
 	public static readonly ABVariableInt STARTER_PACK_01_SECONDARY_CURRENCY = new ABVariableInt("StarterPackSystem.StarterPack01.SecondaryCurrency", 0);
-	private static readonly string STARTER_PACK_01_PRODUCT_ID_DEFAULT = "offer.starter.pack.one";
+	private const string STARTER_PACK_01_PRODUCT_ID_DEFAULT = "offer.starter.pack.one";
 	public static readonly ABVariableString STARTER_PACK_01_DECOY_PRODUCT_ID = new ABVariableString("StarterPackSystem.StarterPack01.DecoyProductID", STARTER_PACK_01_DECOY_PRODUCT_ID_DEFAULT);
-	private static readonly string STARTER_PACK_01_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.one";
+	private const string STARTER_PACK_01_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.one";
 	public static readonly ABVariableString STARTER_PACK_01_OFFER_VALUE = new ABVariableString("StarterPackSystem.StarterPack01.OfferValue", "100%");
 	public static readonly ABVariableString STARTER_PACK_01_OFFER_TEXT = new ABVariableString("StarterPackSystem.StarterPack01.OfferText", "EXTRA");
 	public static readonly ABVariableFloat STARTER_PACK_01_DURATION_HOURS = new ABVariableFloat("StarterPackSystem.StarterPack01.DurationHours", 72);
@@ -777,9 +783,9 @@ public class ABVariables
 	public static readonly ABVariableInt STARTER_PACK_02_PRIMARY_CURRENCY = new ABVariableInt("StarterPackSystem.StarterPack02.PrimaryCurrency", 250);
 	public static readonly ABVariableInt STARTER_PACK_02_PREMIUM_CURRENCY = new ABVariableInt("StarterPackSystem.StarterPack02.PremiumCurrency", 25);
 	public static readonly ABVariableInt STARTER_PACK_02_SECONDARY_CURRENCY = new ABVariableInt("StarterPackSystem.StarterPack02.SecondaryCurrency", 0);
-	private static readonly string STARTER_PACK_02_PRODUCT_ID_DEFAULT = "offer.starter.pack.two";
+	private const string STARTER_PACK_02_PRODUCT_ID_DEFAULT = "offer.starter.pack.two";
 	public static readonly ABVariableString STARTER_PACK_02_DECOY_PRODUCT_ID = new ABVariableString("StarterPackSystem.StarterPack02.DecoyProductID", STARTER_PACK_02_DECOY_PRODUCT_ID_DEFAULT);
-	private static readonly string STARTER_PACK_02_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.two";
+	private const string STARTER_PACK_02_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.two";
 	public static readonly ABVariableString STARTER_PACK_02_OFFER_VALUE = new ABVariableString("StarterPackSystem.StarterPack02.OfferValue", "150%");
 	public static readonly ABVariableString STARTER_PACK_02_OFFER_TEXT = new ABVariableString("StarterPackSystem.StarterPack02.OfferText", "EXTRA");
 	public static readonly ABVariableFloat STARTER_PACK_02_DURATION_HOURS = new ABVariableFloat("StarterPackSystem.StarterPack02.DurationHours", 72);
@@ -790,9 +796,9 @@ public class ABVariables
 	public static readonly ABVariableInt STARTER_PACK_03_PRIMARY_CURRENCY = new ABVariableInt("StarterPackSystem.StarterPack03.PrimaryCurrency", 250);
 	public static readonly ABVariableInt STARTER_PACK_03_PREMIUM_CURRENCY = new ABVariableInt("StarterPackSystem.StarterPack03.PremiumCurrency", 30);
 	public static readonly ABVariableInt STARTER_PACK_03_SECONDARY_CURRENCY = new ABVariableInt("StarterPackSystem.StarterPack03.SecondaryCurrency", 0);
-	private static readonly string STARTER_PACK_03_PRODUCT_ID_DEFAULT = "offer.starter.pack.seven";
+	private const string STARTER_PACK_03_PRODUCT_ID_DEFAULT = "offer.starter.pack.seven";
 	public static readonly ABVariableString STARTER_PACK_03_DECOY_PRODUCT_ID = new ABVariableString("StarterPackSystem.StarterPack03.DecoyProductID", STARTER_PACK_03_DECOY_PRODUCT_ID_DEFAULT);
-	private static readonly string STARTER_PACK_03_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.five";
+	private const string STARTER_PACK_03_DECOY_PRODUCT_ID_DEFAULT = "offer.decoy.five";
 	public static readonly ABVariableString STARTER_PACK_03_OFFER_VALUE = new ABVariableString("StarterPackSystem.StarterPack03.OfferValue", "300%");
 	public static readonly ABVariableString STARTER_PACK_03_OFFER_TEXT = new ABVariableString("StarterPackSystem.StarterPack03.OfferText", "EXTRA");
 	public static readonly ABVariableFloat STARTER_PACK_03_DURATION_HOURS = new ABVariableFloat("StarterPackSystem.StarterPack03.DurationHours", 72);
@@ -915,6 +921,12 @@ public class ABVariables
 	public static readonly ABVariableInt DAILY_QUEST_FINISH_COST = new ABVariableInt("DailyQuest.FinishCost", 3);
 	public static readonly ABVariableInt DAILY_QUEST_UNLOCK_COST = new ABVariableInt("DailyQuest.UnlockCost", 10);
 
+	//// DAILY GIFT SYSTEM
+
+	public static readonly ABVariableBool DAILY_GIFT_ENABLED = new ABVariableBool("DailyGift.Enabled", true);
+	public static readonly ABVariableInt DAILY_GIFT_UNLOCK_LEVEL = new ABVariableInt("DailyGift.UnlockLevel", 3, 1);
+	public static readonly ABVariableFloat DAILY_GIFT_RESET_TIME_HOURS = new ABVariableFloat("DailyGift.ResetTimeHours", 24, 0);
+
 	//// TOAST UI SYSTEM
 
 	// Global
@@ -964,6 +976,10 @@ public class ABVariables
 	public static readonly ABVariableInt TOAST_CRAFTING_TREASURE_READY_DURATION      = new ABVariableInt("Toast.CraftingTreasureReady.DurationSec", 30);
 	public static readonly ABVariableInt TOAST_CRAFTING_TREASURE_READY_PRIORITY      = new ABVariableInt("Toast.CraftingTreasureReady.Priority", 9);
 	public static readonly ABVariableInt TOAST_CRAFTING_TREASURE_READY_DISPLAY_COOLDOWN = new ABVariableInt("Toast.CraftingTreasureReady.DisplayCooldown", 4);
+
+	public static readonly ABVariableInt TOAST_DAILY_GIFT_DURATION                   = new ABVariableInt("Toast.DailyGift.DurationSec", 30);
+	public static readonly ABVariableInt TOAST_DAILY_GIFT_PRIORITY                   = new ABVariableInt("Toast.DailyGift.Priority", 10);
+	public static readonly ABVariableInt TOAST_DAILY_GIFT_DISPLAY_COOLDOWN           = new ABVariableInt("Toast.DailyGift.DisplayCooldown", 12);
 
 	public static readonly ABVariableInt TOAST_GIANT_COIN_MIN_ITEMS                  = new ABVariableInt("Toast.GiantCoin.MinItems", 50);
 	public static readonly ABVariableBool TOAST_LEVEL_UP_ENABLED                     = new ABVariableBool("Toast.LevelUp.Enabled", false);
