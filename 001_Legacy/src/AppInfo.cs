@@ -18,6 +18,15 @@ public class AppInfo : ScriptableObject
     [SerializeField]
     private string m_revision_string = string.Empty;
 
+    [SerializeField]
+    private AppType m_app_type = AppType.Vanilla;
+
+    [SerializeField]
+    private bool m_pro = false;
+
+    [SerializeField]
+    private bool m_amazon_unlocked = false;
+
     public static AppInfo Instance
     {
         get
@@ -43,5 +52,20 @@ public class AppInfo : ScriptableObject
     public string RevisionString
     {
         get { return m_revision_string; }
+    }
+
+    public AppType AppType
+    {
+        get { return m_app_type; }
+    }
+
+    public bool Pro
+    {
+        get { return m_pro; }
+    }
+
+    public bool AmazonUnlocked
+    {
+        get { return m_amazon_unlocked; }
     }
 }

@@ -26,6 +26,8 @@ namespace UnityEngine
         public static string identifier { get; set; } = "com.example.coindozer";
         public static string bundleIdentifier { get { return identifier; } }
         public static string productName { get; set; } = "Game";
+        /// <summary>The store app that installed this one (set by the host; Google Play by default).</summary>
+        public static string installerName { get; set; } = "com.android.vending";
         public static string unityVersion { get { return "5.6.0f3"; } }
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
