@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-public class NamedValueRegistry : MonoBehaviour {
+public class NamedValueRegistry : MonoBehaviour, ICDNamedValueRegistry {
 
 	private const string ROOT_REGISTRY_NAME = "RootNamedValueRegistry";
 	private static NamedValueRegistry s_root = null;
@@ -308,4 +308,14 @@ public class NamedValueRegistry : MonoBehaviour {
 	}
 
 	#endregion
+
+	public void register_value( string name, NamedValueBase value_in ) {
+		set_named_value( value_in );
+	}
+
+	public void output_debug_info() {
+		foreach ( NamedValueBase named_value in m_named_values ) {
+			Debug.Log( "NamedValueRegistry: " + named_value.Name + " (" + named_value.GetType().Name + ")" );
+		}
+	}
 }

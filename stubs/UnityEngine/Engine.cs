@@ -43,6 +43,7 @@ namespace UnityEngine
             s_invokes.Clear();
             s_in_frame = false;
             Time.Reset();
+            Input.Reset();
             Resources.Reset();
             SceneManagement.SceneManager.Reset();
             Directory.CreateDirectory(data_path);
@@ -56,6 +57,7 @@ namespace UnityEngine
         {
             s_in_frame = true;
             Time.Advance();
+            Input.NextFrame();
             RunStarts();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)
             {
