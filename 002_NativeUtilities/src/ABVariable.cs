@@ -59,7 +59,12 @@ public abstract class ABVariable<T> : ABVariableBase {
 		return value;
 	}
 
-	protected abstract bool try_convert(object raw_value, out T value);
+	/// <summary>
+	/// A number, bool or text converts to the variable's type; arrays convert in their own classes.
+	/// </summary>
+	protected virtual bool try_convert(object raw_value, out T value) {
+		return try_convert_scalar(raw_value, out value);
+	}
 
 	/// <summary>
 	/// Numbers, bools and text as JSON and the dashboard give them.

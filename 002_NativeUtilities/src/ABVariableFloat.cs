@@ -16,8 +16,4 @@ public class ABVariableFloat : ABVariable<float> {
 	protected override float limit(float value) {
 		return Mathf.Clamp(value, m_min, m_max);
 	}
-
-	protected override bool try_convert(object raw_value, out float value) {
-		return try_convert_scalar(raw_value, out value);
-	}
 }

@@ -16,8 +16,4 @@ public class ABVariableInt : ABVariable<int> {
 	protected override int limit(int value) {
 		return Mathf.Clamp(value, m_min, m_max);
 	}
-
-	protected override bool try_convert(object raw_value, out int value) {
-		return try_convert_scalar(raw_value, out value);
-	}
 }

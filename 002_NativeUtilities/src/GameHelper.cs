@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Calls an action later: after the delay in seconds (real time, or game time when use_real_time is
-/// false), or on the next frame with no delay. The call is dropped if the owner is destroyed first.
+/// false), or on the next frame with no delay. The wait runs on the owner, so the call is dropped if
+/// the owner is destroyed first; an owner that is not active hands the wait to the CoroutineManager.
 /// </summary>
 public static class GameHelper {
 

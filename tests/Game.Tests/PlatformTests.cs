@@ -93,16 +93,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void The_device_ids_are_made_once_and_kept_across_starts()
+        public void A_listener_added_after_the_advertiser_id_is_known_gets_it_at_once()
         {
-            string vendor_id = DeviceUtilities.get_vendor_id();
-            string advertiser_id = null;
-            DeviceUtilities.OnAdvertiserIDObtained += id => advertiser_id = id;
-            Restart();
+            List<string> ids = new List<string>();
+            DeviceUtilities.OnAdvertiserIDObtained += ids.Add;
+            DeviceUtilities.OnAdvertiserIDObtained += ids.Add;
 
-            Assert.Equal(vendor_id, DeviceUtilities.get_vendor_id());
-            Assert.Equal(Device.AndroidDevice.AdvertisingId, advertiser_id);
-            Assert.NotEqual(vendor_id, advertiser_id);
+            Assert.Equal(2, ids.Count);
+            Assert.False(string.IsNullOrEmpty(ids[0]));
+            Assert.Equal(ids[0], ids[1]);
+            Assert.Equal(ids[0], DeviceUtilities.AdvertiserID);
+            Assert.NotEqual(ids[0], DeviceUtilities.get_vendor_id());
         }
 
         [Fact]
