@@ -74,3 +74,14 @@ namespace UnityEngine
         public Mesh sharedMesh { get; set; }
     }
 }
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public static Camera main { get { return GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>(); } }
+        public float fieldOfView { get; set; } = 60f;
+        public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { get; set; }
+    }
+}
