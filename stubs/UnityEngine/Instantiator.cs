@@ -28,9 +28,7 @@ namespace UnityEngine
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(pair.Key, pair.Value, map);
             clone.name = source.name + "(Clone)";
             if (parent != null) clone.transform.SetParent(parent, false);
-            clone.SetActive(false);
             clone.SetActive(source.activeSelf);
-            if (source.activeSelf && clone.activeInHierarchy) Engine.Activate(clone);
             return map[original];
         }
 
