@@ -8,40 +8,18 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-    public enum SystemLanguage { English = 10, Unknown = 42 }
-
     public static class Application
     {
         internal static bool s_quitting;
 
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string persistentDataPath { get; internal set; } = System.IO.Path.GetTempPath();
-        public static string temporaryCachePath { get { return System.IO.Path.GetTempPath(); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "com.example.coindozer";
-        public static string bundleIdentifier { get { return identifier; } }
-        public static string productName { get; set; } = "Game";
         /// <summary>The store app that installed this one (set by the host; Google Play by default).</summary>
         public static string installerName { get; set; } = "com.android.vending";
-        public static string unityVersion { get { return "5.6.0f3"; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-
-        /// <summary>Not a Unity API: the addresses the game asked the OS to open.</summary>
-        public static readonly List<string> OpenedURLs = new List<string>();
-
-        public static void OpenURL(string url)
-        {
-            OpenedURLs.Add(url);
-            Debug.Log("OpenURL: " + url);
-        }
 
         public static void Quit() { Engine.Quit(); }
 

@@ -28,21 +28,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public Component GetComponent(string type_name) { return gameObject.GetComponent(type_name); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public void GetComponents<T>(List<T> results) { gameObject.GetComponents(results); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool include_inactive) { return gameObject.GetComponentInChildren<T>(include_inactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool include_inactive) { return gameObject.GetComponentsInChildren<T>(include_inactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool include_inactive = false) { return gameObject.GetComponentsInParent<T>(include_inactive); }
 
-        public void SendMessage(string method_name) { gameObject.SendMessage(method_name); }
-        public void SendMessage(string method_name, object value) { gameObject.SendMessage(method_name, value); }
         public void SendMessage(string method_name, object value, SendMessageOptions options) { gameObject.SendMessage(method_name, value, options); }
-        public void SendMessage(string method_name, SendMessageOptions options) { gameObject.SendMessage(method_name, options); }
-        public void BroadcastMessage(string method_name, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(method_name, value, options); }
     }
 
     public class Behaviour : Component
@@ -62,14 +54,11 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_enabled && gameObject != null && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool m_started;
-
-        public bool useGUILayout { get; set; } = true;
 
         public static void print(object message) { Debug.Log(message); }
 
@@ -95,7 +84,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string method_name, float time) { Engine.AddInvoke(this, method_name, time, -1f); }
-        public void InvokeRepeating(string method_name, float time, float repeat_rate) { Engine.AddInvoke(this, method_name, time, repeat_rate); }
         public void CancelInvoke() { Engine.CancelInvokes(this, null); }
         public void CancelInvoke(string method_name) { Engine.CancelInvokes(this, method_name); }
         public bool IsInvoking() { return Engine.IsInvoking(this, null); }

@@ -21,23 +21,14 @@ namespace UnityEngine
 
         public static void Log(object message) { write(LogType.Log, message); }
         public static void Log(object message, Object context) { write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { write(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { write(LogType.Warning, message); }
-        public static void LogWarningFormat(string format, params object[] args) { write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { write(LogType.Error, message); }
         public static void LogError(object message, Object context) { write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception exception) { write(LogType.Exception, exception); }
         public static void LogException(Exception exception, Object context) { write(LogType.Exception, exception); }
 
-        public static void Assert(bool condition) { if (!condition) write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) write(LogType.Assert, message); }
 
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-        public static void Break() { }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }

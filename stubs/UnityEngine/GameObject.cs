@@ -19,11 +19,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool is_asset)
         {
             this.name = name;
@@ -67,8 +62,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_game_object = this;
             m_components.Add(c);
@@ -85,28 +79,7 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type_name)
-        {
-            foreach (Component c in m_components)
-                if (!c.m_destroyed && c.GetType().Name == type_name) return c;
-            return null;
-        }
-
         public T[] GetComponents<T>() { return GetComponents<T>(false, false).ToArray(); }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_components)
-                if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-            return list.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>(false, false));
-        }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
@@ -130,14 +103,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>(bool include_inactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = m_transform; t != null; t = t.parent)
-                if (include_inactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
         private List<T> GetComponents<T>(bool recursive, bool include_inactive)
         {
             List<T> list = new List<T>();
@@ -151,10 +116,6 @@ namespace UnityEngine
             return list;
         }
 
-        public void SendMessage(string method_name) { SendMessage(method_name, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method_name, object value) { SendMessage(method_name, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method_name, SendMessageOptions options) { SendMessage(method_name, null, options); }
-
         public void SendMessage(string method_name, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -165,32 +126,11 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + method_name + " has no receiver!");
         }
 
-        public void BroadcastMessage(string method_name, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(method_name, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in m_transform.m_children.ToArray())
-                child.gameObject.BroadcastMessage(method_name, value, SendMessageOptions.DontRequireReceiver);
-        }
-
         public static GameObject Find(string name)
         {
             foreach (GameObject go in Engine.SceneObjects())
                 if (go.activeInHierarchy && go.name == name) return go;
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.SceneObjects())
-                if (go.activeInHierarchy && go.tag == tag) list.Add(go);
-            return list.ToArray();
         }
     }
 }

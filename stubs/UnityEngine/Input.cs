@@ -17,9 +17,7 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
 
         public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
-        public static int touchCount { get { return 0; } }
 
-        public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
 

@@ -17,8 +17,6 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        public int GetInstanceID() { return m_instance_id; }
-
         public static bool operator ==(Object a, Object b)
         {
             bool a_null = ReferenceEquals(a, null) || a.m_destroyed;
@@ -59,17 +57,11 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiator.Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiator.Clone(original, parent); }
         public static T Instantiate<T>(T original, Transform parent, bool world_position_stays) where T : Object { return (T)Instantiator.Clone(original, parent); }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Instantiate(original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T copy = (T)Instantiator.Clone(original, parent);
+            T copy = (T)Instantiator.Clone(original, null);
             Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
             if (t != null)
             {
@@ -78,10 +70,6 @@ namespace UnityEngine
             }
             return copy;
         }
-
-        public static Object Instantiate(Object original) { return Instantiator.Clone(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Instantiator.Clone(original, parent); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate<Object>(original, position, rotation, null); }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -104,17 +92,5 @@ namespace UnityEngine
     }
 
     /// <summary>Stand-in for Unity's ScriptableObject: a data asset; Resources.Load fills it from JSON.</summary>
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-            so.name = type.Name;
-            Engine.CallMessage(so, "Awake");
-            Engine.CallMessage(so, "OnEnable");
-            return so;
-        }
-    }
+    public class ScriptableObject : Object { }
 }

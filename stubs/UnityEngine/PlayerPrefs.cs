@@ -57,6 +57,5 @@ namespace UnityEngine
         public static void SetString(string key, string value) { s_values[key] = value ?? string.Empty; }
         public static bool HasKey(string key) { return s_values.ContainsKey(key); }
         public static void DeleteKey(string key) { s_values.Remove(key); }
-        public static void DeleteAll() { s_values.Clear(); }
     }
 }

@@ -12,16 +12,9 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
-
     public class Material : Object
     {
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
-        public Shader shader { get; set; }
+        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; name = source.name; }
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
     }
@@ -31,8 +24,6 @@ namespace UnityEngine
         private Material m_shared_material;
         private Material m_material;
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public int sortingOrder { get; set; }
 
         public Material sharedMaterial
         {
@@ -50,38 +41,11 @@ namespace UnityEngine
             }
             set { m_material = value; }
         }
-
-        public Material[] sharedMaterials
-        {
-            get { return m_shared_material == null ? new Material[0] : new[] { m_shared_material }; }
-            set { sharedMaterial = value.Length > 0 ? value[0] : null; }
-        }
-
-        public Material[] materials
-        {
-            get { return material == null ? new Material[0] : new[] { material }; }
-            set { material = value.Length > 0 ? value[0] : null; }
-        }
     }
 
     public class MeshRenderer : Renderer { }
 
-    public class Mesh : Object { }
+    public class MeshFilter : Component { }
 
-    public class MeshFilter : Component
-    {
-        public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get; set; }
-    }
-}
-
-namespace UnityEngine
-{
-    public class Camera : Behaviour
-    {
-        public static Camera main { get { return GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>(); } }
-        public float fieldOfView { get; set; } = 60f;
-        public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
-    }
+    public class Camera : Behaviour { }
 }

@@ -7,20 +7,15 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float timeSinceLevelLoad { get { return time - s_level_load_time; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
 
-        private static float s_level_load_time;
-
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = s_level_load_time = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0f;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
             frameCount = 0;
@@ -34,7 +29,5 @@ namespace UnityEngine
             deltaTime = unscaledDeltaTime * timeScale;
             time += deltaTime;
         }
-
-        internal static void LevelLoaded() { s_level_load_time = time; }
     }
 }

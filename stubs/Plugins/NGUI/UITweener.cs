@@ -69,26 +69,3 @@ public class TweenPosition : UITweener
         transform.localPosition = Vector3.LerpUnclamped(from, to, factor);
     }
 }
-
-public class TweenScale : UITweener
-{
-    public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
-
-    protected override void OnUpdate(float factor, bool is_finished)
-    {
-        transform.localScale = Vector3.LerpUnclamped(from, to, factor);
-    }
-}
-
-public class TweenAlpha : UITweener
-{
-    public float from = 1f;
-    public float to = 1f;
-
-    protected override void OnUpdate(float factor, bool is_finished)
-    {
-        UIWidget widget = GetComponent<UIWidget>();
-        if (widget != null) widget.alpha = Mathf.LerpUnclamped(from, to, factor);
-    }
-}

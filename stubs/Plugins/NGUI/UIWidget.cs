@@ -5,14 +5,6 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     public Color color { get; set; } = Color.white;
-    public float alpha
-    {
-        get { return color.a; }
-        set { Color c = color; c.a = value; color = c; }
-    }
-    public int width { get; set; } = 100;
-    public int height { get; set; } = 100;
-    public int depth { get; set; }
 }
 
 public class UILabel : UIWidget
@@ -22,7 +14,6 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-    public UIAtlas atlas { get; set; }
     public string spriteName { get; set; } = string.Empty;
 }
 
@@ -32,8 +23,6 @@ public class UIAtlas : MonoBehaviour
 
 public class UIPanel : MonoBehaviour
 {
-    public float alpha { get; set; } = 1f;
-    public int depth { get; set; }
 }
 
 public class UIInput : MonoBehaviour
