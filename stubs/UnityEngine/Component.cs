@@ -69,24 +69,12 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            return Engine.StartCoroutine(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine(string method_name, object value = null)
-        {
-            IEnumerator routine = Engine.Invoke(this, method_name, value) as IEnumerator;
-            return routine == null ? null : Engine.StartCoroutine(this, routine, method_name);
+            return Engine.StartCoroutine(this, routine);
         }
 
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_root == routine); }
-        public void StopCoroutine(string method_name) { Engine.StopCoroutines(this, c => c.m_method_name == method_name); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string method_name, float time) { Engine.AddInvoke(this, method_name, time, -1f); }
-        public void CancelInvoke() { Engine.CancelInvokes(this, null); }
-        public void CancelInvoke(string method_name) { Engine.CancelInvokes(this, method_name); }
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-        public bool IsInvoking(string method_name) { return Engine.IsInvoking(this, method_name); }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
         internal enum WaitKind { Frame, Seconds, Realtime, EndOfFrame, FixedUpdate, Coroutine, Async }
 
         internal readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_root;
-        internal readonly string m_method_name;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
         private WaitKind m_wait_kind;
@@ -21,11 +19,9 @@ namespace UnityEngine
         private Coroutine m_wait_coroutine;
         private AsyncOperation m_wait_operation;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method_name)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_owner = owner;
-            m_root = routine;
-            m_method_name = method_name;
             m_stack.Push(routine);
         }
 

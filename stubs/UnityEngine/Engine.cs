@@ -213,7 +213,7 @@ namespace UnityEngine
         {
             s_behaviours.Remove(mb);
             StopCoroutines(mb, co => true);
-            CancelInvokes(mb, null);
+            CancelInvokes(mb);
         }
 
         private static bool IsLive(MonoBehaviour mb)
@@ -264,7 +264,7 @@ namespace UnityEngine
             {
                 object result = m.Invoke(target, m.GetParameters().Length == 1 ? new[] { value } : null);
                 if (result is IEnumerator routine && target is MonoBehaviour mb && mb.gameObject.activeInHierarchy)
-                    StartCoroutine(mb, routine, method_name);
+                    StartCoroutine(mb, routine);
             }
             catch (TargetInvocationException e)
             {
@@ -273,20 +273,9 @@ namespace UnityEngine
             return true;
         }
 
-        internal static object Invoke(MonoBehaviour target, string method_name, object value)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            MethodInfo m = FindMethod(target.GetType(), method_name);
-            if (m == null)
-            {
-                Debug.LogError("Method " + method_name + " not found on " + target.GetType().Name);
-                return null;
-            }
-            return m.Invoke(target, m.GetParameters().Length == 1 ? new[] { value } : null);
-        }
-
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method_name)
-        {
-            Coroutine co = new Coroutine(owner, routine, method_name);
+            Coroutine co = new Coroutine(owner, routine);
             s_coroutines.Add(co);
             Advance(co);
             return co;
@@ -347,14 +336,9 @@ namespace UnityEngine
             s_invokes.Add(new InvokeEntry { m_owner = owner, m_method_name = method_name, m_time = Time.time + time, m_repeat_rate = repeat_rate });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method_name)
+        internal static void CancelInvokes(MonoBehaviour owner)
         {
-            s_invokes.RemoveAll(i => ReferenceEquals(i.m_owner, owner) && (method_name == null || i.m_method_name == method_name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method_name)
-        {
-            return s_invokes.Exists(i => ReferenceEquals(i.m_owner, owner) && (method_name == null || i.m_method_name == method_name));
+            s_invokes.RemoveAll(i => ReferenceEquals(i.m_owner, owner));
         }
 
         private static void RunInvokes()
