@@ -25,11 +25,6 @@ public class ResourceLoader : MonoBehaviour
 		get { return m_loader_id; }
 	}
 
-	public ResourceID ResourceId
-	{
-		get { return m_resource_id; }
-	}
-
 	public GameObject CachedResource
 	{
 		get { return m_cached_resource; }

@@ -32,11 +32,6 @@ public class UIScrollableBase : MonoBehaviour
 
 	public int ScrollIndex { get; private set; }
 
-	public List<WidgetScrollable> Widgets
-	{
-		get { return m_widgets; }
-	}
-
 	public void setup()
 	{
 		if (m_widget_parent == null)
