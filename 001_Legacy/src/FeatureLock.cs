@@ -19,7 +19,7 @@ public class FeatureLock : MonoBehaviour
 
 	private bool m_loaded;
 
-	private NamedValueBool m_is_locked = new NamedValueBool("IsLocked", value: true);
+	private NamedValueBool m_is_locked = new NamedValueBool("IsLocked", initial_value: true);
 
 	public event Action<bool> on_feature_lock_change_event;
 
