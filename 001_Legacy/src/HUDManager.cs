@@ -530,7 +530,7 @@ public class HUDManager : MonoBehaviourSingleton<HUDManager>
 		}
 		
 		// Calls load() again rather than reusing temp.
-		m_tap_here_indicator_simple = ResourceLoader.get_loader_from_id(m_tap_here_indicator_simple_resource_id).load().GetComponent<TapHereIndicator>();
+		m_tap_here_indicator_simple = ResourceLoader.get_loader_from_id(m_tap_here_indicator_simple_resource_id).load().GetComponent<TapHereIndicatorAnimated>();
 			
 		// Every machine set reveals the tap-here indicator again.
 		TapHereHidden = false;
@@ -570,6 +570,6 @@ public class HUDManager : MonoBehaviourSingleton<HUDManager>
 	private NamedValueBool m_daily_quest_ftue_premium_available;
 	
 	// This is the comet looking thing that draws your attention to UI elements
-	private TapHereIndicator m_tap_here_indicator_simple;
+	private TapHereIndicatorAnimated m_tap_here_indicator_simple;
 
 }
