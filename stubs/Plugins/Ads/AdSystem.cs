@@ -1,0 +1,132 @@
+// Stand-in for the ad mediation SDK (AdSystem with its adapter interfaces and reward record). There
+// is no ad network here: no ad is ever loaded, so nothing is cached, a show request raises its
+// failed event at once, no reward is granted, no banner is drawn, and quitting through the exit ad
+// just quits.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public delegate void RewardEventHandler(ref RewardInfo info);
+
+public struct RewardInfo
+{
+    public string m_provider_name;
+    public string m_placement_alias;
+    public string m_placement_id;
+    public bool m_is_offerwall;
+    public int m_reward_amount;
+    public string m_message;
+    public string m_currency;
+
+    public RewardInfo(string provider_name, string placement_alias, string placement_id, bool is_offerwall, int reward_amount, string message, string currency)
+    {
+        m_provider_name = provider_name;
+        m_placement_alias = placement_alias;
+        m_placement_id = placement_id;
+        m_is_offerwall = is_offerwall;
+        m_reward_amount = reward_amount;
+        m_message = message;
+        m_currency = currency;
+    }
+}
+
+public enum AdSystemBannerPosition { Top, Bottom }
+
+public class AdSystem : MonoBehaviour
+{
+    public const string PROVIDER = "AdSystem";
+
+    public static event Action<string, string> OnIncentivizedLoadedEvent;
+    public static event Action<string, string> OnIncentivizedDisplayedEvent;
+    public static event Action<string, string> OnIncentivizedDismissedEvent;
+    public static event Action<string, string> OnIncentivizedFailedEvent;
+    public static event Action<string, string> OnInterstitialDisplayedEvent;
+    public static event Action<string, string> OnInterstitialDismissedEvent;
+    public static event Action<string, string> OnInterstitialFailedEvent;
+    public static event Action OnInterstitialQuitCancelledEvent;
+    public static event Action OnBannerClickedEvent;
+    public static event RewardEventHandler OnRewardGrantedEvent;
+    public static event RewardEventHandler OnRewardFailedToGrantEvent;
+
+    public static bool DebugFailIncentivized;
+    public static string quit_interstitial_placement;
+
+    // Setting up, choosing the networks and asking for ads in advance: there is no network to ask.
+    public static void initialize() { }
+
+    public static void request_profile(string profile) { }
+
+    public static void cache_interstitial(string placement) { }
+
+    public static bool is_interstitial_active() { return false; }
+
+    public static bool has_cached_incentivized(string placement) { return false; }
+
+    public static void show_interstitial(string placement, Dictionary<string, string> content)
+    {
+        OnInterstitialFailedEvent?.Invoke(PROVIDER, placement);
+    }
+
+    public static void show_incentivized(string placement, Dictionary<string, string> data)
+    {
+        OnIncentivizedFailedEvent?.Invoke(PROVIDER, placement);
+    }
+
+    // Banners: nothing is drawn.
+    public static void enable_banner(string placement, string parameters) { }
+
+    public static void show_banner() { }
+
+    public static void hide_banner() { }
+
+    public static void next_banner() { }
+
+    /// <summary>No exit ad can show, so the app quits at once.</summary>
+    public static void quit_game() { Application.Quit(); }
+
+    public static void automation_log_ad_info(string provider, string placement, string ad_event, string ad_type)
+    {
+        Debug.Log("AdSystem: " + ad_type + " " + ad_event + " " + placement + " " + provider);
+    }
+}
+
+/// <summary>An ad network behind the mediation layer.</summary>
+public abstract class AdWrapperBase
+{
+    public abstract string get_identity();
+    public abstract void initialize(string callback_handler);
+    public abstract void shutdown();
+    public abstract void enable_test_mode();
+    public abstract void create_platform_interstitial(Dictionary<string, object> value_table);
+    public abstract void create_platform_banner(Dictionary<string, object> value_table);
+    public virtual void create_platform_incentivized(Dictionary<string, object> value_table) { }
+}
+
+public interface IInterstitial
+{
+    void show(string placement_alias, string placement_id);
+    void cache(string placement_alias, string placement_id);
+    bool has_cached(string placement_id);
+    void on_pause();
+    void on_unpause();
+    void on_quit();
+}
+
+public interface IIncentivized
+{
+    void show(string placement_alias, string placement_id);
+    void cache(string placement_alias, string placement_id);
+    bool has_cached(string placement_id);
+    void on_pause();
+    void on_unpause();
+    void on_quit();
+}
+
+public interface IBanner
+{
+    bool enable(int refresh_frequency_in_sec, AdSystemBannerPosition position, string params_in);
+    void disable();
+    void show();
+    void hide();
+    void next();
+}
