@@ -6,4 +6,10 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
     }
+
+    public class Rigidbody : Component
+    {
+        public float mass { get; set; } = 1f;
+        public float angularDrag { get; set; } = 0.05f;
+    }
 }

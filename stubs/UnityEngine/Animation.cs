@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine: legacy Animation. The clips' states keep their time and speed and
+// Play enables the named one; nothing is animated.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AnimationClip : Object
+    {
+        public float length { get; set; }
+    }
+
+    public class AnimationState
+    {
+        internal AnimationState(AnimationClip clip) { this.clip = clip; }
+
+        public AnimationClip clip { get; }
+        public string name { get { return clip.name; } }
+        public bool enabled { get; set; }
+        public float time { get; set; }
+        public float speed { get; set; } = 1f;
+
+        public float normalizedTime
+        {
+            get { return clip.length > 0f ? time / clip.length : 0f; }
+            set { time = value * clip.length; }
+        }
+    }
+
+    public class Animation : Behaviour, IEnumerable
+    {
+        // The clips set on the component, as in the Animation inspector.
+        [SerializeField] private AnimationClip[] m_animations = new AnimationClip[0];
+        private List<AnimationState> m_states;
+
+        private List<AnimationState> States
+        {
+            get
+            {
+                if (m_states == null)
+                {
+                    m_states = new List<AnimationState>();
+                    foreach (AnimationClip clip in m_animations) m_states.Add(new AnimationState(clip));
+                }
+                return m_states;
+            }
+        }
+
+        /// <summary>Stops the other states and enables the named one; false when there is no such clip.</summary>
+        public bool Play(string animation)
+        {
+            AnimationState played = States.Find(state => state.name == animation);
+            if (played == null) return false;
+            foreach (AnimationState state in States) state.enabled = state == played;
+            return true;
+        }
+
+        public IEnumerator GetEnumerator() { return States.GetEnumerator(); }
+    }
+}
