@@ -47,10 +47,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void The_runner_object_runs_the_json_config_utility_and_collection_display_suites_and_reports_all_passed()
+        public void The_runner_object_runs_the_json_config_utility_collection_display_and_ui_override_suites_and_reports_all_passed()
         {
             SwitchableSuite.Fail = false;
-            Assert.Equal("16 passed, 0 failed", RunTheInGameTests());
+            Assert.Equal("19 passed, 0 failed", RunTheInGameTests());
         }
 
         [Fact]
@@ -59,7 +59,7 @@ namespace Game.Tests
             SwitchableSuite.Fail = true;
             try
             {
-                Assert.Equal("15 passed, 1 failed", RunTheInGameTests());
+                Assert.Equal("18 passed, 1 failed", RunTheInGameTests());
                 Assert.Contains(m_log, line => line.StartsWith("UnitTest failed: SwitchableSuite.waits_then_checks"));
             }
             finally
