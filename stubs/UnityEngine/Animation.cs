@@ -27,6 +27,8 @@ namespace UnityEngine
         }
     }
 
+    public enum PlayMode { StopSameLayer, StopAll }
+
     public class Animation : Behaviour, IEnumerable
     {
         // The clips set on the component, as in the Animation inspector.
@@ -46,13 +48,30 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The default clip, played by Play().</summary>
+        public AnimationClip clip { get; set; }
+
+        public AnimationState this[string name] { get { return States.Find(state => state.name == name); } }
+
+        public bool Play() { return clip != null && Play(clip.name); }
+
         /// <summary>Stops the other states and enables the named one; false when there is no such clip.</summary>
-        public bool Play(string animation)
+        public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
         {
-            AnimationState played = States.Find(state => state.name == animation);
+            if (clip != null && animation == clip.name && !States.Exists(state => state.clip == clip)) States.Add(new AnimationState(clip));
+            AnimationState played = this[animation];
             if (played == null) return false;
             foreach (AnimationState state in States) state.enabled = state == played;
             return true;
+        }
+
+        public void Stop()
+        {
+            foreach (AnimationState state in States)
+            {
+                state.enabled = false;
+                state.time = 0f;
+            }
         }
 
         public IEnumerator GetEnumerator() { return States.GetEnumerator(); }

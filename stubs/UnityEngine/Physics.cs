@@ -7,9 +7,25 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
     }
 
+    public static class Physics
+    {
+        public static int defaultSolverIterations { get; set; } = 6;
+    }
+
+    /// <summary>A body's settings and velocity are kept; a force changes the velocity as one physics step would.</summary>
     public class Rigidbody : Component
     {
         public float mass { get; set; } = 1f;
+        public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
+        public bool isKinematic { get; set; }
+        public Vector3 velocity { get; set; }
+        private Vector3 m_angular_velocity;
+
+        public void AddForce(Vector3 force) { if (!isKinematic) velocity += force * (Time.fixedDeltaTime / mass); }
+
+        public void AddTorque(float x, float y, float z) { if (!isKinematic) m_angular_velocity += new Vector3(x, y, z) * (Time.fixedDeltaTime / mass); }
+
+        public void MovePosition(Vector3 position) { transform.position = position; }
     }
 }

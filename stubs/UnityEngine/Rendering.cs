@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine: rendering assets and components. Values are kept; nothing is drawn.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Texture : Object
@@ -15,8 +17,14 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material(Material source) { color = source.color; mainTexture = source.mainTexture; name = source.name; }
+        private readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
+        private readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
+        public Color GetColor(string property) { return m_colors.TryGetValue(property, out Color value) ? value : Color.black; }
+        public void SetColor(string property, Color value) { m_colors[property] = value; }
+        public float GetFloat(string property) { return m_floats.TryGetValue(property, out float value) ? value : 0f; }
+        public void SetFloat(string property, float value) { m_floats[property] = value; }
     }
 
     public class Renderer : Component
@@ -48,4 +56,16 @@ namespace UnityEngine
     public class MeshFilter : Component { }
 
     public class Camera : Behaviour { }
+
+    public class TextMesh : Component
+    {
+        public string text { get; set; } = string.Empty;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
 }

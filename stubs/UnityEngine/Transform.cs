@@ -42,6 +42,15 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            float half = angle * Mathf.Deg2Rad / 2f;
+            Vector3 n = axis / axis.magnitude * Mathf.Sin(half);
+            Quaternion q = new Quaternion(n.x, n.y, n.z, Mathf.Cos(half));
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+
         public void SetParent(Transform new_parent) { SetParent(new_parent, true); }
 
         public void SetParent(Transform new_parent, bool world_position_stays)
