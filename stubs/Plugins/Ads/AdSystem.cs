@@ -130,3 +130,9 @@ public interface IBanner
     void hide();
     void next();
 }
+
+/// <summary>The Tapjoy offer wall SDK: a completed action is reported to Tapjoy's server, which isn't here, so it is only logged.</summary>
+public static class TapjoyAdapter
+{
+    public static void action_complete(string action_id) { Debug.Log("Tapjoy: action complete " + action_id); }
+}
