@@ -2,3 +2,4 @@ global using SaveSystem = CoreTech.SaveSystem;
 global using CDNamedValue = NamedValueBase;
 global using CDComparableColor = ComparableColor;
 global using CDComparableGameObject = ComparableGameObject;
+global using NativeUtilities = CoreTech.NativeUtilities;
