@@ -436,9 +436,9 @@ public sealed class CraftingBoostOfTheDay : MonoBehaviour, IHasCraftingCost
 
     private void on_after_screen_change_listener(ScreenType old_screen, ScreenType new_screen, bool forced)
     {
-        // Unknown as the old screen excludes the first screen change, so pending rewards are not
+        // Invalid as the old screen excludes the first screen change, so pending rewards are not
         // paid then.
-        if (old_screen != ScreenType.Unknown && new_screen == ScreenType.Main)
+        if (old_screen != ScreenType.Invalid && new_screen == ScreenType.Main)
         {
             give_pending_rewards();
         }

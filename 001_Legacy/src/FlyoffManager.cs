@@ -77,6 +77,24 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager>
 		show_main_screen_flyoff(m_seasonal_points_flyoff_resource_id, m_seasonal_points_destination, amount, start_position);
 	}
 
+	/// <summary>
+	/// A stream of count flyoffs from the start to the resource's HUD counter, one every
+	/// seconds_between (at once when 0).
+	/// </summary>
+	public void show_resource_flyoffs(ResourceID resource_id, int count, WidgetPlayerResource widget, float seconds_between, Transform start)
+	{
+		Choreography.Options options = new Choreography.Options
+		{
+			ChoreographyOrigin = start,
+			BezierOptions = new BezierPath.Options { End = widget != null ? widget.transform : null, IsEndMoving = true },
+		};
+		for (int i = 0; i < count; i++)
+		{
+			show_flyoff(resource_id, options);
+			options.ShowDelay += seconds_between;
+		}
+	}
+
 	private void show_main_screen_flyoff(ResourceID resource_id, Transform destination, int amount, Vector3 start_position)
 	{
 		show_flyoff(resource_id, new Choreography.Options

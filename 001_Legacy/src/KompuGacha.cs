@@ -275,7 +275,7 @@ public class KompuGacha : MonoBehaviourSingleton<KompuGacha>
 	private void on_after_screen_change_listener(ScreenType old_screen, ScreenType new_screen, bool screen_change_was_forced)
 	{
 		// The first screen change at boot is skipped.
-		if (old_screen == ScreenType.None)
+		if (old_screen == ScreenType.Invalid)
 		{
 			return;
 		}

@@ -6,7 +6,6 @@ using System.Linq;
 
 using UnityEngine;
 
-using Wellezo.Types;
 
 
 public abstract class Machine : MonoBehaviour

@@ -79,7 +79,7 @@ public class NotEnoughCurrencyDialogManager : MonoBehaviourSingleton<NotEnoughCu
 		m_dialog_header = NamedValueRegistry.Root.set_string("NotEnoughCurrency.Header", "GET MORE COINS");
 		m_active_button = NamedValueRegistry.Root.set_int("NotEnoughCurrency.ActiveButton", (int)NotEnoughCurrencyDialogManager.ButtonType.FreeCoins);
 		m_is_premium_mode = NamedValueRegistry.Root.set_bool("NotEnoughCurrency.IsPremiumMode", false);
-		m_quick_iap_shop_product_type = NamedValueRegistry.Root.set_int("NotEnoughCurrency.QuickIAP.ShopProductType", (int)ShopProductType.Premium);
+		m_quick_iap_shop_product_type = NamedValueRegistry.Root.set_int("NotEnoughCurrency.QuickIAP.ShopProductType", (int)ShopProductType.PremiumCurrencyOne);
 
 		// The dialog's buttons reach this manager through this callback name, so the name has to
 		// match the dialog setup.

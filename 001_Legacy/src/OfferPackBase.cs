@@ -379,7 +379,7 @@ public abstract class OfferPackBase : MonoBehaviour
 
 		// Secondary currency is granted only when the manager has a currency type configured for
 		// it.
-		if( SecondaryCurrency > 0 && MonoBehaviourSingleton<OfferPackManager>.Instance.SecondaryCurrencyType != PlayerResourceType.None ) {
+		if( SecondaryCurrency > 0 && MonoBehaviourSingleton<OfferPackManager>.Instance.SecondaryCurrencyType != PlayerResourceType.Invalid ) {
 			MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount( MonoBehaviourSingleton<OfferPackManager>.Instance.SecondaryCurrencyType, SecondaryCurrency, PlayerResourceChangeType.InAppPurchase, OfferName );
 		}
 

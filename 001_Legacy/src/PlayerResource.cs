@@ -97,7 +97,7 @@ public class PlayerResource : MonoBehaviour
 			return;
 
 		// Cheat changes only apply in debug builds.
-		if (!Debug.isDebugBuild && change_type == PlayerResourceChangeType.CHEAT)
+		if (!Debug.isDebugBuild && change_type == PlayerResourceChangeType.Debug)
 		{
 			return;
 		}

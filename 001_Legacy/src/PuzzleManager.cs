@@ -1,8 +1,6 @@
 using UnityEngine;
-using Com.JalteRio.EUtil;
 using System.Collections.Generic;
 using System;
-using Com.LantaRiaGames.Framework;
 
 public class PuzzleManager : MonoBehaviourSingleton<PuzzleManager>
 {

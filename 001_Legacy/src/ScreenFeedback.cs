@@ -77,7 +77,7 @@ public class ScreenFeedback : MonoBehaviour
 		m_input_body.value = string.Empty;
 
 		// Forces a save so the game state attached to the feedback matches what is stored on disk.
-		MonoBehaviourSingleton<Main>.Instance.save_game( force: true );
+		MonoBehaviourSingleton<Main>.Instance.save_game( force_write: true );
 
 		DefaultCallbackRegistry.Instance.register_callback( "ScreenFeedback.SendClicked", on_send_clicked_listener );
 		DefaultCallbackRegistry.Instance.register_callback( "ScreenFeedback.ErrorClicked", on_error_message_clicked_listener );

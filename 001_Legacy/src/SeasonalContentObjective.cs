@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// One claimable objective within a tier. Its rewarded flag persists per event, so the same save

@@ -519,7 +519,7 @@ public static class Statistics
         }
 
         // Test changes add nothing to the coin or offer wall statistics below.
-        if (change_type == PlayerResourceChangeType.Testing)
+        if (change_type == PlayerResourceChangeType.Debug)
         {
             return;
         }

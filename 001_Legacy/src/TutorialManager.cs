@@ -47,6 +47,8 @@ public class TutorialManager : MonoBehaviourSingleton<TutorialManager>, ICallbac
 		m_yield_wait = new WaitForSeconds(SHOW_NEXT_TUTORIAL_DELAY);
 		
 		m_callbacks.register_callback("ButtonClicked", new CallbackRegistryDelegate(button_clicked));
+		MonoBehaviourSingleton<HardwareButtonInputManager>.Instance.on_hardware_back_button_up_event -= hardware_back_button_up;
+		MonoBehaviourSingleton<HardwareButtonInputManager>.Instance.on_hardware_back_button_up_event += hardware_back_button_up;
 		TutorialsEnabled = true;
 		StopwatchHelper.Stop(string.Empty);
 	}
@@ -286,7 +288,7 @@ public class TutorialManager : MonoBehaviourSingleton<TutorialManager>, ICallbac
 		return m_shown_tutorial_ids.Contains(tutorial.ResourceId);
 	}
 
-	public void set_has_been_shown(TutorialPrompt tutorial, bool value)
+	public void set_has_been_shown(TutorialPrompt tutorial, bool value = true)
 	{
 		if (tutorial == null || !tutorial.ResourceId.IsValid)
 		{

@@ -88,6 +88,18 @@ public class UIScrollableBase : MonoBehaviour
 		ScrollIndex = Mathf.Clamp(index, 0, Mathf.Max(0, m_data.Length - 1));
 	}
 
+	/// <summary>
+	/// Scrolls to the entry showing that data; nothing happens when the list does not hold it.
+	/// </summary>
+	public void snap_to_data(ISortable data)
+	{
+		int index = System.Array.IndexOf(m_data, data);
+		if (index >= 0)
+		{
+			snap_to_index(index);
+		}
+	}
+
 	public void toggle_additional_input(bool available)
 	{
 		foreach (Collider input in m_additional_input)

@@ -90,7 +90,7 @@ public class WidgetCollectionsPrizeLine : WidgetScrollable
 		m_upgrade_available.Value = m_collection.is_tier_limit_increase_available();
 		
 		// ItemPrefabs is assumed to hold at least NUM_ITEMS_PER_COLLECTION entries.
-		for (int i = 0; i < Collection.NUM_ITEMS_PER_COLLECTION; ++i)
+		for (int i = 0; i < Collection.COLLECTION_SIZE; ++i)
 		{
 			m_prize_counts[i].Value = m_collection.get_prize_count(i);
 			m_prize_rarity[i].Value = (int)m_collection.ItemPrefabs[i].Rarity;
@@ -112,10 +112,10 @@ public class WidgetCollectionsPrizeLine : WidgetScrollable
 		m_is_unlocked = NamedValueRegistry.Root.set_bool(named_data_prefix + "IsUnlocked", false);
 		m_max_tier_unlocked = NamedValueRegistry.Root.set_int(named_data_prefix + "MaxTierUnlocked", 0);
 		m_upgrade_available = NamedValueRegistry.Root.set_bool(named_data_prefix + "UpgradeAvailable", false);
-		m_prize_counts = new NamedValueInt[Collection.NUM_ITEMS_PER_COLLECTION];
-		m_prize_rarity = new NamedValueInt[Collection.NUM_ITEMS_PER_COLLECTION];
-		m_prize_objects = new NamedValueObject[Collection.NUM_ITEMS_PER_COLLECTION];
-		for (int i = 0; i < Collection.NUM_ITEMS_PER_COLLECTION; ++i)
+		m_prize_counts = new NamedValueInt[Collection.COLLECTION_SIZE];
+		m_prize_rarity = new NamedValueInt[Collection.COLLECTION_SIZE];
+		m_prize_objects = new NamedValueObject[Collection.COLLECTION_SIZE];
+		for (int i = 0; i < Collection.COLLECTION_SIZE; ++i)
 		{
 			m_prize_counts[i] = NamedValueRegistry.Root.set_int(named_data_prefix + "PrizeCount" + i, 0);
 			m_prize_rarity[i] = NamedValueRegistry.Root.set_int(named_data_prefix + "PrizeRarity" + i, 0);

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public static class GameHelper {
 
-	public static Coroutine wait_to_call(MonoBehaviour owner, Action callback, float delay_seconds = 0f, bool use_real_time = true) {
+	public static Coroutine wait_to_call(this MonoBehaviour owner, Action callback, float delay_seconds = 0f, bool use_real_time = true) {
 		IEnumerator routine = wait_routine(callback, delay_seconds, use_real_time);
 		if (owner != null && owner.gameObject.activeInHierarchy) {
 			return owner.StartCoroutine(routine);

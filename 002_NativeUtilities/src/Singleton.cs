@@ -10,7 +10,7 @@ public class Singleton<T> where T : class {
 	public static T Instance {
 		get {
 			if (s_instance == null) {
-				s_instance = (T)Activator.CreateInstance(typeof(T), true);
+				s_instance = (T)System.Activator.CreateInstance(typeof(T), true);
 			}
 			return s_instance;
 		}

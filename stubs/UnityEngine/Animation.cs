@@ -8,6 +8,9 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; }
+
+        /// <summary>Poses the object as the clip has it at the time: there is no pose to set here.</summary>
+        public void SampleAnimation(GameObject go, float time) { }
     }
 
     public class AnimationState

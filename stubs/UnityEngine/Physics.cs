@@ -2,10 +2,19 @@
 // are no collisions (a test calls OnTriggerEnter where the physics engine would).
 namespace UnityEngine
 {
+    public class PhysicMaterial : Object
+    {
+        public float dynamicFriction { get; set; } = 0.6f;
+        public float staticFriction { get; set; } = 0.6f;
+    }
+
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
+        public PhysicMaterial sharedMaterial { get; set; }
     }
+
+    public class BoxCollider : Collider { }
 
     public static class Physics
     {

@@ -37,7 +37,7 @@ namespace Game.Tests
                     { "m_empty_valid_test_resource", new ResourceID("UnitTestObjects/Empty") },
                 });
                 Assert.Equal("UnitTestObjects/Empty", UnitTestRunner.TestResourceID.ResourcePath);
-                Engine.RunSeconds(1f);
+                Engine.RunSeconds(5f);
             }
             finally
             {
@@ -47,10 +47,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void The_runner_object_runs_the_json_config_utility_collection_display_and_ui_override_suites_and_reports_all_passed()
+        public void The_runner_object_runs_the_games_suites_and_reports_all_passed()
         {
             SwitchableSuite.Fail = false;
-            Assert.Equal("19 passed, 0 failed", RunTheInGameTests());
+            Assert.Equal("23 passed, 0 failed", RunTheInGameTests());
         }
 
         [Fact]
@@ -59,7 +59,7 @@ namespace Game.Tests
             SwitchableSuite.Fail = true;
             try
             {
-                Assert.Equal("18 passed, 1 failed", RunTheInGameTests());
+                Assert.Equal("22 passed, 1 failed", RunTheInGameTests());
                 Assert.Contains(m_log, line => line.StartsWith("UnitTest failed: SwitchableSuite.waits_then_checks"));
             }
             finally

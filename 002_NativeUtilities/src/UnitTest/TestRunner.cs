@@ -64,7 +64,7 @@ namespace UnitTest {
 		}
 
 		public IEnumerator run_test_case(Type type) {
-			TestCase suite = (TestCase)Activator.CreateInstance(type);
+			TestCase suite = (TestCase)System.Activator.CreateInstance(type);
 			List<MethodInfo> tests = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
 				.Where(m => m.GetCustomAttribute<UnitTestMethodAttribute>() != null)
 				.OrderBy(m => m.MetadataToken).ToList();

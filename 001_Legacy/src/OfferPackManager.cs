@@ -1,0 +1,121 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The special offer packs (the OfferPackBase children). It keeps the current pack: a running pack
+/// stays until its time runs out, then the first enabled pack whose requirements are met is
+/// activated, at most one newly activated pack per session. Buying the current pack's offer awards
+/// the pack. A seasonal event may add its own currency to the packs (SecondaryCurrencyType).
+/// </summary>
+public class OfferPackManager : MonoBehaviourSingleton<OfferPackManager>
+{
+	private const float SECONDS_BETWEEN_CHECKS = 1.0f;
+
+	private float m_seconds_to_next_check;
+
+	public OfferPackBase[] Packs { get; private set; } = new OfferPackBase[0];
+
+	public OfferPackBase CurrentPack { get; private set; }
+
+	public OfferPackBase ActivatedOfferThisSession { get; private set; }
+
+	public PlayerResourceType SecondaryCurrencyType { get; private set; }
+
+	public UIAtlas SecondaryCurrencyAtlas { get; private set; }
+
+	public string SecondaryCurrencySpriteName { get; private set; }
+
+	public bool IsOfferActive
+	{
+		get { return CurrentPack != null && CurrentPack.IsOfferActive; }
+	}
+
+	private void Awake()
+	{
+		Instance = this;
+	}
+
+	public void init()
+	{
+		Packs = GetComponentsInChildren<OfferPackBase>(true);
+		foreach (OfferPackBase pack in Packs)
+		{
+			pack.init();
+		}
+		CurrentPack = Array.Find(Packs, x => x.IsOfferActive);
+		IAPManager.on_purchase_successful_event -= on_purchase_successful_listener;
+		IAPManager.on_purchase_successful_event += on_purchase_successful_listener;
+	}
+
+	public OfferPackBase find_offer_pack_by_leanplum_id(string offer_name_leanplum_id)
+	{
+		return Array.Find(Packs, x => x.OfferName == ABVariables.get_string(offer_name_leanplum_id));
+	}
+
+	public void purchase_current_pack(IAPPurchaseSource source)
+	{
+		if (CurrentPack != null)
+		{
+			CurrentPack.purchase(source);
+		}
+	}
+
+	public void set_current_secondary_currency_type(PlayerResourceType type, UIAtlas atlas, string sprite_name)
+	{
+		SecondaryCurrencyType = type;
+		SecondaryCurrencyAtlas = atlas;
+		SecondaryCurrencySpriteName = sprite_name;
+	}
+
+	/// <summary>
+	/// Removes the secondary currency when it is the one given.
+	/// </summary>
+	public void clear_current_secondary_currency_type(PlayerResourceType type)
+	{
+		if (SecondaryCurrencyType == type)
+		{
+			set_current_secondary_currency_type(PlayerResourceType.Invalid, null, null);
+		}
+	}
+
+	private void Update()
+	{
+		m_seconds_to_next_check -= Time.deltaTime;
+		if (m_seconds_to_next_check > 0.0f)
+		{
+			return;
+		}
+		m_seconds_to_next_check = SECONDS_BETWEEN_CHECKS;
+		if (CurrentPack != null && CurrentPack.IsOfferActive && CurrentPack.IsTimerExpired)
+		{
+			CurrentPack.deactivate();
+			CurrentPack.save();
+		}
+		if (IsOfferActive || ActivatedOfferThisSession != null)
+		{
+			return;
+		}
+		OfferPackBase next = Array.Find(Packs, x => x.IsEnabled && x.IsActivationRequirementMet);
+		if (next != null)
+		{
+			next.activate();
+			next.save();
+			CurrentPack = next;
+			ActivatedOfferThisSession = next;
+		}
+	}
+
+	private void on_purchase_successful_listener(IAPOffer offer)
+	{
+		if (CurrentPack == null || offer.Name != CurrentPack.OfferName)
+		{
+			return;
+		}
+		CurrentPack.award_product();
+		if (CurrentPack.DeactivateOnPurchase)
+		{
+			CurrentPack.deactivate();
+		}
+		CurrentPack.save();
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// A reward paid in coins.
+/// </summary>
+public class RewardCoin : RewardPlayerResource
+{
+	public RewardCoin()
+	{
+		PlayerResourceType = PlayerResourceType.PrimaryCurrency;
+	}
+}

@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The scratch-off mini game of the jackpot machine. The machine starts it (init) and stops it
+/// (shutdown); while its screen is up IsGameShowing is true, so other features wait. A game played
+/// and a chest collected are announced.
+/// </summary>
+public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
+{
+	/// <summary>Whether it was a new game rather than one resumed.</summary>
+	public static event Action<bool> on_scratch_off_played_event;
+	/// <summary>The reward tier of the chest.</summary>
+	public static event Action<int> on_scratch_off_chest_collected_event;
+
+	public static bool IsGameShowing { get; private set; }
+
+	/// <summary>
+	/// On once a machine with the game has started it, unless the game is turned off.
+	/// </summary>
+	public static bool SystemEnabled { get; private set; }
+
+	public static bool SystemForceDisabled { get; set; }
+
+	private void Awake()
+	{
+		Instance = this;
+	}
+
+	public void init()
+	{
+		SystemEnabled = !SystemForceDisabled;
+	}
+
+	public void shutdown()
+	{
+		IsGameShowing = false;
+		SystemEnabled = false;
+	}
+
+	/// <summary>
+	/// The game's screen opens; a new game or one resumed.
+	/// </summary>
+	public void show_game(bool new_game)
+	{
+		if (!SystemEnabled)
+		{
+			return;
+		}
+		IsGameShowing = true;
+		on_scratch_off_played_event?.Invoke(new_game);
+	}
+
+	/// <summary>
+	/// The game's screen closes with its chest collected at that tier, or with none (a negative tier).
+	/// </summary>
+	public void hide_game(int collected_reward_tier)
+	{
+		IsGameShowing = false;
+		if (collected_reward_tier >= 0)
+		{
+			on_scratch_off_chest_collected_event?.Invoke(collected_reward_tier);
+		}
+	}
+}
