@@ -49,7 +49,7 @@ namespace CoreTech {
 		public static bool get_bool(string key, bool default_value = false) { return PlayerPrefs.GetInt(key, default_value ? 1 : 0) != 0; }
 		public static void set_bool(string key, bool value) { set_int(key, value ? 1 : 0); }
 
-		public static string get_string(string key, string default_value = null) { return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key) : default_value; }
+		public static string get_string(string key, string default_value = "") { return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key) : default_value; }
 		public static void set_string(string key, string value) { PlayerPrefs.SetString(key, value); written(key); }
 
 		/// <summary>
