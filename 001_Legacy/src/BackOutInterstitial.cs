@@ -3,10 +3,8 @@
 /// </summary>
 public class BackOutInterstitial : Interstitial
 {
-	protected override void Awake()
+	protected void Awake()
 	{
-		base.Awake();
-
 		// Starts disabled, so no ad shows until something enables it.
 		disable();
 		Menus.on_before_screen_change_event += on_before_screen_change_listener;

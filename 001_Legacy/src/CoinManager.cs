@@ -11,6 +11,8 @@ public class CoinManager : MonoBehaviourSingleton<CoinManager>
 {
 	/// <summary>The coin, what it paid, and whether it was saved from the gutter.</summary>
 	public static event Action<Coin, int, bool> on_coin_collected_event;
+	/// <summary>The player's coins now, the coins added, and why.</summary>
+	public static event Action<int, int, PlayerResourceChangeSource> on_coins_added_event;
 
 	private NamedValueInt m_player_coins;
 
@@ -63,6 +65,12 @@ public class CoinManager : MonoBehaviourSingleton<CoinManager>
 	public void delist_item(ItemCollectable item)
 	{
 		MonoBehaviourSingleton<ItemStorage>.Instance.remove_item_collectable(item);
+	}
+
+	public void add_coin_to_player(int amount, PlayerResourceChangeSource source)
+	{
+		MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(PlayerResourceType.PrimaryCurrency, amount, source);
+		on_coins_added_event?.Invoke(PlayerCoins, amount, source);
 	}
 
 	public void add_gift_coin_to_player(int amount)

@@ -6,7 +6,7 @@ public class GiftCoinsPremiumItem : PremiumItem
 
 	public int GiftCoinsAmount { get; set; }
 	
-	public override int DozerDollarBaseCost
+	public override int PremiumCurrencyBaseCost
 	{
 		get
 		{

@@ -18,6 +18,7 @@ public class IAPManager : MonoBehaviourSingleton<IAPManager>
 	public static event Action<string> on_purchase_failed_event;
 
 	private static Dictionary<string, Type> s_offer_action_types;
+	private static List<IAPSale> s_sales;
 
 	private IAPOffer[] m_offers = new IAPOffer[0];
 
@@ -59,24 +60,62 @@ public class IAPManager : MonoBehaviourSingleton<IAPManager>
 		return Array.Find(m_offers, x => x.Name == name);
 	}
 
-	public void purchase(IAPOffer offer, string source)
+	/// <summary>
+	/// Asks the store to charge for the offer; on_result, when given, hears whether it was paid.
+	/// </summary>
+	public void purchase(IAPOffer offer, string source, Action<bool> on_result = null)
 	{
 		if (offer == null || !ReadyForPurchases)
 		{
 			on_purchase_failed_event?.Invoke(offer == null ? "No such offer" : "Purchases are not ready");
+			on_result?.Invoke(false);
 			return;
 		}
 		AppStore.purchase(offer.ProductId, (paid, reason) =>
 		{
-			if (!paid)
+			if (paid)
+			{
+				MadePurchaseEver = true;
+				offer.unlock_from_purchase();
+				on_purchase_successful_event?.Invoke(offer);
+			}
+			else
 			{
 				on_purchase_failed_event?.Invoke(reason);
-				return;
 			}
-			MadePurchaseEver = true;
-			offer.unlock_from_purchase();
-			on_purchase_successful_event?.Invoke(offer);
+			on_result?.Invoke(paid);
 		});
+	}
+
+	/// <summary>
+	/// Turns each named sale (an IAPSale class with an IAPSaleName) on or off as it says it should
+	/// be.
+	/// </summary>
+	public void process_sales()
+	{
+		if (s_sales == null)
+		{
+			s_sales = new List<IAPSale>();
+			foreach (Type type in typeof(IAPSale).Assembly.GetTypes())
+			{
+				if (!type.IsAbstract && typeof(IAPSale).IsAssignableFrom(type) && type.GetCustomAttribute<IAPSaleNameAttribute>() != null)
+				{
+					s_sales.Add((IAPSale)System.Activator.CreateInstance(type));
+				}
+			}
+		}
+		foreach (IAPSale sale in s_sales)
+		{
+			bool should_be_active = sale.should_activate();
+			if (should_be_active && !sale.IsActive)
+			{
+				sale.activate();
+			}
+			else if (!should_be_active && sale.IsActive)
+			{
+				sale.deactivate();
+			}
+		}
 	}
 
 	/// <summary>

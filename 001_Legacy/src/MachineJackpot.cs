@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Com.BraviRo;
-using Com.Scurrilous.Circular;
 
 /// <summary>
 /// The jackpot coin pusher machine.

@@ -48,9 +48,12 @@ public class ShopManager : MonoBehaviourSingleton<ShopManager>
 		MonoBehaviourSingleton<IAPManager>.Instance.init();
 	}
 
-	public void attempt_purchase(IAPOffer offer, string source)
+	/// <summary>
+	/// Buys the offer; on_result, when given, hears whether it was paid.
+	/// </summary>
+	public void attempt_purchase(IAPOffer offer, string source, Action<bool> on_result = null)
 	{
-		MonoBehaviourSingleton<IAPManager>.Instance.purchase(offer, source);
+		MonoBehaviourSingleton<IAPManager>.Instance.purchase(offer, source, on_result);
 	}
 
 	public void attempt_purchase_by_name(string offer_name, string source)

@@ -1,6 +1,6 @@
 public class SpeedCoinPremiumItem : PremiumItem
 {
-	public override int DozerDollarBaseCost
+	public override int PremiumCurrencyBaseCost
 	{
 		get
 		{
@@ -16,7 +16,7 @@ public class SpeedCoinPremiumItem : PremiumItem
 			return;
 		}
 		
-		MachineProxy.CurrentMachine.speed_up_plow();
+		BoostManager.get<InstantBoostSpeedDozer>().trigger();
 		ActivationsLifetime++;
 		MonoBehaviourSingleton<PopupManager>.Instance.request_popup(true, PopupManager.PopupLocations.BottomLeft, "SpeedCoin", "OriginalMachine");
 	}

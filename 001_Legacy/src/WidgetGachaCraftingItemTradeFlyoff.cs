@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using KompuGacha;
+using static KompuGacha;
 using UnityEngine;
 
 public sealed class WidgetGachaCraftingItemTradeFlyoff : MonoBehaviour

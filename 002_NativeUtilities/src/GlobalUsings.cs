@@ -4,3 +4,4 @@ global using CDComparableColor = ComparableColor;
 global using CDComparableGameObject = ComparableGameObject;
 global using NativeUtilities = CoreTech.NativeUtilities;
 global using FenvoliaGacha = KompuGacha;
+global using PlayerResourceChangeSource = PlayerResourceChangeType;

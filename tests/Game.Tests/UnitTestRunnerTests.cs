@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,9 @@ namespace Game.Tests
 
         private string RunTheInGameTests()
         {
+            // The game runs its suites once per launch; CollectionUnitTests leaves its static prefab
+            // array null after its class shutdown, so a second run in this process gets a new one.
+            typeof(CollectionUnitTests).GetField("s_item_prefabs", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new ItemTypePrize[4]);
             Application.logMessageReceived += OnLog;
             try
             {
@@ -50,7 +54,7 @@ namespace Game.Tests
         public void The_runner_object_runs_the_games_suites_and_reports_all_passed()
         {
             SwitchableSuite.Fail = false;
-            Assert.Equal("23 passed, 0 failed", RunTheInGameTests());
+            Assert.Equal("32 passed, 0 failed", RunTheInGameTests());
         }
 
         [Fact]
@@ -59,7 +63,7 @@ namespace Game.Tests
             SwitchableSuite.Fail = true;
             try
             {
-                Assert.Equal("22 passed, 1 failed", RunTheInGameTests());
+                Assert.Equal("31 passed, 1 failed", RunTheInGameTests());
                 Assert.Contains(m_log, line => line.StartsWith("UnitTest failed: SwitchableSuite.waits_then_checks"));
             }
             finally

@@ -1,7 +1,9 @@
-// Stand-in for the Android device under the game's native-utilities plug-in: its runtime permissions
-// and its ids. There is no Android here: a permission request is answered at once from this device's
+// Stand-in for the Android device under the game's native-utilities plug-in: its runtime permissions,
+// its ids and its local notifications. There is no Android here: a permission request is answered at once from this device's
 // settings (the user declines unless the host or a test says otherwise), and the advertising and
-// vendor ids are made once and kept in the data folder, like an installed app's.
+// vendor ids are made once and kept in the data folder, like an installed app's. Local notifications
+// are kept as scheduled; none is ever shown, so the app is opened from one only when the host or a
+// test says so (LaunchNotification).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +36,16 @@ namespace Device
             if (granted) s_granted.Add(manifest_permission);
             on_result(request_code, granted);
         }
+
+        /// <summary>The local notifications scheduled and not cancelled, as the plug-in's JSON.</summary>
+        public static readonly List<string> ScheduledNotifications = new List<string>();
+
+        /// <summary>The notification (its JSON) the app was opened from, if any.</summary>
+        public static string LaunchNotification { get; set; }
+
+        public static void schedule_local_notification(string notification_json) { ScheduledNotifications.Add(notification_json); }
+
+        public static void cancel_all_local_notifications() { ScheduledNotifications.Clear(); }
 
         public static string AdvertisingId { get { return Ids()["advertising_id"]; } }
 
