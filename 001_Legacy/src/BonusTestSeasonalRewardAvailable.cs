@@ -7,7 +7,7 @@ public class BonusTestSeasonalRewardAvailable : BonusTest
   {
     if (!this.IsCooldownExpired)
       return false;
-    if (MonoBehaviourSingleton<SeasonalContentManager>.Instance.ActiveTheme == SeasonalTheme.NULL)
+    if (MonoBehaviourSingleton<SeasonalContentManager>.Instance.ActiveTheme == SeasonalContentThemeType.Invalid)
       return false;
     SeasonalContentBase currentSeasonalContent = MonoBehaviourSingleton<SeasonalContentManager>.Instance.CurrentSeasonalContent;
     if ((UnityEngine.Object) currentSeasonalContent == (UnityEngine.Object) null)

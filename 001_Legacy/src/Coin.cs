@@ -23,6 +23,9 @@ public class Coin : ItemCollectable
 	}
 
 	public const string BASIC_GROUP_ID = "Basic";
+	public const string XP_GROUP_ID = "XP";
+	private const float INCREASED_DRAG = 5.0f;
+	private const float INCREASED_DRAG_SECONDS = 1.0f;
 
 	[SerializeField]
 	private string m_coin_type = "Gold";
@@ -52,6 +55,31 @@ public class Coin : ItemCollectable
 	public bool IsCategoryBasicCoin
 	{
 		get { return GroupId == BASIC_GROUP_ID; }
+	}
+
+	public bool IsCategoryXpCoin
+	{
+		get { return GroupId == XP_GROUP_ID; }
+	}
+
+	/// <summary>
+	/// Raises the drag of the coin's body for a moment, so a coin laid on the board settles there.
+	/// </summary>
+	public void temporarily_increase_drag()
+	{
+		Rigidbody body = GetComponent<Rigidbody>();
+		if (body != null)
+		{
+			StartCoroutine(increase_drag_coroutine(body));
+		}
+	}
+
+	private System.Collections.IEnumerator increase_drag_coroutine(Rigidbody body)
+	{
+		float drag = body.drag;
+		body.drag = drag + INCREASED_DRAG;
+		yield return new WaitForSeconds(INCREASED_DRAG_SECONDS);
+		body.drag = drag;
 	}
 
 	/// <summary>

@@ -130,7 +130,7 @@ public abstract class InternalInterstitialIAP : InternalInterstitialBase
             m_dismiss_timer.reset();
             // Seeds the displayed countdown at once rather than waiting for the first
             // once-a-second update.
-            m_time_remaining.time_tracked_value = (int)m_dismiss_timer.TimeRemaining.TotalSeconds;
+            m_time_remaining.set_time_tracked_value((int)m_dismiss_timer.TimeRemaining.TotalSeconds);
         }
 
         m_idle_interstitial_dialog = MonoBehaviourSingleton<DialogManager>.Instance.open_from_id(m_interstitial_resource_id).GetComponent<DialogBase>();
@@ -195,7 +195,7 @@ public abstract class InternalInterstitialIAP : InternalInterstitialBase
             // Limits countdown updates to about once a second instead of every frame.
             if (m_time_remaining.SecondsSinceLastChange >= 1f)
             {
-                m_time_remaining.time_tracked_value = (int)m_dismiss_timer.TimeRemaining.TotalSeconds;
+                m_time_remaining.set_time_tracked_value((int)m_dismiss_timer.TimeRemaining.TotalSeconds);
             }
         }
     }

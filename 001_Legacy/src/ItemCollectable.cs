@@ -25,6 +25,8 @@ public class ItemCollectable : MonoBehaviour
 	[SerializeField]
 	private bool m_is_affected_by_shake = true;
 	[SerializeField]
+	private string m_display_name = string.Empty;
+	[SerializeField]
 	private bool m_display_name_override_options_enabled = false;
 	[SerializeField]
 	private bool m_texture_override_options_enabled = false;
@@ -32,6 +34,11 @@ public class ItemCollectable : MonoBehaviour
 	private int m_ftue_index = -1;
 
 	public event Action<ItemCollectable> on_delete_event;
+
+	public string DisplayName
+	{
+		get { return m_display_name; }
+	}
 
 	public string SystemId
 	{

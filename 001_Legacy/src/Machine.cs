@@ -953,7 +953,7 @@ public abstract class Machine : MonoBehaviour
 	/// <summary>
 	/// Creates a certain type of item based on the input group_id and item_id
 	/// </summary>
-	public ItemCollectable create_item(string group_id, string item_id, bool display_only = false)
+	public ItemCollectable create_item(string group_id, string item_id = null, bool display_only = false)
 	{
 		if (display_only)
 		{

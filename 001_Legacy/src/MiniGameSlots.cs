@@ -2,7 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The slot machine mini game: started with a spin (one consumable), it draws a reward by weight,
+/// The slot machine mini game: started with a spin (one consumable), it pays the reward queued for
+/// it (MiniGameManager.enqueue_forced_reward) or else draws a reward by weight,
 /// spins its reels to it and stops them one after another, pays the reward, shows it on its HUD
 /// and puts itself away when the reward has been shown.
 /// </summary>
@@ -36,7 +37,9 @@ public class MiniGameSlots : MiniGame
 			hide_game();
 			yield break;
 		}
-		MiniGameReward reward = WeightedObjectHelper.get_random_weighted_entry(rewards);
+		string forced_reward = MonoBehaviourSingleton<MiniGameManager>.Instance.dequeue_forced_reward(Name);
+		MiniGameReward reward = System.Array.Find(rewards, x => x.Reward != null && x.Reward.Identifier == forced_reward)
+			?? WeightedObjectHelper.get_random_weighted_entry(rewards);
 		if (m_hud != null)
 		{
 			m_hud.init(this);

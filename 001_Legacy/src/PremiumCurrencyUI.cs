@@ -11,7 +11,14 @@ public class PremiumCurrencyUI : MonoBehaviourSingleton<PremiumCurrencyUI>
 	public static event Action<bool> on_free_premium_currency_button_highlight_updated_event;
 
 	[SerializeField]
+	private string m_premium_currency_name_singular = "Dozer Dollar";
+	[SerializeField]
 	private string m_premium_currency_name_plural = "Dozer Dollars";
+
+	public string PremiumCurrencyNameSingular
+	{
+		get { return m_premium_currency_name_singular; }
+	}
 
 	public string PremiumCurrencyNamePlural
 	{

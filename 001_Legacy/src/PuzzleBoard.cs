@@ -29,6 +29,8 @@ public class PuzzleBoard : MonoBehaviour
 	[SerializeField]
 	private string m_metrics_id = string.Empty;
 	[SerializeField]
+	private string m_display_name = string.Empty;
+	[SerializeField]
 	private bool m_is_bonus_board = false;
 	[SerializeField]
 	private int m_reward_coins = 0;
@@ -43,6 +45,11 @@ public class PuzzleBoard : MonoBehaviour
 	private readonly HashSet<string> m_on_field = new HashSet<string>();
 
 	public event OnPuzzleBoardCompletedDelegate on_puzzle_board_completed_event;
+
+	public string DisplayName
+	{
+		get { return m_display_name; }
+	}
 
 	public string Identifier
 	{

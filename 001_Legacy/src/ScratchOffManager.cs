@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The scratch-off mini game of the jackpot machine. The machine starts it (init) and stops it
 /// (shutdown); while its screen is up IsGameShowing is true, so other features wait. A game played
-/// and a chest collected are announced.
+/// and a chest collected are announced. The points of a game left unfinished stay saved, so the
+/// machine resumes that game.
 /// </summary>
 public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 {
@@ -21,6 +22,16 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 	public static bool SystemEnabled { get; private set; }
 
 	public static bool SystemForceDisabled { get; set; }
+
+	private const string POINTS_EARNED_SAVE_KEY = "ScratchOffManager.CurrentPointsEarned";
+
+	/// <summary>
+	/// The points of the game in progress; 0 when no game is left unfinished.
+	/// </summary>
+	public int CurrentPointsEarned
+	{
+		get { return SaveSystemHelper.get_int(POINTS_EARNED_SAVE_KEY, 0); }
+	}
 
 	private void Awake()
 	{
@@ -52,6 +63,14 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 	}
 
 	/// <summary>
+	/// The game left unfinished when the player quit opens again.
+	/// </summary>
+	public void resume_play_from_quit()
+	{
+		show_game(false);
+	}
+
+	/// <summary>
 	/// The game's screen closes with its chest collected at that tier, or with none (a negative tier).
 	/// </summary>
 	public void hide_game(int collected_reward_tier)
@@ -59,6 +78,7 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 		IsGameShowing = false;
 		if (collected_reward_tier >= 0)
 		{
+			SaveSystemHelper.set_int(POINTS_EARNED_SAVE_KEY, 0);
 			on_scratch_off_chest_collected_event?.Invoke(collected_reward_tier);
 		}
 	}

@@ -1,10 +1,12 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
 /// The shop's timed discount sale (running until DiscountSaleEndDate, saved) and where a new player
 /// stands in the onboarding of offers: the first days since install go through three cycles, and a
-/// player who has bought anything counts as converted.
+/// player who has bought anything counts as converted. The themed sale runs between the dates the
+/// A/B variables give, under the seasonal theme they name (Invalid turns it off).
 /// </summary>
 public class ShopSaleManager : MonoBehaviourSingleton<ShopSaleManager>
 {
@@ -37,6 +39,66 @@ public class ShopSaleManager : MonoBehaviourSingleton<ShopSaleManager>
 	public bool IsAnySaleActive
 	{
 		get { return DateTime.Now < m_discount_sale_end_date; }
+	}
+
+	public SeasonalContentThemeType ThemedSaleTheme
+	{
+		get { return (SeasonalContentThemeType)ABVariables.THEMED_SALES_THEME.Value; }
+	}
+
+	public bool IsThemedSaleEnabled
+	{
+		get { return ThemedSaleTheme != SeasonalContentThemeType.Invalid; }
+	}
+
+	public DateTime ThemedSaleStartDate
+	{
+		get { return DateTime.Parse(ABVariables.THEMED_SALES_START_DATE.Value, CultureInfo.InvariantCulture); }
+	}
+
+	public DateTime ThemedSaleEndDate
+	{
+		get { return DateTime.Parse(ABVariables.THEMED_SALES_END_DATE.Value, CultureInfo.InvariantCulture); }
+	}
+
+	public bool IsThemedSaleActive
+	{
+		get { return is_during_seasonal_sale(DateTime.Now, DateTime.Now); }
+	}
+
+	public string ThemedSaleDisplayName
+	{
+		get { return ThemedSaleTheme.ToString(); }
+	}
+
+	public string ShopSaleText
+	{
+		get { return ABVariables.SHOP_SALE_TEXT.Value; }
+	}
+
+	/// <summary>
+	/// What is left of the themed sale; zero when none is running.
+	/// </summary>
+	public TimeSpan SaleTimeRemaining
+	{
+		get { return IsThemedSaleActive ? ThemedSaleEndDate - DateTime.Now : TimeSpan.Zero; }
+	}
+
+	public string SaleTimeRemainingText
+	{
+		get
+		{
+			TimeSpan time_remaining = SaleTimeRemaining;
+			return string.Format("{0:00}:{1:00}:{2:00}", Math.Floor(time_remaining.TotalHours), time_remaining.Minutes, time_remaining.Seconds);
+		}
+	}
+
+	/// <summary>
+	/// Whether the themed sale runs at any time from start to end.
+	/// </summary>
+	public bool is_during_seasonal_sale(DateTime start, DateTime end)
+	{
+		return IsThemedSaleEnabled && start < ThemedSaleEndDate && end >= ThemedSaleStartDate;
 	}
 
 	public OnBoardingState CurrentOnBoardState

@@ -26,6 +26,14 @@ public abstract class Notification : MonoBehaviour
 	/// <summary>
 	/// The app was opened from this notification: the opening is recorded.
 	/// </summary>
+	/// <summary>
+	/// iOS reads an alert's text as a format string: a percent sign is written twice to show.
+	/// </summary>
+	public static string convert_string_for_ios(string text)
+	{
+		return text.Replace("%", "%%");
+	}
+
 	public virtual void process_notification(Hashtable custom_data)
 	{
 		Debug.Log("Notification opened: " + MetricId);

@@ -15,21 +15,24 @@ public class TimeManager : Singleton<TimeManager> {
 
 	public static DateTime DeviceDate { get { return DateTime.UtcNow; } }
 
-	public static DateTime DeviceCurrentTime { get { return DateTime.Now; } }
+	/// <summary>
+	/// The device's time in seconds since 1970 (UTC).
+	/// </summary>
+	public static double DeviceCurrentTime { get { return (DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds; } }
 
-	public static DateTime InstallDate { get { return SaveSystemHelper.get_date(INSTALL_DATE_SAVE_KEY, DeviceCurrentTime); } }
+	public static DateTime InstallDate { get { return SaveSystemHelper.get_date(INSTALL_DATE_SAVE_KEY, DateTime.Now); } }
 
 	public static float SecondsCurrentSession { get { return Time.realtimeSinceStartup - s_session_start_time; } }
 
 	public static float TotalSecondsInGame { get { return (float)s_saved_seconds_in_game + SecondsCurrentSession; } }
 
-	public static float SecondsInGame { get { return (float)(DeviceCurrentTime - InstallDate).TotalSeconds; } }
+	public static float SecondsInGame { get { return (float)(DateTime.Now - InstallDate).TotalSeconds; } }
 
-	public static float SecondsUntilMidnight { get { return (float)(DateTime.Today.AddDays(1) - DeviceCurrentTime).TotalSeconds; } }
+	public static float SecondsUntilMidnight { get { return (float)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds; } }
 
 	public void initialize() {
 		if (!SaveSystemHelper.has_key(INSTALL_DATE_SAVE_KEY)) {
-			SaveSystemHelper.set_date(INSTALL_DATE_SAVE_KEY, DeviceCurrentTime);
+			SaveSystemHelper.set_date(INSTALL_DATE_SAVE_KEY, DateTime.Now);
 		}
 		s_saved_seconds_in_game = SaveSystem.get_double(TOTAL_SECONDS_SAVE_KEY);
 		s_session_start_time = Time.realtimeSinceStartup;

@@ -20,7 +20,7 @@ public static class TimerManager {
 		UnityEventManager.Instance.on_unity_update_event += update;
 	}
 
-	private static void update() {
+	private static void update(float delta_time) {
 		foreach (TimerStopwatch timer in new List<TimerStopwatch>(s_timers.Values)) {
 			timer.update();
 		}

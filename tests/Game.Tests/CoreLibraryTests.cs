@@ -64,8 +64,8 @@ namespace Game.Tests
             once.init_one_shot_timer(0.5f, () => one_shot++);
             Timer every = new Timer(null, null);
             every.init_repeating_timer(1.0f, () => repeating++);
-            UnityEventManager.Instance.on_unity_update_event += once.update;
-            UnityEventManager.Instance.on_unity_update_event += every.update;
+            UnityEventManager.Instance.on_unity_update_event += delta_time => once.update();
+            UnityEventManager.Instance.on_unity_update_event += delta_time => every.update();
 
             Engine.RunFrames(28);
             Assert.Equal(0, one_shot);
@@ -86,7 +86,7 @@ namespace Game.Tests
             int fired = 0;
             Timer timer = new Timer();
             timer.init_one_shot_timer(10f, () => fired++);
-            UnityEventManager.Instance.on_unity_update_event += timer.update;
+            UnityEventManager.Instance.on_unity_update_event += delta_time => timer.update();
 
             Engine.RunSeconds(6f);
             timer.reset();
