@@ -269,6 +269,7 @@ public class Main : MonoBehaviourSingleton<Main> {
         // Machine Setup. This setups the Machine Config which is just a way to store references.
         Machine.on_drop_coin_button_event += CoinDropSystem.Instance.drop_coin;
         MachineProxy.on_post_machine_set_event += on_post_machine_set_listener;
+        MachineProxy.set_current_machine(FindObjectOfType<Machine>());
 
         StopwatchHelper.Stop();
     }
