@@ -1,7 +1,8 @@
 // The host example. Unity would load the scenes and run the frames; here this program does it:
 // it sets the data folder, registers a builder for each scene ("Loading": the Loading component
 // with its loading text; "Main": the Main component), loads "Loading" and runs the frames.
-// dotnet run --project Player -- [--frames N] [--data FOLDER] [--development]
+// dotnet run --project Player -- [--frames N] [--taps N] [--data FOLDER] [--development]
+// --taps: the player taps the machine's drop area that many times, one tap a second.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		int frames = 600;
+		int taps = 0;
 		string data_path = Path.Combine(Path.GetTempPath(), "coin-dozer-player");
 		bool development = false;
 		for (int i = 0; i < args.Length; i++)
@@ -21,6 +23,10 @@ public static class Program
 			if (args[i] == "--frames" && i + 1 < args.Length)
 			{
 				frames = int.Parse(args[++i]);
+			}
+			else if (args[i] == "--taps" && i + 1 < args.Length)
+			{
+				taps = int.Parse(args[++i]);
 			}
 			else if (args[i] == "--data" && i + 1 < args.Length)
 			{
@@ -37,7 +43,14 @@ public static class Program
 		SceneManager.RegisterScene("Loading", build_loading_scene);
 		SceneManager.RegisterScene("Main", build_main_scene);
 		SceneManager.LoadScene("Loading");
-		Engine.RunFrames(frames);
+		for (int frame = 1; frame <= frames; frame++)
+		{
+			if (frame % 60 == 0 && frame / 60 <= taps)
+			{
+				Input.AddTouch(new Vector2(Screen.width * 0.5f, Screen.height * 0.25f), TouchPhase.Began);
+			}
+			Engine.Step();
+		}
 		Console.WriteLine(string.Format("After {0} frames: machine {1}, {2} coins on the board, {3} coins to drop",
 			frames, MachineProxy.CurrentMachineIdentifier, ItemStorage.Instance.NumCoinsOnBoard, CoinManager.Instance.PlayerCoins));
 		Engine.Quit();
@@ -232,6 +245,7 @@ public static class Program
 		create_unit_test_object<MachineOriginal>(machine, fields);
 		add_child<AutoCoinDropper>(machine.transform);
 		add_child<Plow>(machine.transform);
+		add_child<CoinDropButton>(machine.transform);
 		add_child<FloorFriction>(machine.transform);
 		add_child<CoinFriction>(machine.transform);
 		add_child<ResourceLoader>(machine.transform, new Dictionary<string, object> { { "m_resource_id", new ResourceID("MiniGames/ScratchOff") } });

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The strip across the top of a machine where a tap drops a coin. A touch that begins within its
-/// width (measured across the machine from its centre) raises on_button_down_event with the point
-/// on the strip where the coin should fall.
+/// The strip across the top of a machine where a tap drops a coin. The screen's width spans the
+/// strip's width: a touch that begins raises on_button_down_event with the point on the strip
+/// below it, where the coin should fall.
 /// </summary>
 public class CoinDropButton : MonoBehaviour
 {
@@ -31,9 +31,10 @@ public class CoinDropButton : MonoBehaviour
 		Vector3 centre = transform.position;
 		foreach (TouchResult touch in touch_results)
 		{
-			if (touch.Phase == TouchPhase.Began && Mathf.Abs(touch.Position.x - centre.x) <= m_half_width && on_button_down_event != null)
+			if (touch.Phase == TouchPhase.Began && on_button_down_event != null)
 			{
-				on_button_down_event(new Vector3(touch.Position.x, centre.y, centre.z));
+				float across = Mathf.Clamp01(touch.Position.x / Screen.width) * 2f - 1f;
+				on_button_down_event(new Vector3(centre.x + across * m_half_width, centre.y, centre.z));
 			}
 		}
 	}
