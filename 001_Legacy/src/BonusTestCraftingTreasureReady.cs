@@ -6,7 +6,7 @@ public class BonusTestCraftingTreasureReady : BonusTest
   {
     if (!this.IsCooldownExpired || !MonoBehaviourSingleton<CraftingManager>.Instance.IsUnlocked)
       return false;
-    BoostOfTheDayItemData boostOfTheDay = CraftingManager.BoostOfTheDay;
+    CraftingBoostOfTheDay boostOfTheDay = CraftingManager.BoostOfTheDay;
     // With no chest purchase available, shows only if the boost of the day is purchasable.
     if (!MonoBehaviourSingleton<CraftingChestManager>.Instance.IsPurchaseAvailable)
       return boostOfTheDay.Cost.can_purchase();

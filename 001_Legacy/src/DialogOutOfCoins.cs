@@ -109,7 +109,7 @@ public class DialogOutOfCoins : MonoBehaviour, IDialogCallbacks, ICallbackRegist
     private void free_button_clicked(int index, GameObject button)
     {
         MonoBehaviourSingleton<IncentiveManager>.Instance.set_current_incentive(IncentiveRewardType.PrimaryCurrency, null);
-        MonoBehaviourSingleton<OfferWallManagerCoinDozer>.Instance.show_offerwall(false);
+        MonoBehaviourSingleton<OfferWallManagerCoinDozer>.Instance.show_offerwall(OfferWallPlacement.OutOfCurrencyFreeCoins);
     }
 
     private void buy_button_clicked(int index, GameObject button)

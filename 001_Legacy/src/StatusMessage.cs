@@ -41,7 +41,11 @@ public class StatusMessage : MonoBehaviourSingleton<StatusMessage>
 		m_label.enabled = false;
 	}
 
-	public static void show_message(string text, float seconds, bool queue_if_showing = true, bool log_message = true)
+	/// <summary>
+	/// Shows the text on the label for the seconds given (3 unless told), after the messages
+	/// queued before it.
+	/// </summary>
+	public static void show_message(string text, float seconds = 3f, bool queue_if_showing = true, bool log_message = true)
 	{
 		if (log_message)
 		{
