@@ -105,6 +105,7 @@ public static class Program
 		});
 		build_prizes();
 		build_hud();
+		build_puzzles();
 		DictionaryMachineRewards chests = new DictionaryMachineRewards();
 		set_field(chests, "m_keys", new List<MachineNames> { MachineNames.RedBrick });
 		set_field(chests, "m_values", new List<GameObject> { new GameObject("RedBrickChests") });
@@ -163,6 +164,47 @@ public static class Program
 			{ "m_hud_references", hud_references },
 			{ "m_tap_here_indicator_simple_resource_id", new ResourceID("HUD/TapHereIndicator") },
 			{ "m_new_menu_ftue_tutorial_prompt", new TutorialPrompt { ResourceId = new ResourceID("Tutorials/NewMenu"), SaveKey = "Tutorial.NewMenu" } },
+		});
+	}
+
+	/// <summary>
+	/// The original machine's puzzle set, loaded when the machine starts: one board of two pieces.
+	/// </summary>
+	private static void build_puzzles()
+	{
+		GameObject board_set = new GameObject("RedBrickPuzzles");
+		create_unit_test_object<PuzzleBoardSet>(board_set, new Dictionary<string, object> { { "m_identifier", "RedBrick" } });
+		Type piece_type = typeof(PuzzleBoard).GetNestedType("Piece", System.Reflection.BindingFlags.NonPublic);
+		string[] piece_ids = { "Left", "Right" };
+		Array pieces = Array.CreateInstance(piece_type, piece_ids.Length);
+		for (int i = 0; i < piece_ids.Length; i++)
+		{
+			GameObject piece_prefab = new GameObject("Castle" + piece_ids[i]);
+			piece_prefab.AddComponent<Rigidbody>();
+			create_unit_test_object<ItemTypePuzzle>(piece_prefab, new Dictionary<string, object>
+			{
+				{ "m_system_id", PuzzleManager.ITEM_SYSTEM_IDENTIFIER },
+				{ "m_group_id", "Castle" },
+				{ "m_item_id", piece_ids[i] },
+			});
+			Resources.Register("Puzzles/Castle/" + piece_ids[i], piece_prefab);
+			object piece = System.Activator.CreateInstance(piece_type, true);
+			piece_type.GetField("ItemId").SetValue(piece, piece_ids[i]);
+			piece_type.GetField("ResourceId").SetValue(piece, new ResourceID("Puzzles/Castle/" + piece_ids[i]));
+			pieces.SetValue(piece, i);
+		}
+		add_child<PuzzleBoard>(board_set.transform, new Dictionary<string, object>
+		{
+			{ "m_identifier", "Castle" },
+			{ "m_display_name", "Castle" },
+			{ "m_pieces", pieces },
+		});
+		Resources.Register("Puzzles/RedBrick", board_set);
+		PuzzleManager puzzles = create_unit_test_object<PuzzleManager>(null, null);
+		add_child<ResourceLoader>(puzzles, new Dictionary<string, object>
+		{
+			{ "m_loader_id", "RedBrick" },
+			{ "m_resource_id", new ResourceID("Puzzles/RedBrick") },
 		});
 	}
 

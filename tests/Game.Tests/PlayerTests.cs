@@ -15,7 +15,7 @@ namespace Game.Tests
                 RedirectStandardError = true,
                 UseShellExecute = false,
             };
-            foreach (string arg in new[] { Path.Combine(System.AppContext.BaseDirectory, "Player.dll"), "--frames", "600", "--taps", taps.ToString(), "--data", DataPath })
+            foreach (string arg in new[] { Path.Combine(System.AppContext.BaseDirectory, "Player.dll"), "--frames", "1200", "--taps", taps.ToString(), "--data", DataPath })
             {
                 start.ArgumentList.Add(arg);
             }
@@ -31,15 +31,15 @@ namespace Game.Tests
         [Fact]
         public void The_game_starts_on_the_original_machine_and_each_tap_drops_a_coin_for_one_of_the_players_and_the_board_is_kept_for_the_next_start()
         {
-            string first = RunPlayer(5);
+            string first = RunPlayer(15);
             Assert.DoesNotContain("Exception", first);
             Assert.DoesNotContain("Error", first);
             Assert.Contains("----- Main init finished -----", first);
-            Assert.Contains("After 600 frames: machine RedBrick, 8 coins on the board, 35 coins to drop", first);
+            Assert.Contains("After 1200 frames: machine RedBrick, 18 coins on the board, 25 coins to drop", first);
 
             string second = RunPlayer(0);
             Assert.DoesNotContain("Exception", second);
-            Assert.Contains("After 600 frames: machine RedBrick, 8 coins on the board, 35 coins to drop", second);
+            Assert.Contains("After 1200 frames: machine RedBrick, 18 coins on the board, 25 coins to drop", second);
         }
     }
 }
