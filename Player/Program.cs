@@ -1,6 +1,7 @@
 // The host example. Unity would load the scenes and run the frames; here this program does it:
 // it sets the data folder, registers a builder for each scene ("Loading": the Loading component
-// with its loading text; "Main": the Main component), loads "Loading" and runs the frames.
+// with its loading text; "Main": Main with the managers and the machine the scene would hold, as
+// README lists them), loads "Loading", runs the frames and prints what the player would see.
 // dotnet run --project Player -- [--frames N] [--taps N] [--data FOLDER] [--development]
 // --taps: the player taps the machine's drop area that many times, one tap a second.
 using System;
