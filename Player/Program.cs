@@ -2,8 +2,9 @@
 // it sets the data folder, registers a builder for each scene ("Loading": the Loading component
 // with its loading text; "Main": Main with the managers and the machine the scene would hold, as
 // README lists them), loads "Loading", runs the frames and prints what the player would see.
-// dotnet run --project Player -- [--frames N] [--taps N] [--data FOLDER] [--development]
+// dotnet run --project Player -- [--frames N] [--taps N] [--press NAME@SECOND] [--data FOLDER] [--development]
 // --taps: the player taps the machine's drop area that many times, one tap a second.
+// --press NAME@SECOND: the player presses the button whose callback is NAME at that second.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,7 @@ public static class Program
 		int taps = 0;
 		string data_path = Path.Combine(Path.GetTempPath(), "coin-dozer-player");
 		bool development = false;
+		List<string[]> presses = new List<string[]>();
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--frames" && i + 1 < args.Length)
@@ -28,6 +30,10 @@ public static class Program
 			else if (args[i] == "--taps" && i + 1 < args.Length)
 			{
 				taps = int.Parse(args[++i]);
+			}
+			else if (args[i] == "--press" && i + 1 < args.Length)
+			{
+				presses.Add(args[++i].Split('@'));
 			}
 			else if (args[i] == "--data" && i + 1 < args.Length)
 			{
@@ -50,10 +56,19 @@ public static class Program
 			{
 				Input.AddTouch(new Vector2(Screen.width * 0.5f, Screen.height * 0.25f), TouchPhase.Began);
 			}
+			foreach (string[] press in presses)
+			{
+				if (frame == int.Parse(press[1]) * 60)
+				{
+					DefaultCallbackRegistry.Instance.call(press[0], 0, null);
+				}
+			}
 			Engine.Step();
 		}
 		Console.WriteLine(string.Format("After {0} frames: machine {1}, {2} coins on the board, {3} coins to drop",
 			frames, MachineProxy.CurrentMachineIdentifier, ItemStorage.Instance.NumCoinsOnBoard, CoinManager.Instance.PlayerCoins));
+		Console.WriteLine(string.Format("Screen {0}, {1} dialogs open, machine {2}", Menus.CurrentScreen,
+			DialogManager.Instance.NumDialogs, MachineProxy.CurrentMachine.IsPaused ? "paused" : "running"));
 		Engine.Quit();
 		return 0;
 	}
@@ -112,6 +127,45 @@ public static class Program
 		set_field(chests, "m_values", new List<GameObject> { new GameObject("RedBrickChests") });
 		create_unit_test_object<RewardedChestManager>(null, new Dictionary<string, object> { { "m_machine_reward_sets", chests } });
 		build_machine();
+		build_welcome_screen();
+	}
+
+	/// <summary>
+	/// The screen loader's entry for the Welcome screen, a dialog loaded from its prefab: the
+	/// welcome-back dialog, with its loading spinner, the tween that shows its close button and the
+	/// coins that fly in for the regen it pays.
+	/// </summary>
+	private static void build_welcome_screen()
+	{
+		GameObject prefab = new GameObject("WelcomeDialog");
+		create_unit_test_object<DialogBase>(prefab, new Dictionary<string, object>
+		{
+			{ "m_name", "WelcomeDialog" },
+			{ "m_additional_prefabs", new GameObject[0] },
+			{ "m_on_create_resource_ids", new ResourceID[0] },
+		});
+		GameObject loading_spin = new GameObject("LoadingSpin");
+		loading_spin.transform.SetParent(prefab.transform);
+		create_unit_test_object<DialogWelcomeBack>(prefab, new Dictionary<string, object>
+		{
+			{ "m_flyoff_primary_currency_reward", new ResourceID("Flyoffs/Coin") },
+			{ "m_show_help_tweens", new UITweener[0] },
+			{ "m_enable_close_tween", add_child<TweenPosition>(prefab.transform) },
+			{ "m_loading_spin", loading_spin },
+			{ "m_fly_off_start_position", prefab.transform },
+		});
+		Resources.Register("Screens/WelcomeDialog", prefab);
+		Resources.Register("Flyoffs/Coin", create_unit_test_object<FlyoffBase>(null, null).gameObject);
+
+		ResourceLoader loader = add_child<ResourceLoader>(create_unit_test_object<ScreenResourceLoader>(null, null), new Dictionary<string, object>
+		{
+			{ "m_resource_id", new ResourceID("Screens/WelcomeDialog") },
+		});
+		ScreenResourceLoader.ScreenResourceData welcome = new ScreenResourceLoader.ScreenResourceData();
+		set_field(welcome, "m_screen", ScreenType.Welcome);
+		set_field(welcome, "m_or_resource_loader", loader);
+		set_field(welcome, "m_is_dialog", true);
+		set_field(ScreenResourceLoader.Instance, "m_screen_resource_data", new[] { welcome });
 	}
 
 	/// <summary>

@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The current screen and the menu buttons. set_screen raises on_before_screen_change_event, makes
 /// the new screen current, then raises on_after_screen_change_event, each with the old and the new
-/// screen and whether the change was forced (made without its transition). The menu buttons reach
+/// screen and whether the change was forced (made without its transition). A change asked for
+/// during a change is made after it. The menu buttons reach
 /// their events through the default callback registry.
 /// </summary>
 public class Menus : MonoBehaviourSingleton<Menus>
@@ -21,6 +22,8 @@ public class Menus : MonoBehaviourSingleton<Menus>
 	public static event Action on_puzzle_and_prizes_back_button_clicked_event;
 
 	private static NamedValueInt s_current_screen = null;
+	private static ScreenType? s_next_screen = null;
+	private static bool s_next_screen_animate = true;
 	private NamedValueBool m_disable_hud_sparkles = null;
 
 	public static ScreenType CurrentScreen
@@ -78,8 +81,15 @@ public class Menus : MonoBehaviourSingleton<Menus>
 
 	public static void set_screen(ScreenType new_screen, bool animate = true)
 	{
+		if (IsScreenChanging)
+		{
+			// Asked for during a change: made once the current change is over.
+			s_next_screen = new_screen;
+			s_next_screen_animate = animate;
+			return;
+		}
 		ScreenType old_screen = CurrentScreen;
-		if (new_screen == old_screen || IsScreenChanging)
+		if (new_screen == old_screen)
 		{
 			return;
 		}
@@ -104,6 +114,12 @@ public class Menus : MonoBehaviourSingleton<Menus>
 		finally
 		{
 			IsScreenChanging = false;
+		}
+		if (s_next_screen != null)
+		{
+			ScreenType next_screen = s_next_screen.Value;
+			s_next_screen = null;
+			set_screen(next_screen, s_next_screen_animate);
 		}
 	}
 
