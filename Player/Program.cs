@@ -47,8 +47,7 @@ public static class Program
 
 		Engine.Reset(data_path);
 		Debug.isDebugBuild = development;
-		SceneManager.RegisterScene("Loading", build_loading_scene);
-		SceneManager.RegisterScene("Main", build_main_scene);
+		register_scenes();
 		SceneManager.LoadScene("Loading");
 		for (int frame = 1; frame <= frames; frame++)
 		{
@@ -73,17 +72,37 @@ public static class Program
 		return 0;
 	}
 
+	/// <summary>
+	/// The scenes of the game, each built as the scene would hold it when it loads.
+	/// </summary>
+	public static void register_scenes()
+	{
+		SceneManager.RegisterScene("Loading", build_loading_scene);
+		SceneManager.RegisterScene("Main", build_main_scene);
+	}
+
 	private static void build_loading_scene()
 	{
 		TextMesh loading_text = new GameObject("LoadingText").AddComponent<TextMesh>();
 		create_unit_test_object<Loading>(null, new Dictionary<string, object> { { "m_loading_text", loading_text } });
 	}
 
-	private static void build_main_scene()
+	public static void build_main_scene()
 	{
 		create_unit_test_object<sGame>(null, null);
 		Camera main_camera = new GameObject("Main Camera").AddComponent<Camera>();
-		create_unit_test_object<ShakeSystem>(null, new Dictionary<string, object> { { "m_camera_to_shake", main_camera } });
+		Sound.SerializableSoundData[] no_sounds = new Sound.SerializableSoundData[0];
+		create_unit_test_object<ShakeSystem>(null, new Dictionary<string, object>
+		{
+			{ "m_camera_to_shake", main_camera },
+			{ "m_no_shake_sounds", no_sounds },
+			{ "m_small_shake_sounds", no_sounds },
+			{ "m_medium_shake_sounds", no_sounds },
+			{ "m_large_shake_sounds", no_sounds },
+			{ "m_shake_tutorial_small_prompt", new TutorialPrompt { ResourceId = new ResourceID("Tutorials/ShakeSmall"), SaveKey = "Tutorial.ShakeSmall" } },
+			{ "m_shake_tutorial_med_prompt", new TutorialPrompt { ResourceId = new ResourceID("Tutorials/ShakeMedium"), SaveKey = "Tutorial.ShakeMedium" } },
+			{ "m_shake_tutorial_big_prompt", new TutorialPrompt { ResourceId = new ResourceID("Tutorials/ShakeBig"), SaveKey = "Tutorial.ShakeBig" } },
+		});
 		BoostManager boosts = create_unit_test_object<BoostManager>(null, null);
 		add_child<InstantBoostSpeedDozer>(boosts);
 		add_child<InstantBoostGiantCoinShower>(boosts);
@@ -118,6 +137,16 @@ public static class Program
 			{ "m_player_resource_type", PlayerResourceType.PremiumCurrency },
 			{ "m_name_singular", "Dozer Dollar" },
 			{ "m_name_plural", "Dozer Dollars" },
+		});
+		add_child<PlayerResource>(resources, new Dictionary<string, object>
+		{
+			{ "m_identifier", "SpinWheelSpins" },
+			{ "m_player_resource_type", PlayerResourceType.SpinWheelSpins },
+		});
+		add_child<PlayerResource>(resources, new Dictionary<string, object>
+		{
+			{ "m_identifier", "SeasonalPoints" },
+			{ "m_player_resource_type", PlayerResourceType.SeasonalPoints },
 		});
 		build_prizes();
 		build_hud();
@@ -316,6 +345,7 @@ public static class Program
 		{
 			{ "m_identifier", "RedBrick" },
 			{ "m_machine_type", MachineType.First },
+			{ "m_has_shake_meter", true },
 			{ "m_available_premium_powers", new PremiumItem[0] },
 			{ "m_mini_games", new MiniGame[0] },
 			{ "m_ordered_level_up_bonuses", new List<LevelBonus> { level_bonus } },

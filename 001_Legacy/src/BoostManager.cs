@@ -109,6 +109,14 @@ public sealed class BoostManager : MonoBehaviourSingleton<BoostManager>
         }
     }
 
+    /// <summary>
+    /// The boost with that save key prefix; null when there is none or before init.
+    /// </summary>
+    public static BoostBase get_boost(string save_key_prefix)
+    {
+        return s_array_boosts == null ? null : Array.Find(s_array_boosts, boost => boost.SaveKeyPrefix == save_key_prefix);
+    }
+
     public static TimedBoostBase[] get_timed_boosts()
     {
         return s_array_timed_boosts;

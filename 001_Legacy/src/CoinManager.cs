@@ -51,6 +51,10 @@ public class CoinManager : MonoBehaviourSingleton<CoinManager>
 			pay(coin, true);
 			return;
 		}
+		if (coin != null)
+		{
+			MonoBehaviourSingleton<ShakeSystem>.Instance.add_shake_points(coin.Value, ShakeSystem.ShakePointsTransactionType.GutterCoin);
+		}
 		remove(item);
 	}
 
@@ -84,9 +88,52 @@ public class CoinManager : MonoBehaviourSingleton<CoinManager>
 		{
 			return;
 		}
-		MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(PlayerResourceType.PrimaryCurrency, coin.Value, PlayerResourceChangeType.ItemCoin, coin.GroupId);
-		on_coin_collected_event?.Invoke(coin, coin.Value, rescued_from_gutter);
+		int coins = award_special(coin) ? 0 : coin.Value;
+		if (coins > 0)
+		{
+			MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(PlayerResourceType.PrimaryCurrency, coins, PlayerResourceChangeType.ItemCoin, coin.GroupId);
+		}
+		on_coin_collected_event?.Invoke(coin, coins, rescued_from_gutter);
 		remove(coin);
+	}
+
+	/// <summary>
+	/// Gives what a special coin is for, in place of its coins: an XP coin its XP (its item id), the
+	/// Dollar, spin-wheel and seasonal coins their Value in their resource, the slots chip a slot spin,
+	/// the scratch-off coin scratch-off points, a boost coin its boost (the boost's save key prefix is
+	/// its group). False for a coin that pays coins.
+	/// </summary>
+	private bool award_special(Coin coin)
+	{
+		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+		switch (coin.GroupId)
+		{
+			case Coin.XP_GROUP_ID:
+				MonoBehaviourSingleton<Progression>.Instance.add_xp(int.Parse(coin.ItemId), false);
+				return true;
+			case "Dollar":
+				resources.add_amount(PlayerResourceType.PremiumCurrency, coin.Value, PlayerResourceChangeType.ItemCoin, coin.GroupId);
+				return true;
+			case "SpinWheel":
+				resources.add_amount(PlayerResourceType.SpinWheelSpins, coin.Value, PlayerResourceChangeType.ItemCoin, coin.GroupId);
+				return true;
+			case "Seasonal":
+				resources.add_amount(PlayerResourceType.SeasonalPoints, coin.Value, PlayerResourceChangeType.ItemCoin, coin.GroupId);
+				return true;
+			case "Slots":
+				MonoBehaviourSingleton<MiniGameManager>.Instance.award_mini_game_consumable(MachineCasino.SLOT_GAME_NAME, coin.Value);
+				MonoBehaviourSingleton<MiniGameManager>.Instance.activate_mini_game(MachineCasino.SLOT_GAME_NAME);
+				return true;
+			case "ScratchOff":
+				MonoBehaviourSingleton<ScratchOffManager>.Instance.add_points(coin.Value);
+				return true;
+		}
+		BoostBase boost = BoostManager.get_boost(coin.GroupId);
+		if (boost != null)
+		{
+			boost.trigger();
+		}
+		return boost != null;
 	}
 
 	private void remove(ItemCollectable item)

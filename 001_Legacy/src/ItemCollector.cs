@@ -50,6 +50,11 @@ public class ItemCollector : Singleton<ItemCollector>
 		{
 			item_interface.gutter(item);
 		}
+		ItemTypePrize prize = item as ItemTypePrize;
+		if (prize != null)
+		{
+			MonoBehaviourSingleton<ShakeSystem>.Instance.add_shake_points(prize.SellValue, ShakeSystem.ShakePointsTransactionType.GutterPrize);
+		}
 		on_item_guttered_event?.Invoke(item);
 	}
 

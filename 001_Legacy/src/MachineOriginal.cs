@@ -45,6 +45,7 @@ public class MachineOriginal : Machine
         m_coin_list.Add(m_instant_boost_giant_coin_shower_prefab);
         m_coin_list.Add(m_instant_boost_mega_push_with_coin_wave_prefab);
         m_coin_list.Add(m_instant_boost_jackpot_sequence_prefab);
+        m_coin_list.AddRange(m_special_coin_types);
         // Scratch-off resources are loaded here and unloaded in shutdown, so the two must stay
         // paired.
         ResourceLoader resourceLoader = ResourceLoader.get_loader_from_id(m_scratch_off_mini_game_resource_id);

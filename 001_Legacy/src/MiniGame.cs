@@ -9,6 +9,8 @@ using UnityEngine;
 public class MiniGame : MonoBehaviour
 {
 	public static event Action<int> on_consumables_gained_event;
+	/// <summary>The name of the game started with a consumable.</summary>
+	public static event Action<string> on_game_started_event;
 
 	[SerializeField]
 	private string m_name = string.Empty;
@@ -52,6 +54,7 @@ public class MiniGame : MonoBehaviour
 	{
 		IsShowing = true;
 		gameObject.SetActive(true);
+		on_game_started_event?.Invoke(m_name);
 	}
 
 	public virtual void hide_game()

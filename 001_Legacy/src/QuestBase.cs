@@ -118,6 +118,18 @@ public class QuestBase
 			case QuestType.CollectCraftingKeys:
 				KeySpawnManager.on_key_collected_event += key => add_progress(1);
 				break;
+			case QuestType.Boost:
+				CoinManager.on_coin_collected_event += (coin, value, rescued) => add_progress(BoostManager.get_boost(coin.GroupId) != null ? 1 : 0);
+				break;
+			case QuestType.SpinSlotMachine:
+				MiniGame.on_game_started_event += name => add_progress(name == MachineCasino.SLOT_GAME_NAME ? 1 : 0);
+				break;
+			case QuestType.CollectGhostCoins:
+				CoinManager.on_coin_collected_event += (coin, value, rescued) => add_progress(coin.GroupId == "Ghost" ? 1 : 0);
+				break;
+			case QuestType.CollectScratchOffCoins:
+				CoinManager.on_coin_collected_event += (coin, value, rescued) => add_progress(coin.GroupId == "ScratchOff" ? 1 : 0);
+				break;
 			default:
 				Debug.LogWarning("QuestBase: nothing counts toward a " + QuestType + " quest here; it can only be finished at once");
 				break;

@@ -13,6 +13,8 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 	public static event Action<bool> on_scratch_off_played_event;
 	/// <summary>The reward tier of the chest.</summary>
 	public static event Action<int> on_scratch_off_chest_collected_event;
+	/// <summary>The scratch-off coins collected.</summary>
+	public static event Action<int> on_scratch_off_coins_collected_event;
 
 	public static bool IsGameShowing { get; private set; }
 
@@ -60,6 +62,21 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 		}
 		IsGameShowing = true;
 		on_scratch_off_played_event?.Invoke(new_game);
+	}
+
+	/// <summary>
+	/// A scratch-off coin collected adds its points to the game in progress and opens the game, a
+	/// new one when no points were left from before.
+	/// </summary>
+	public void add_points(int points)
+	{
+		int previous_points = CurrentPointsEarned;
+		SaveSystemHelper.set_int(POINTS_EARNED_SAVE_KEY, previous_points + points);
+		on_scratch_off_coins_collected_event?.Invoke(1);
+		if (!IsGameShowing)
+		{
+			show_game(previous_points == 0);
+		}
 	}
 
 	/// <summary>

@@ -249,6 +249,7 @@ public static class Statistics
         {
             ScratchOffManager.on_scratch_off_played_event += on_scratch_off_played_listener;
             ScratchOffManager.on_scratch_off_chest_collected_event += on_scratch_off_chest_collected_listener;
+            ScratchOffManager.on_scratch_off_coins_collected_event += on_scratch_off_coins_collected_listener;
         }
 
         // Full moon purchases are counted only on this platform, which matches the platform check

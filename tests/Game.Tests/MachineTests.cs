@@ -31,7 +31,7 @@ namespace Game.Tests
             return game;
         }
 
-        private static void AddReward<T>(GameObject slots, string identifier, int amount, float weight) where T : RewardBase
+        internal static void AddReward<T>(GameObject slots, string identifier, int amount, float weight) where T : RewardBase
         {
             GameObject reward = new GameObject(identifier);
             reward.transform.SetParent(slots.transform);
