@@ -211,6 +211,7 @@ public static class Program
 		for (int i = 0; i < colours.Length; i++)
 		{
 			GameObject prefab = new GameObject("Bear" + colours[i]);
+			prefab.tag = "Trinket";
 			prefab.AddComponent<Rigidbody>();
 			prizes[i] = create_unit_test_object<ItemTypePrize>(prefab, new Dictionary<string, object>
 			{

@@ -6,7 +6,8 @@ using UnityEngine;
 /// The player's permanent bonuses (coin regen limit and rates, wall time, special coin chances, XP,
 /// key chances...). Each has a level, saved, and a value for each level (the last one holds past
 /// the end); a regen rate bonus is the seconds taken off the base rate. A chance bonus rolls with
-/// get_random_chance.
+/// get_random_chance. A prize line's bonus (the bonus named by its bonus identifier) is at the
+/// line's tier.
 /// </summary>
 public class BonusSystem : MonoBehaviourSingleton<BonusSystem>
 {
@@ -18,6 +19,7 @@ public class BonusSystem : MonoBehaviourSingleton<BonusSystem>
 		string Name { get; }
 		int Level { get; }
 		void load();
+		void set_level(int level);
 	}
 
 	/// <summary>
@@ -159,6 +161,20 @@ public class BonusSystem : MonoBehaviourSingleton<BonusSystem>
 		RareKeySpawnChance = add(new Bonus<float>("RareKeySpawnChance", 0f, 1f, 2f, 3f));
 		SuperRareKeySpawnChance = add(new Bonus<float>("SuperRareKeySpawnChance", 0f, 0.5f, 1f, 1.5f));
 		ChipStackSize = add(new ChipStackSizeData("ChipStackSize", 1, 2, 3));
+		Collection.on_apply_collection_bonus_event -= on_apply_collection_bonus_listener;
+		Collection.on_apply_collection_bonus_event += on_apply_collection_bonus_listener;
+	}
+
+	/// <summary>
+	/// A prize line's bonus is at the line's tier.
+	/// </summary>
+	private void on_apply_collection_bonus_listener(string bonus_identifier, int tier)
+	{
+		IBonus bonus = get_bonus(bonus_identifier);
+		if (bonus != null)
+		{
+			bonus.set_level(tier);
+		}
 	}
 
 	/// <summary>

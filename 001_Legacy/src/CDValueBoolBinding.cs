@@ -23,9 +23,9 @@ public class CDValueBoolBinding : MonoBehaviour, IDialogCallbacks
 
 	ICDNamedValueRegistry m_value_registry;
 	
-	SmartValue<bool> m_trigger_value_bool = null;
-	SmartValue<int> m_trigger_value_int = null;
-	SmartValue<float> m_trigger_value_float = null;
+	NamedValueBool m_trigger_value_bool = null;
+	NamedValueInt m_trigger_value_int = null;
+	NamedValueFloat m_trigger_value_float = null;
 
 	float m_float_param = 0;
 	bool m_param_has_been_set = false;
@@ -132,7 +132,7 @@ public class CDValueBoolBinding : MonoBehaviour, IDialogCallbacks
 		return true;
 	}
 
-	void on_value_changed_listener_bool(SmartValue<bool> value_in)
+	void on_value_changed_listener_bool(CDNamedValue value_in)
 	{
 		if (value_in != null)
 		{
@@ -140,12 +140,12 @@ public class CDValueBoolBinding : MonoBehaviour, IDialogCallbacks
 		}
 	}
 	
-	void on_value_disconnect_listener_bool(SmartValue<bool> value_in)
+	void on_value_disconnect_listener_bool(CDNamedValue value_in)
 	{
 		disconnect_trigger();
 	}
 	
-	void on_value_changed_listener_int(SmartValue<int> value_in)
+	void on_value_changed_listener_int(CDNamedValue value_in)
 	{
 		if (value_in != null)
 		{
@@ -153,12 +153,12 @@ public class CDValueBoolBinding : MonoBehaviour, IDialogCallbacks
 		}
 	}
 	
-	void on_value_disconnect_listener_int(SmartValue<int> value_in)
+	void on_value_disconnect_listener_int(CDNamedValue value_in)
 	{
 		disconnect_trigger();
 	}
 	
-	void on_value_changed_listener_float(SmartValue<float> value_in)
+	void on_value_changed_listener_float(CDNamedValue value_in)
 	{
 		if (value_in != null)
 		{
@@ -166,7 +166,7 @@ public class CDValueBoolBinding : MonoBehaviour, IDialogCallbacks
 		}
 	}
 	
-	void on_value_disconnect_listener_float(SmartValue<float> value_in)
+	void on_value_disconnect_listener_float(CDNamedValue value_in)
 	{
 		disconnect_trigger();
 	}
@@ -304,9 +304,9 @@ public class CDValueBoolBinding : MonoBehaviour, IDialogCallbacks
 		{
 			CDNamedValue named_value = m_value_registry.get_named_value(m_named_value);
 
-			SmartValue<bool> bool_value = named_value as SmartValue<bool>;
-			SmartValue<int> int_value = named_value as SmartValue<int>;
-			SmartValue<float> float_value = named_value as SmartValue<float>;
+			NamedValueBool bool_value = named_value as NamedValueBool;
+			NamedValueInt int_value = named_value as NamedValueInt;
+			NamedValueFloat float_value = named_value as NamedValueFloat;
 			if (named_value != null)
 			{
 				// We found a value, hook up to it

@@ -11,7 +11,7 @@ public class CDValueColorBinding : MonoBehaviour
 	ICDNamedValueRegistry m_value_registry;
 
 	UIWidget m_cached_ui_widget = null;
-	SmartValue<CDComparableColor> m_color_value = null;
+	NamedValue<CDComparableColor> m_color_value = null;
 	
 	[Conditional("UNITY_EDITOR")]
 	void validity_checks ()
@@ -47,12 +47,12 @@ public class CDValueColorBinding : MonoBehaviour
 		return true;
 	}
 
-	void on_color_value_changed_listener(SmartValue<CDComparableColor> value_in)
+	void on_color_value_changed_listener(CDNamedValue value_in)
 	{
 		set_color();
 	}
 	
-	void on_color_value_disconnect_listener(SmartValue<CDComparableColor> value_in)
+	void on_color_value_disconnect_listener(CDNamedValue value_in)
 	{
 		// Unsubscribes from the passed value, so the next Update can look the named value up and
 		// connect again.
@@ -89,7 +89,7 @@ public class CDValueColorBinding : MonoBehaviour
 		
 		CDNamedValue named_value = m_value_registry.get_named_value(m_named_value);
 		
-		m_color_value = named_value as SmartValue<CDComparableColor>;
+		m_color_value = named_value as NamedValue<CDComparableColor>;
 		if (m_color_value != null)
 		{
 			m_color_value.on_changed_event += on_color_value_changed_listener;

@@ -180,9 +180,10 @@ public class DialogManager : MonoBehaviourSingleton<DialogManager>
 
 	public void close_all_dialogs()
 	{
-		for (DialogBase top = get_dialog(0); top != null && !top.IsClosing; top = get_dialog(0))
+		// A closing dialog stays listed until it is destroyed, so every listed one is asked.
+		for (int i = 0; i < NumDialogs; i++)
 		{
-			close(top.gameObject);
+			close(get_dialog(i).gameObject);
 		}
 	}
 

@@ -60,12 +60,16 @@ public class UIScrollableBase : MonoBehaviour
 		m_widgets.Clear();
 		if (m_widget_prefab != null)
 		{
-			foreach (ISortable entry in m_data)
+			// Each widget wakes with its own identifier: the prefab's, numbered by its row.
+			string identifier = m_widget_prefab.Identifier;
+			for (int i = 0; i < m_data.Length; i++)
 			{
+				m_widget_prefab.Identifier = identifier + i;
 				WidgetScrollable widget = Instantiate(m_widget_prefab, m_widget_parent, false);
-				widget.populate(entry);
+				widget.populate(m_data[i]);
 				m_widgets.Add(widget);
 			}
+			m_widget_prefab.Identifier = identifier;
 		}
 		DirtyCounter = m_widgets.Count;
 		snap_to_index(ScrollIndex);

@@ -32,11 +32,11 @@ namespace Game.Tests
         }
 
         /// <summary>The coins fall into the detector's trigger; the next frame handles them.</summary>
-        internal static void Fall<T>(params Coin[] coins) where T : MonoBehaviour
+        internal static void Fall<T>(params ItemCollectable[] coins) where T : MonoBehaviour
         {
             GameObject detector = new GameObject(typeof(T).Name);
             detector.AddComponent<T>();
-            foreach (Coin coin in coins)
+            foreach (ItemCollectable coin in coins)
             {
                 Collider collider = coin.GetComponent<Collider>() ?? coin.gameObject.AddComponent<BoxCollider>();
                 detector.SendMessage("OnTriggerEnter", collider, SendMessageOptions.RequireReceiver);

@@ -107,6 +107,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Closing_all_dialogs_closes_every_open_one()
+        {
+            RegisterDialog("Dialogs/Shop", "Shop", true);
+            RegisterDialog("Dialogs/Confirm", "Confirm", false);
+            DialogManager manager = MonoBehaviourSingleton<DialogManager>.Instance;
+            manager.open_from_id(new ResourceID("Dialogs/Shop"));
+            manager.open_from_id(new ResourceID("Dialogs/Confirm"));
+
+            manager.close_all_dialogs();
+            Engine.RunSeconds(1f);
+            Assert.Equal(0, manager.NumDialogs);
+        }
+
+        [Fact]
         public void The_older_resource_ids_reach_their_dialog_through_the_legacy_paths()
         {
             RegisterDialog("Dialogs/VideoNotReadyDialog", "VideoNotReady", false);
@@ -254,21 +268,33 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A_color_binding_follows_the_named_color_it_is_bound_to()
+        public void A_bool_binding_follows_the_value_menus_publishes()
         {
-            SmartValue<ComparableColor> prize_color = new SmartValue<ComparableColor>("BindingTests.PrizeColor");
-            NamedValueRegistry.Root.register_value(prize_color.Name, prize_color);
-            CDValueColorBinding binding = create_unit_test_object<CDValueColorBinding>(null, new Dictionary<string, object> { { "m_named_value", "BindingTests.PrizeColor" } });
+            Menus.Instance.init();
+            CDValueBoolBinding binding = create_unit_test_object<CDValueBoolBinding>(null, new Dictionary<string, object> { { "m_named_value", "Menus.DisableHUDSparkles" } });
+            Engine.Step();
+            Assert.False(binding.calc_parameter_state());
+
+            Menus.Instance.DisableHUDSparkles = true;
+            Assert.True(binding.calc_parameter_state());
+        }
+
+        [Fact]
+        public void A_color_binding_follows_the_ui_override_color_it_is_bound_to()
+        {
+            UIOverrideManager.Instance.set_color("Shop", "Title", Color.black);
+            NamedValueBase prize_color = UIOverrideManager.Instance.get_named_value("Shop", UIOverrideManager.UIOverrideType.Color, "Title");
+            CDValueColorBinding binding = create_unit_test_object<CDValueColorBinding>(null, new Dictionary<string, object> { { "m_named_value", "UIOverride.Shop.Color.Title" } });
             UIWidget widget = binding.GetComponent<UIWidget>();
-            widget.color = Color.black;
+            widget.color = Color.white;
 
             Engine.Step();
-            Assert.Equal(Color.white, widget.color);
-            prize_color.Value = new ComparableColor(Color.red);
+            Assert.Equal(Color.black, widget.color);
+            UIOverrideManager.Instance.set_color("Shop", "Title", Color.red);
             Assert.Equal(Color.red, widget.color);
 
             prize_color.disconnect();
-            prize_color.Value = new ComparableColor(Color.blue);
+            UIOverrideManager.Instance.set_color("Shop", "Title", Color.blue);
             Assert.Equal(Color.red, widget.color);
         }
     }
