@@ -2,10 +2,11 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The coin system's part of the board: a coin pushed off the front pays its value in coins and
-/// is announced (on_coin_collected_event); a coin lost in the gutter may be saved by the
-/// save-from-gutter bonus and then pays as if collected. Coins are made by the current machine.
-/// The player's coins are published as "CoinManager.PlayerCoins".
+/// The coin system's part of the board: a coin pushed off the front pays its value in coins, or a
+/// special coin what it is for, and is announced (on_coin_collected_event); a coin lost in the
+/// gutter may be saved by the save-from-gutter bonus and then pays as if collected, else it earns
+/// its value in shake points. Coins are made by the current machine. The player's coins are
+/// published as "CoinManager.PlayerCoins", and each rise of them is announced (on_coins_added_event).
 /// </summary>
 public class CoinManager : MonoBehaviourSingleton<CoinManager>
 {
@@ -74,7 +75,6 @@ public class CoinManager : MonoBehaviourSingleton<CoinManager>
 	public void add_coin_to_player(int amount, PlayerResourceChangeSource source)
 	{
 		MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(PlayerResourceType.PrimaryCurrency, amount, source);
-		on_coins_added_event?.Invoke(PlayerCoins, amount, source);
 	}
 
 	public void add_gift_coin_to_player(int amount)
@@ -151,6 +151,10 @@ public class CoinManager : MonoBehaviourSingleton<CoinManager>
 		if (resource_type == PlayerResourceType.PrimaryCurrency)
 		{
 			m_player_coins.Value = amount;
+			if (delta > 0)
+			{
+				on_coins_added_event?.Invoke(amount, delta, change_type);
+			}
 		}
 	}
 }

@@ -133,6 +133,7 @@ public class Main : MonoBehaviourSingleton<Main> {
         // Resources must be setup before machine.
         PlayerResourceManager.Instance.init();
         PremiumCurrencyUI.Instance.init();
+        DozerDollarManager.Instance.init();
         Statistics.init();
         RegenManager.Instance.init();
         RegenManagerUI.Instance.init();

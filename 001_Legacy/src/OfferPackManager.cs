@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The special offer packs (the OfferPackBase children). It keeps the current pack: a running pack
 /// stays until its time runs out, then the first enabled pack whose requirements are met is
-/// activated, at most one newly activated pack per session. Buying the current pack's offer awards
+/// activated, at most one newly activated pack per session; with none, the default sale pack is
+/// current while the shop sale runs. Buying the current pack's offer awards
 /// the pack. A seasonal event may add its own currency to the packs (SecondaryCurrencyType).
 /// </summary>
 public class OfferPackManager : MonoBehaviourSingleton<OfferPackManager>
@@ -86,22 +87,37 @@ public class OfferPackManager : MonoBehaviourSingleton<OfferPackManager>
 			return;
 		}
 		m_seconds_to_next_check = SECONDS_BETWEEN_CHECKS;
-		if (CurrentPack != null && CurrentPack.IsOfferActive && CurrentPack.IsTimerExpired)
+		bool is_sale_active = MonoBehaviourSingleton<ShopSaleManager>.Instance.IsAnySaleActive;
+		if (CurrentPack is DefaultSalePack)
+		{
+			// The default sale pack runs as long as the shop sale.
+			if (!is_sale_active)
+			{
+				CurrentPack.IsOfferActive = false;
+				CurrentPack = null;
+			}
+		}
+		else if (CurrentPack != null && CurrentPack.IsOfferActive && CurrentPack.IsTimerExpired)
 		{
 			CurrentPack.deactivate();
 			CurrentPack.save();
 		}
-		if (IsOfferActive || ActivatedOfferThisSession != null)
+		if (IsOfferActive)
 		{
 			return;
 		}
-		OfferPackBase next = Array.Find(Packs, x => x.IsEnabled && x.IsActivationRequirementMet);
+		OfferPackBase next = ActivatedOfferThisSession == null ? Array.Find(Packs, x => x.IsEnabled && x.IsActivationRequirementMet) : null;
 		if (next != null)
 		{
 			next.activate();
 			next.save();
 			CurrentPack = next;
 			ActivatedOfferThisSession = next;
+		}
+		else if (is_sale_active && Array.Exists(Packs, x => x is DefaultSalePack))
+		{
+			CurrentPack = Array.Find(Packs, x => x is DefaultSalePack);
+			CurrentPack.IsOfferActive = true;
 		}
 	}
 

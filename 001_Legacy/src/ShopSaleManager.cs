@@ -38,7 +38,7 @@ public class ShopSaleManager : MonoBehaviourSingleton<ShopSaleManager>
 
 	public bool IsAnySaleActive
 	{
-		get { return DateTime.Now < m_discount_sale_end_date; }
+		get { return DateTime.Now < m_discount_sale_end_date || IsThemedSaleActive; }
 	}
 
 	public SeasonalContentThemeType ThemedSaleTheme

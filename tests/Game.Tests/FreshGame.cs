@@ -38,11 +38,17 @@ namespace Game.Tests
 
         /// <summary>
         /// In the body: the Loading scene loads and the game runs its first seconds. The Main scene
-        /// holds what the Player's holds, and what the test adds to it.
+        /// holds what the Player's holds, and what the test adds to it; the A/B variables take the
+        /// overrides given (the game's own override file). A start on the data folder of an earlier
+        /// one continues its saved game.
         /// </summary>
-        public static void StartGame(Action main_scene_content = null, float seconds = 3f)
+        public static void StartGame(Action main_scene_content = null, float seconds = 3f, string ab_variable_overrides = null, string data_path = null)
         {
-            Engine.Reset(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+            Engine.Reset(data_path ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+            if (ab_variable_overrides != null)
+            {
+                File.WriteAllText(Path.Combine(Application.persistentDataPath, ABVariableFileOverrides.OVERRIDES_FILE_NAME), ab_variable_overrides);
+            }
             Program.register_scenes();
             if (main_scene_content != null)
             {

@@ -1,9 +1,13 @@
-// Stand-in for the ad mediation SDK (AdSystem with its adapter interfaces and reward record). There
-// is no ad network here: no ad is ever loaded, so nothing is cached, a show request raises its
-// failed event at once, no reward is granted, no banner is drawn, and quitting through the exit ad
-// just quits.
+// Stand-in for the ad mediation SDK (AdSystem with its adapter interfaces and reward record). At
+// initialize it creates and initializes the app's adapters (every AdWrapperBase class beside it)
+// and answers cache, has-cached and show calls through them. There is no ad network here, so the
+// adapters never hold an ad: a show request raises its failed event at once, no reward is granted,
+// no banner is drawn, and quitting through the exit ad just quits. The profile the app requests is
+// kept: under a ".NoAds" profile no interstitial or banner is asked for or shown.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Loader;
 using UnityEngine;
 
 public delegate void RewardEventHandler(ref RewardInfo info);
@@ -51,35 +55,91 @@ public class AdSystem : MonoBehaviour
     public static bool DebugFailIncentivized;
     public static string quit_interstitial_placement;
 
-    // Setting up, choosing the networks and asking for ads in advance: there is no network to ask.
-    public static void initialize() { }
+    private const string NO_ADS_PROFILE_SUFFIX = ".NoAds";
+    private const int BANNER_REFRESH_SECONDS = 30;
 
-    public static void request_profile(string profile) { }
+    private static readonly List<AdWrapperBase> s_adapters = new List<AdWrapperBase>();
 
-    public static void cache_interstitial(string placement) { }
+    /// <summary>The ad profile the app asked for last.</summary>
+    public static string Profile { get; private set; } = string.Empty;
+
+    private static bool AreAdsRemoved { get { return Profile.EndsWith(NO_ADS_PROFILE_SUFFIX); } }
+
+    /// <summary>Creates and initializes the app's adapters, once.</summary>
+    public static void initialize()
+    {
+        if (s_adapters.Count > 0) return;
+        foreach (Assembly assembly in AssemblyLoadContext.GetLoadContext(typeof(AdSystem).Assembly).Assemblies)
+        {
+            if (Array.Exists(assembly.GetReferencedAssemblies(), name => name.Name == typeof(AdSystem).Assembly.GetName().Name))
+            {
+                foreach (Type type in assembly.GetTypes())
+                {
+                    if (!type.IsAbstract && typeof(AdWrapperBase).IsAssignableFrom(type)) s_adapters.Add((AdWrapperBase)Activator.CreateInstance(type));
+                }
+            }
+        }
+        foreach (AdWrapperBase adapter in s_adapters) adapter.initialize(PROVIDER);
+    }
+
+    public static void request_profile(string profile) { Profile = profile ?? string.Empty; }
+
+    public static void cache_interstitial(string placement)
+    {
+        if (AreAdsRemoved) return;
+        foreach (IInterstitial adapter in adapters<IInterstitial>()) adapter.cache(placement, placement);
+    }
 
     public static bool is_interstitial_active() { return false; }
 
-    public static bool has_cached_incentivized(string placement) { return false; }
+    public static bool has_cached_incentivized(string placement)
+    {
+        return adapters<IIncentivized>().Exists(adapter => adapter.has_cached(placement));
+    }
 
     public static void show_interstitial(string placement, Dictionary<string, string> content)
     {
-        OnInterstitialFailedEvent?.Invoke(PROVIDER, placement);
+        if (AreAdsRemoved) return;
+        IInterstitial cached = adapters<IInterstitial>().Find(adapter => adapter.has_cached(placement));
+        if (cached != null) cached.show(placement, placement);
+        else OnInterstitialFailedEvent?.Invoke(PROVIDER, placement);
     }
 
     public static void show_incentivized(string placement, Dictionary<string, string> data)
     {
-        OnIncentivizedFailedEvent?.Invoke(PROVIDER, placement);
+        IIncentivized cached = adapters<IIncentivized>().Find(adapter => adapter.has_cached(placement));
+        if (cached != null) cached.show(placement, placement);
+        else OnIncentivizedFailedEvent?.Invoke(PROVIDER, placement);
     }
 
-    // Banners: nothing is drawn.
-    public static void enable_banner(string placement, string parameters) { }
+    // Banners: the adapters are asked for them (nothing is drawn), unless ads are removed.
+    public static void enable_banner(string placement, string parameters)
+    {
+        if (AreAdsRemoved) return;
+        foreach (IBanner adapter in adapters<IBanner>()) adapter.enable(BANNER_REFRESH_SECONDS, AdSystemBannerPosition.Bottom, parameters);
+    }
 
-    public static void show_banner() { }
+    public static void show_banner()
+    {
+        if (AreAdsRemoved) return;
+        foreach (IBanner adapter in adapters<IBanner>()) adapter.show();
+    }
 
-    public static void hide_banner() { }
+    public static void hide_banner()
+    {
+        foreach (IBanner adapter in adapters<IBanner>()) adapter.hide();
+    }
 
-    public static void next_banner() { }
+    public static void next_banner()
+    {
+        if (AreAdsRemoved) return;
+        foreach (IBanner adapter in adapters<IBanner>()) adapter.next();
+    }
+
+    private static List<T> adapters<T>() where T : class
+    {
+        return s_adapters.FindAll(adapter => adapter is T).ConvertAll(adapter => adapter as T);
+    }
 
     /// <summary>No exit ad can show, so the app quits at once.</summary>
     public static void quit_game() { Application.Quit(); }
