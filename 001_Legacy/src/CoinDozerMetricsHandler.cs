@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The game's own metrics: where the player stands (level, XP, coins, premium currency, machine),
-/// sent with each level up and attached to ad requests and feedback as "ProgressionSnapshot".
+/// sent with each level up (whose level the metrics heartbeat also reports) and attached to ad
+/// requests and feedback as "ProgressionSnapshot".
 /// </summary>
 public class CoinDozerMetricsHandler : Singleton<CoinDozerMetricsHandler>
 {
@@ -32,5 +33,6 @@ public class CoinDozerMetricsHandler : Singleton<CoinDozerMetricsHandler>
 	private void on_level_change_listener(int current_level, int previous_level)
 	{
 		Metrics.track_event(new MetricEventData("LevelUp", "Progression", build_progression_snapshot()));
+		MetricsHeartbeat.Instance.set_progression_level(current_level);
 	}
 }

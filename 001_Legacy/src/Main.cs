@@ -181,6 +181,7 @@ public class Main : MonoBehaviourSingleton<Main> {
         CoinEffectPrizeBox.Instance.init();
         CraftingManager.Instance.init();
         ShakeSystem.Instance.init();
+        Leaderboards.Instance.initialize();
         setup_machine();
 
         // Show player interaction after machine setup to prevent premature dialogs from appearing

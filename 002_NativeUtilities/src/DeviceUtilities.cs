@@ -3,7 +3,8 @@ using CoreTech.NativeUtilities;
 using Device;
 
 /// <summary>
-/// The game's side of the native device layer: runtime permissions, and the advertising and vendor ids.
+/// The game's side of the native device layer: runtime permissions, and the advertising and vendor
+/// ids. The plug-in answers through the callback objects handed to it (AndroidPluginCallback).
 /// </summary>
 public static class DeviceUtilities {
 
@@ -18,8 +19,10 @@ public static class DeviceUtilities {
 		add {
 			s_on_advertiser_id_obtained += value;
 			if (AdvertiserID == null) {
-				AdvertiserID = AndroidDevice.AdvertisingId;
-				s_on_advertiser_id_obtained(AdvertiserID);
+				AndroidDevice.request_advertising_id(new AndroidActionStringCallback(id => {
+					AdvertiserID = id;
+					s_on_advertiser_id_obtained(AdvertiserID);
+				}));
 			}
 			else {
 				value(AdvertiserID);
@@ -47,6 +50,8 @@ public static class DeviceUtilities {
 			NativeUtilitiesCallbackManager.on_request_permissions_result((int)permission, true);
 			return;
 		}
-		AndroidDevice.request_permission(AndroidPermissions.get_permission(permission), (int)permission, NativeUtilitiesCallbackManager.on_request_permissions_result);
+		AndroidDevice.request_permission(AndroidPermissions.get_permission(permission),
+			new AndroidActionCallback(() => NativeUtilitiesCallbackManager.on_request_permissions_result((int)permission, true)),
+			new AndroidActionCallback(() => NativeUtilitiesCallbackManager.on_request_permissions_result((int)permission, false)));
 	}
 }

@@ -40,10 +40,21 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-    /// <summary>Stand-in for Unity's bridge to a Java interface: there is no Java VM here, so no call arrives.</summary>
+    /// <summary>
+    /// Stand-in for Unity's bridge to a Java interface: there is no Java VM here, so the calls come
+    /// from the native plug-in stand-ins, through Invoke, as Java's would.
+    /// </summary>
     public class AndroidJavaProxy
     {
         public readonly string javaInterfaceName;
         public AndroidJavaProxy(string java_interface) { javaInterfaceName = java_interface; }
+
+        /// <summary>A call from the Java side: the proxy's method of that name runs with the arguments.</summary>
+        public virtual object Invoke(string methodName, object[] args)
+        {
+            Type[] types = Array.ConvertAll(args, arg => arg.GetType());
+            System.Reflection.MethodInfo method = GetType().GetMethod(methodName, types);
+            return method == null ? null : method.Invoke(this, args);
+        }
     }
 }

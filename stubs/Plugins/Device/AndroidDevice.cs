@@ -1,5 +1,6 @@
 // Stand-in for the Android device under the game's native-utilities plug-in: its runtime permissions,
-// its ids and its local notifications. There is no Android here: a permission request is answered at once from this device's
+// its ids and its local notifications. The plug-in answers through the callback objects the game
+// hands it (AndroidJavaProxy), as Java calls them. There is no Android here: a permission request is answered at once from this device's
 // settings (the user declines unless the host or a test says otherwise), and the advertising and
 // vendor ids are made once and kept in the data folder, like an installed app's. Local notifications
 // are kept as scheduled; none is ever shown, so the app is opened from one only when the host or a
@@ -28,13 +29,19 @@ namespace Device
             return s_granted.Contains(manifest_permission);
         }
 
-        /// <summary>Shows the permission dialog; the answer comes back with the request's code.</summary>
-        public static void request_permission(string manifest_permission, int request_code, Action<int, bool> on_result)
+        /// <summary>Shows the permission dialog; the plug-in calls back on_granted or on_denied (invoke, with no argument).</summary>
+        public static void request_permission(string manifest_permission, AndroidJavaProxy on_granted, AndroidJavaProxy on_denied)
         {
             RequestedPermissions.Add(manifest_permission);
             bool granted = UserGrantsRequests;
             if (granted) s_granted.Add(manifest_permission);
-            on_result(request_code, granted);
+            (granted ? on_granted : on_denied).Invoke("invoke", new object[0]);
+        }
+
+        /// <summary>Looks up the advertising id; the plug-in calls back on_obtained (invoke, with the id).</summary>
+        public static void request_advertising_id(AndroidJavaProxy on_obtained)
+        {
+            on_obtained.Invoke("invoke", new object[] { AdvertisingId });
         }
 
         /// <summary>The local notifications scheduled and not cancelled, as the plug-in's JSON.</summary>

@@ -1,6 +1,6 @@
-// Stand-in for the Google Play Games sign-in service and the achievements shown through it. There
-// is no service here: the player is never signed in, so a login is refused (no login completes)
-// and there are no achievements to show.
+// Stand-in for the Google Play Games sign-in service and the achievements and leaderboards shown
+// through it. There is no service here: the player is never signed in, so a login is refused (no
+// login completes), a score post is refused and there are no achievements or leaderboards to show.
 using System;
 using UnityEngine;
 
@@ -15,6 +15,21 @@ public class GCGooglePlayGamesManager
     public void login(bool show_ui) { Debug.Log("Google Play Games: sign-in is not available"); }
 
     public void logout() { }
+
+    public const string NOT_SIGNED_IN = "Not signed in to Google Play Games";
+
+    /// <summary>Posts a score to a leaderboard; on_result gets whether it was taken, and else why.</summary>
+    public void submit_score(string leaderboard_id, long score, Action<bool, string> on_result)
+    {
+        on_result(false, NOT_SIGNED_IN);
+    }
+
+    /// <summary>Shows the leaderboard (all of them for none); false when it can't be shown.</summary>
+    public bool show_leaderboard_ui(string leaderboard_id)
+    {
+        Debug.Log("Google Play Games: leaderboards can't be shown, " + NOT_SIGNED_IN);
+        return false;
+    }
 }
 
 public class AchievementsManager

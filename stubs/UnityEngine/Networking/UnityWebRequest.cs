@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: UnityWebRequest, a real HTTP request. The request is sent when the
 // game asks; the coroutine that yields SendWebRequest goes on once the answer (or a network error)
-// has come.
+// has come. Not a Unity API: RedirectPort, which sends every request to this machine on that port
+// (with the path and query the game names), whatever host the game names.
 using System.Net.Http;
 
 namespace UnityEngine.Networking
@@ -27,6 +28,9 @@ namespace UnityEngine.Networking
     {
         private static readonly HttpClient s_client = new HttpClient();
 
+        /// <summary>Not a Unity API: the port on this machine that every request goes to.</summary>
+        public static int RedirectPort { get; set; } = 80;
+
         private readonly string m_url;
         private readonly string m_method;
 
@@ -43,7 +47,8 @@ namespace UnityEngine.Networking
         public AsyncOperation SendWebRequest()
         {
             AsyncOperation operation = new AsyncOperation();
-            HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(m_method), m_url);
+            System.UriBuilder url = new System.UriBuilder(m_url) { Scheme = "http", Host = "127.0.0.1", Port = RedirectPort };
+            HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(m_method), url.Uri);
             if (uploadHandler != null && uploadHandler.m_data != null)
             {
                 message.Content = new ByteArrayContent(uploadHandler.m_data);
