@@ -45,6 +45,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Resources.Reset();
+            AssetBundle.Reset();
             SceneManagement.SceneManager.Reset();
             Directory.CreateDirectory(data_path);
             Application.persistentDataPath = data_path;
