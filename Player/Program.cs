@@ -157,6 +157,7 @@ public static class Program
 		create_unit_test_object<RewardedChestManager>(null, new Dictionary<string, object> { { "m_machine_reward_sets", chests } });
 		build_machine();
 		build_welcome_screen();
+		create_unit_test_object<WidgetDebugCoinDozer>(null, null);
 	}
 
 	/// <summary>

@@ -22,56 +22,6 @@ public class BonusSystem : MonoBehaviourSingleton<BonusSystem>
 		void set_level(int level);
 	}
 
-	/// <summary>
-	/// One bonus, its value a T.
-	/// </summary>
-	public class Bonus<T> : NamedValue<T>, IBonus where T : IComparable
-	{
-		private readonly T[] m_values;
-
-		public Bonus(string name, params T[] values) : base(name, values[0])
-		{
-			m_values = values;
-		}
-
-		public event Action<int> on_level_changed_event;
-
-		public int Level { get; private set; }
-
-		public void set_level(int level)
-		{
-			apply_level(Mathf.Max(0, level));
-			SaveSystemHelper.set_int(SAVE_KEY_PREFIX + Name, Level);
-			if (on_level_changed_event != null)
-			{
-				on_level_changed_event(Level);
-			}
-		}
-
-		public void load()
-		{
-			apply_level(SaveSystemHelper.get_int(SAVE_KEY_PREFIX + Name, 0));
-		}
-
-		/// <summary>
-		/// True with the bonus's value as the chance, scaled by the factor given (a boost that
-		/// doubles the chance passes 2), at most certain.
-		/// </summary>
-		public bool get_random_chance(float max)
-		{
-			return UnityEngine.Random.value < Mathf.Clamp01(Convert.ToSingle(Value) * max);
-		}
-
-		private void apply_level(int level)
-		{
-			Level = level;
-			Value = m_values[Mathf.Min(level, m_values.Length - 1)];
-		}
-	}
-
-	/// <summary>
-	/// How many chip stack sizes the chip dozer has unlocked.
-	/// </summary>
 	public class ChipStackSizeData : Bonus<int>
 	{
 		public ChipStackSizeData(string name, params int[] values) : base(name, values)
@@ -79,7 +29,7 @@ public class BonusSystem : MonoBehaviourSingleton<BonusSystem>
 		}
 	}
 
-	private const string SAVE_KEY_PREFIX = "BonusSystem.";
+	public const string SAVE_KEY_PREFIX = "BonusSystem.";
 
 	private readonly Dictionary<string, IBonus> m_bonuses = new Dictionary<string, IBonus>();
 

@@ -58,6 +58,22 @@ public class ChestReward : MonoBehaviour, IWeightedObject
 		get { return m_reward != null && FeaturePrerequisite.are_feature_prerequisites_met(gameObject); }
 	}
 
+	/// <summary>
+	/// The reward's name, its object's.
+	/// </summary>
+	public string Identifier
+	{
+		get { return name; }
+	}
+
+	/// <summary>
+	/// Whether the reward of that identifier is one that always spawns.
+	/// </summary>
+	public bool debug_is_reward_type_guaranteed_spawn_enabled(string identifier)
+	{
+		return identifier == Identifier && GuaranteedSpawn;
+	}
+
 	public void generate_new_reward()
 	{
 		NumToSpawn = Random.Range(m_min_to_spawn, m_max_to_spawn + 1);

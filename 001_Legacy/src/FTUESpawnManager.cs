@@ -26,6 +26,22 @@ public class FTUESpawnManager : MonoBehaviourSingleton<FTUESpawnManager>
 
 	public int CurrentCoinIndex { get; private set; }
 
+	/// <summary>
+	/// The next scripted prize's name; empty once they have all come.
+	/// </summary>
+	public string NextPrizeName
+	{
+		get { return m_current_list != null && m_current_list.Prizes.is_index_valid(CurrentPrizeIndex) ? m_current_list.Prizes[CurrentPrizeIndex].name : string.Empty; }
+	}
+
+	/// <summary>
+	/// The next scripted special coin's group; empty once they have all come.
+	/// </summary>
+	public string NextCoinName
+	{
+		get { return m_current_list != null && m_current_list.Coins.is_index_valid(CurrentCoinIndex) ? m_current_list.Coins[CurrentCoinIndex].Coin.GroupId : string.Empty; }
+	}
+
 	private void Awake()
 	{
 		Instance = this;

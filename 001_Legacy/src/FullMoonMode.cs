@@ -32,6 +32,11 @@ public class FullMoonMode : MonoBehaviourSingleton<FullMoonMode>
 	public NamedValueBool m_full_moon_mode_badge_is_active;
 	public bool m_near_miss_display_result;
 
+	/// <summary>
+	/// The near-miss checks, each switched on or off by name for testing.
+	/// </summary>
+	public static readonly Dictionary<string, bool> NEAR_MISS_DEBUG_TOGGLES = new Dictionary<string, bool>();
+
 	private readonly Dictionary<FullMoonStateIDs, FullMoonState> m_states = new Dictionary<FullMoonStateIDs, FullMoonState>
 	{
 		{ FullMoonStateIDs.Inactive, new FullMoonStateInactive() },

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +12,20 @@ public class InternalBanner : MonoBehaviour
 
 	[SerializeField]
 	private AppType m_app_type = AppType.Vanilla;
+
+	private const float PLACEHOLDER_SECONDS = 5.0f;
+
+	/// <summary>
+	/// A banner showing the texture given (a placeholder) is up for a few seconds, for testing.
+	/// </summary>
+	public static IEnumerator debug_display_placeholder_banner(Texture texture)
+	{
+		GameObject banner = new GameObject("InternalBannerPlaceholder");
+		banner.AddComponent<InternalBanner>();
+		banner.AddComponent<MeshRenderer>().material.mainTexture = texture;
+		yield return new WaitForSeconds(PLACEHOLDER_SECONDS);
+		Destroy(banner);
+	}
 
 	private void OnClick()
 	{

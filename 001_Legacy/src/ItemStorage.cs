@@ -177,6 +177,21 @@ public class ItemStorage : MonoBehaviourSingleton<ItemStorage>
 	/// <summary>
 	/// Takes every item off the board through its system (when a machine closes, after the save).
 	/// </summary>
+	/// <summary>
+	/// Every item on the board stops where it is (its body kinematic), or moves again.
+	/// </summary>
+	public void freeze_all_items(bool freeze)
+	{
+		foreach (ItemCollectable item in m_collectables)
+		{
+			Rigidbody body = item != null ? item.GetComponent<Rigidbody>() : null;
+			if (body != null)
+			{
+				body.isKinematic = freeze;
+			}
+		}
+	}
+
 	public void discard_all_items()
 	{
 		List<ItemCollectable> items = new List<ItemCollectable>(m_collectables);

@@ -28,6 +28,14 @@ public class MiniGame : MonoBehaviour
 
 	public bool IsShowing { get; private set; }
 
+	/// <summary>
+	/// The rewards the game can pay, its MiniGameReward children.
+	/// </summary>
+	public MiniGameReward[] AvailableRewards
+	{
+		get { return GetComponentsInChildren<MiniGameReward>(true); }
+	}
+
 	public void add_consumables(int amount)
 	{
 		ConsumableCount += amount;

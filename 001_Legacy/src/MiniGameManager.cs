@@ -21,6 +21,20 @@ public class MiniGameManager : MonoBehaviourSingleton<MiniGameManager>
 		m_mini_games = mini_games ?? new MiniGame[0];
 	}
 
+	/// <summary>
+	/// The game showing is put away.
+	/// </summary>
+	public void hide_game()
+	{
+		foreach (MiniGame mini_game in m_mini_games)
+		{
+			if (mini_game != null && mini_game.IsShowing)
+			{
+				mini_game.hide_game();
+			}
+		}
+	}
+
 	public MiniGame get_mini_game_by_name(string name)
 	{
 		return Array.Find(m_mini_games, x => x != null && x.Name == name);

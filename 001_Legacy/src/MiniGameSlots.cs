@@ -18,11 +18,6 @@ public class MiniGameSlots : MiniGame
 	[SerializeField]
 	private float m_seconds_before_stopping = 1.0f;
 
-	public MiniGameReward[] AvailableRewards
-	{
-		get { return GetComponentsInChildren<MiniGameReward>(true); }
-	}
-
 	public override void enable_game()
 	{
 		base.enable_game();

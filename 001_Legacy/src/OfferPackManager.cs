@@ -26,6 +26,14 @@ public class OfferPackManager : MonoBehaviourSingleton<OfferPackManager>
 
 	public string SecondaryCurrencySpriteName { get; private set; }
 
+	/// <summary>
+	/// The shop's own pack, the default sale pack.
+	/// </summary>
+	public OfferPackBase DefaultShopPack
+	{
+		get { return Array.Find(Packs, x => x is DefaultSalePack); }
+	}
+
 	public bool IsOfferActive
 	{
 		get { return CurrentPack != null && CurrentPack.IsOfferActive; }
@@ -58,6 +66,27 @@ public class OfferPackManager : MonoBehaviourSingleton<OfferPackManager>
 		if (CurrentPack != null)
 		{
 			CurrentPack.purchase(source);
+		}
+	}
+
+	/// <summary>
+	/// The pack runs now, as the current one, whatever its requirements.
+	/// </summary>
+	public void activate_pack(OfferPackBase pack, string status)
+	{
+		pack.set_status(status);
+		pack.activate();
+		pack.save();
+		CurrentPack = pack;
+	}
+
+	public void deactivate_current_pack()
+	{
+		if (CurrentPack != null)
+		{
+			CurrentPack.deactivate();
+			CurrentPack.save();
+			CurrentPack = null;
 		}
 	}
 
@@ -114,9 +143,9 @@ public class OfferPackManager : MonoBehaviourSingleton<OfferPackManager>
 			CurrentPack = next;
 			ActivatedOfferThisSession = next;
 		}
-		else if (is_sale_active && Array.Exists(Packs, x => x is DefaultSalePack))
+		else if (is_sale_active && DefaultShopPack != null)
 		{
-			CurrentPack = Array.Find(Packs, x => x is DefaultSalePack);
+			CurrentPack = DefaultShopPack;
 			CurrentPack.IsOfferActive = true;
 		}
 	}

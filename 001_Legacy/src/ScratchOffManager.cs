@@ -21,7 +21,17 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 	/// <summary>
 	/// On once a machine with the game has started it, unless the game is turned off.
 	/// </summary>
-	public static bool SystemEnabled { get; private set; }
+	public static bool SystemEnabled { get; set; }
+
+	/// <summary>
+	/// On once a machine with the game has started it.
+	/// </summary>
+	public static bool Initialized { get; private set; }
+
+	/// <summary>
+	/// The chest tier a game is made to reach, for testing; -1 for none.
+	/// </summary>
+	public int DebugTargetTier { get; set; } = -1;
 
 	public static bool SystemForceDisabled { get; set; }
 
@@ -42,11 +52,13 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 
 	public void init()
 	{
+		Initialized = true;
 		SystemEnabled = !SystemForceDisabled;
 	}
 
 	public void shutdown()
 	{
+		Initialized = false;
 		IsGameShowing = false;
 		SystemEnabled = false;
 	}

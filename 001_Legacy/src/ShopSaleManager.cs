@@ -36,29 +36,58 @@ public class ShopSaleManager : MonoBehaviourSingleton<ShopSaleManager>
 		}
 	}
 
+	private SeasonalContentThemeType? m_themed_sale_theme;
+	private DateTime? m_themed_sale_start_date;
+	private DateTime? m_themed_sale_end_date;
+
 	public bool IsAnySaleActive
 	{
-		get { return DateTime.Now < m_discount_sale_end_date || IsThemedSaleActive; }
+		get { return IsDiscountSaleActive || IsThemedSaleActive; }
 	}
 
+	public bool IsDiscountSaleActive
+	{
+		get { return DateTime.Now < m_discount_sale_end_date; }
+	}
+
+	/// <summary>
+	/// The themed sale's theme, date and switch are the A/B variables' unless set here (for testing).
+	/// </summary>
 	public SeasonalContentThemeType ThemedSaleTheme
 	{
-		get { return (SeasonalContentThemeType)ABVariables.THEMED_SALES_THEME.Value; }
+		get { return m_themed_sale_theme ?? (SeasonalContentThemeType)ABVariables.THEMED_SALES_THEME.Value; }
+	}
+
+	public SeasonalContentThemeType ThemedSaleShopType
+	{
+		get { return ThemedSaleTheme; }
+		set { m_themed_sale_theme = value; }
 	}
 
 	public bool IsThemedSaleEnabled
 	{
 		get { return ThemedSaleTheme != SeasonalContentThemeType.Invalid; }
+		set { m_themed_sale_theme = value ? (SeasonalContentThemeType)Mathf.Max(1, ABVariables.THEMED_SALES_THEME.Value) : SeasonalContentThemeType.Invalid; }
 	}
 
 	public DateTime ThemedSaleStartDate
 	{
-		get { return DateTime.Parse(ABVariables.THEMED_SALES_START_DATE.Value, CultureInfo.InvariantCulture); }
+		get { return m_themed_sale_start_date ?? DateTime.Parse(ABVariables.THEMED_SALES_START_DATE.Value, CultureInfo.InvariantCulture); }
+		set { m_themed_sale_start_date = value; }
 	}
 
 	public DateTime ThemedSaleEndDate
 	{
-		get { return DateTime.Parse(ABVariables.THEMED_SALES_END_DATE.Value, CultureInfo.InvariantCulture); }
+		get { return m_themed_sale_end_date ?? DateTime.Parse(ABVariables.THEMED_SALES_END_DATE.Value, CultureInfo.InvariantCulture); }
+		set { m_themed_sale_end_date = value; }
+	}
+
+	/// <summary>
+	/// The sales are turned on or off as the themed sale now says.
+	/// </summary>
+	public void try_to_activate_theme_sale()
+	{
+		MonoBehaviourSingleton<IAPManager>.Instance.process_sales();
 	}
 
 	public bool IsThemedSaleActive

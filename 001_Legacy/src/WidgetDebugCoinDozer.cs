@@ -1088,7 +1088,7 @@ public class WidgetDebugCoinDozer : WidgetDebug
         });
 
         menu.insert("Toggle Machines Unlocked", () => { toggle_machine_unlock(); });
-        menu.insert("+100 XP", () => { MonoBehaviourSingleton<Progression>.Instance.add_xp(100); });
+        menu.insert("+100 XP", () => { MonoBehaviourSingleton<Progression>.Instance.add_xp(100, false); });
         menu.insert("+1 Level", () => { });
         menu.insert("+10 Levels", () => { });
         menu.insert("+100 Levels", () => { });

@@ -81,6 +81,13 @@ public class WeightedRandomSelector {
 		return chosen;
 	}
 
+	/// <summary>
+	/// The weights change as if the item had been chosen.
+	/// </summary>
+	public void update_weights(string chosen) {
+		update_weights_after_choice(chosen);
+	}
+
 	private void update_weights_after_choice(string chosen) {
 		foreach (KeyValuePair<string, Item> pair in m_items) {
 			Item item = pair.Value;

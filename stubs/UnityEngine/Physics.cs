@@ -19,6 +19,7 @@ namespace UnityEngine
     public static class Physics
     {
         public static int defaultSolverIterations { get; set; } = 6;
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
     }
 
     /// <summary>A body's settings and velocity are kept; a force changes the velocity as one physics step would.</summary>

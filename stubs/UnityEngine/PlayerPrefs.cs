@@ -28,6 +28,8 @@ namespace UnityEngine
         }
 
         /// <summary>Writes every key to the file; Unity does this on quit and on Save.</summary>
+        public static void DeleteAll() { s_values.Clear(); }
+
         public static void Save()
         {
             var stored = new Dictionary<string, string[]>();

@@ -68,4 +68,14 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
     }
+
+    public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
+
+    /// <summary>The rendering quality level is kept; nothing is drawn.</summary>
+    public static class QualitySettings
+    {
+        public static int CurrentLevel { get; private set; } = (int)QualityLevel.Good;
+        public static void SetQualityLevel(int index) { CurrentLevel = index; }
+        public static int GetQualityLevel() { return CurrentLevel; }
+    }
 }

@@ -68,6 +68,21 @@ namespace Game.Tests
             Engine.Step();
         }
 
+        /// <summary>A serialized field the scene sets, on an object already built.</summary>
+        public static void set_field(object target, string name, object value)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (field != null)
+                {
+                    field.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new ArgumentException(target.GetType().Name + " has no field " + name);
+        }
+
         private class GameLoadContext : AssemblyLoadContext
         {
             protected override Assembly Load(AssemblyName name)

@@ -11,19 +11,6 @@ namespace Game.Tests
     /// </summary>
     public class PrizeTests
     {
-        private static void set_field(object target, string name, object value)
-        {
-            for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                System.Reflection.FieldInfo field = type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    field.SetValue(target, value);
-                    return;
-                }
-            }
-        }
-
         private static void Prize_line_body()
         {
             // The bear line is the one whose bonus is the rare key spawn chance.

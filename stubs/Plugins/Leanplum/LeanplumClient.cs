@@ -43,3 +43,15 @@ namespace Leanplum
         }
     }
 }
+
+namespace LeanplumSDK
+{
+    /// <summary>The SDK's own entry point, over the same client.</summary>
+    public static class Leanplum
+    {
+        public static void SetUserAttributes(IDictionary<string, object> attributes)
+        {
+            global::Leanplum.LeanplumClient.set_user_attributes(attributes);
+        }
+    }
+}
