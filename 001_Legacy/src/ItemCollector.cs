@@ -4,7 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Routes items to the system that owns them: an item is made, collected, guttered, discarded or
 /// delisted through the ItemInterface registered for its SystemId. Collected and guttered items
-/// are also announced to anyone listening.
+/// are also announced to anyone listening; a prize lost in the gutter earns its sell value in shake
+/// points.
 /// </summary>
 public class ItemCollector : Singleton<ItemCollector>
 {
