@@ -68,6 +68,7 @@ namespace Game.Tests
 
             Assert.IsType<DefaultSalePack>(OfferPackManager.Instance.CurrentPack);
             Assert.True(ShopManager.Instance.IsOfferPackAvailable);
+            Assert.True(create_unit_test_object<BonusTestSpecialOffer>(null, null).conditions_are_met());
             coins = Amount(PlayerResourceType.PrimaryCurrency);
             int premium = Amount(PlayerResourceType.PremiumCurrency);
             OfferPackManager.Instance.purchase_current_pack(IAPPurchaseSource.ShopScreen);
