@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -14,6 +15,14 @@ public class CoinManager : MonoBehaviourSingleton<CoinManager>
 	public static event Action<Coin, int, bool> on_coin_collected_event;
 	/// <summary>The player's coins now, the coins added, and why.</summary>
 	public static event Action<int, int, PlayerResourceChangeSource> on_coins_added_event;
+
+	/// <summary>The coins whose Value is paid in another resource than coins.</summary>
+	private static readonly Dictionary<string, PlayerResourceType> RESOURCE_COINS = new Dictionary<string, PlayerResourceType>
+	{
+		{ "Dollar", PlayerResourceType.PremiumCurrency },
+		{ "SpinWheel", PlayerResourceType.SpinWheelSpins },
+		{ "Seasonal", PlayerResourceType.SeasonalPoints },
+	};
 
 	private NamedValueInt m_player_coins;
 
@@ -105,20 +114,16 @@ public class CoinManager : MonoBehaviourSingleton<CoinManager>
 	/// </summary>
 	private bool award_special(Coin coin)
 	{
-		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+		PlayerResourceType resource_type;
+		if (RESOURCE_COINS.TryGetValue(coin.GroupId, out resource_type))
+		{
+			MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(resource_type, coin.Value, PlayerResourceChangeType.ItemCoin, coin.GroupId);
+			return true;
+		}
 		switch (coin.GroupId)
 		{
 			case Coin.XP_GROUP_ID:
 				MonoBehaviourSingleton<Progression>.Instance.add_xp(int.Parse(coin.ItemId), false);
-				return true;
-			case "Dollar":
-				resources.add_amount(PlayerResourceType.PremiumCurrency, coin.Value, PlayerResourceChangeType.ItemCoin, coin.GroupId);
-				return true;
-			case "SpinWheel":
-				resources.add_amount(PlayerResourceType.SpinWheelSpins, coin.Value, PlayerResourceChangeType.ItemCoin, coin.GroupId);
-				return true;
-			case "Seasonal":
-				resources.add_amount(PlayerResourceType.SeasonalPoints, coin.Value, PlayerResourceChangeType.ItemCoin, coin.GroupId);
 				return true;
 			case "Slots":
 				MonoBehaviourSingleton<MiniGameManager>.Instance.award_mini_game_consumable(MachineCasino.SLOT_GAME_NAME, coin.Value);

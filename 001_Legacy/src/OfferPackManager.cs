@@ -136,6 +136,7 @@ public class OfferPackManager : MonoBehaviourSingleton<OfferPackManager>
 			return;
 		}
 		OfferPackBase next = ActivatedOfferThisSession == null ? Array.Find(Packs, x => x.IsEnabled && x.IsActivationRequirementMet) : null;
+		OfferPackBase sale_pack = DefaultShopPack;
 		if (next != null)
 		{
 			next.activate();
@@ -143,9 +144,9 @@ public class OfferPackManager : MonoBehaviourSingleton<OfferPackManager>
 			CurrentPack = next;
 			ActivatedOfferThisSession = next;
 		}
-		else if (is_sale_active && DefaultShopPack != null)
+		else if (is_sale_active && sale_pack != null)
 		{
-			CurrentPack = DefaultShopPack;
+			CurrentPack = sale_pack;
 			CurrentPack.IsOfferActive = true;
 		}
 	}
