@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The jackpot machine's dice: a die falls onto the board (spawn_die), and a die won earns as many
-/// slot machine spins as it shows (its item id, one when it shows none).
+/// The jackpot machine's dice: a die falls onto the board (spawn_die), and a die won pays the A/B
+/// coin reward (ABVariables.JACKPOT_DIE_REWARD_PRIMARY_CURRENCY), shown as jackpot dice income.
 /// </summary>
 public class DiceManager : MonoBehaviourSingleton<DiceManager>
 {
@@ -38,7 +38,6 @@ public class DiceManager : MonoBehaviourSingleton<DiceManager>
 		{
 			return;
 		}
-		int spins;
-		MonoBehaviourSingleton<JackpotSlotMachine>.Instance.add_spins(int.TryParse(coin.ItemId, out spins) ? spins : 1);
+		MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(PlayerResourceType.PrimaryCurrency, ABVariables.JACKPOT_DIE_REWARD_PRIMARY_CURRENCY.Value, PlayerResourceChangeType.JackpotDice, DIE_GROUP_ID);
 	}
 }

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The letters of "JACKPOT" on the jackpot machine: after every so many coins dropped the next
-/// letter falls onto the board (one at a time), and a letter won earns a slot machine spin that
-/// shows it. Which letter is next and the drops left are saved.
+/// The letters of "JACKPOT" on the jackpot machine: after as many coins dropped as the next letter's
+/// A/B cooldown, that letter falls onto the board (one at a time), and a letter won earns a slot
+/// machine spin that shows it. Which letter is next and the drops left are saved.
 /// </summary>
 public class JackpotLetterManager : MonoBehaviourSingleton<JackpotLetterManager>
 {
@@ -13,8 +13,12 @@ public class JackpotLetterManager : MonoBehaviourSingleton<JackpotLetterManager>
 
 	[SerializeField]
 	private ItemCollectable[] m_letter_prefabs = new ItemCollectable[0];
-	[SerializeField]
-	private int m_coin_drops_between_letters = 50;
+	private static readonly ABVariableInt[] LETTER_SPAWN_COOLDOWNS =
+	{
+		ABVariables.JACKPOT_LETTER_J_SPAWN_COOLDOWN, ABVariables.JACKPOT_LETTER_A_SPAWN_COOLDOWN, ABVariables.JACKPOT_LETTER_C_SPAWN_COOLDOWN,
+		ABVariables.JACKPOT_LETTER_K_SPAWN_COOLDOWN, ABVariables.JACKPOT_LETTER_P_SPAWN_COOLDOWN, ABVariables.JACKPOT_LETTER_O_SPAWN_COOLDOWN,
+		ABVariables.JACKPOT_LETTER_T_SPAWN_COOLDOWN,
+	};
 
 	private int m_next_letter_index;
 
@@ -39,7 +43,7 @@ public class JackpotLetterManager : MonoBehaviourSingleton<JackpotLetterManager>
 	public void init()
 	{
 		m_next_letter_index = SaveSystemHelper.get_int(NEXT_LETTER_SAVE_KEY, 0) % JackpotSlotMachine.LETTERS.Length;
-		Cooldown = SaveSystemHelper.get_int(COOLDOWN_SAVE_KEY, m_coin_drops_between_letters);
+		Cooldown = SaveSystemHelper.get_int(COOLDOWN_SAVE_KEY, LETTER_SPAWN_COOLDOWNS[m_next_letter_index].Value);
 		CoinDropSystem.coin_drop_event -= on_coin_drop_listener;
 		CoinDropSystem.coin_drop_event += on_coin_drop_listener;
 		CoinManager.on_coin_collected_event -= on_coin_collected_listener;
@@ -76,7 +80,7 @@ public class JackpotLetterManager : MonoBehaviourSingleton<JackpotLetterManager>
 			return;
 		}
 		Coin.spawn(m_letter_prefabs[m_next_letter_index].gameObject, position, Quaternion.identity, Coin.CoinSpawnType.Normal);
-		Cooldown = m_coin_drops_between_letters;
+		Cooldown = LETTER_SPAWN_COOLDOWNS[m_next_letter_index].Value;
 		SaveSystemHelper.set_int(COOLDOWN_SAVE_KEY, Cooldown);
 	}
 
@@ -90,5 +94,7 @@ public class JackpotLetterManager : MonoBehaviourSingleton<JackpotLetterManager>
 		MonoBehaviourSingleton<JackpotSlotMachine>.Instance.add_spins(1);
 		m_next_letter_index = (m_next_letter_index + 1) % JackpotSlotMachine.LETTERS.Length;
 		SaveSystemHelper.set_int(NEXT_LETTER_SAVE_KEY, m_next_letter_index);
+		Cooldown = LETTER_SPAWN_COOLDOWNS[m_next_letter_index].Value;
+		SaveSystemHelper.set_int(COOLDOWN_SAVE_KEY, Cooldown);
 	}
 }

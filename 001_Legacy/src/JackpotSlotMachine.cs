@@ -7,8 +7,9 @@ using UnityEngine;
 /// letters and dice award; a change in them is announced with the change. A spin shows the next
 /// letter won, if one is queued (the plaque lights it, and the last of "JACKPOT" plays the jackpot),
 /// else draws a payout by weight and pays it. The draw is calibrated toward the desired win rate and
-/// average win: the winning payouts' weights are scaled by desired / actual win percentage, and a
-/// win by desired / actual average win (each kept within 0.5 to 2).
+/// the A/B desired average win: the winning payouts' weights are scaled by desired / actual win
+/// percentage, and a win by desired / actual average win (each kept within 0.5 to 2). The scales are
+/// worked out again every A/B recalibration frequency of spins.
 /// </summary>
 public class JackpotSlotMachine : MonoBehaviourSingleton<JackpotSlotMachine>
 {
@@ -25,8 +26,6 @@ public class JackpotSlotMachine : MonoBehaviourSingleton<JackpotSlotMachine>
 	private JackpotSlotMachinePayout[] m_payouts = new JackpotSlotMachinePayout[0];
 	[SerializeField]
 	private float m_desired_win_percentage = 30f;
-	[SerializeField]
-	private float m_desired_win_value_average = 20f;
 
 	private readonly Queue<int> m_letter_spin_results = new Queue<int>();
 
@@ -58,13 +57,13 @@ public class JackpotSlotMachine : MonoBehaviourSingleton<JackpotSlotMachine>
 
 	public float DesiredWinValueAverage
 	{
-		get { return m_desired_win_value_average; }
+		get { return ABVariables.SLOT_MACHINE_DESIRED_WIN_VALUE_PERCENTAGE.Value; }
 	}
 
-	/// <summary>The scale on the winning payouts' weights at the last spin.</summary>
+	/// <summary>The scale on the winning payouts' weights since the last recalibration.</summary>
 	public float LastWinPercentageCalibration { get; private set; } = 1f;
 
-	/// <summary>The scale on the last win.</summary>
+	/// <summary>The scale on a win since the last recalibration.</summary>
 	public float LastWinValueModifier { get; private set; } = 1f;
 
 	/// <summary>The change in spins.</summary>
@@ -86,6 +85,13 @@ public class JackpotSlotMachine : MonoBehaviourSingleton<JackpotSlotMachine>
 		WinningSpinCount = SaveSystemHelper.get_int(WINNING_SPIN_COUNT_SAVE_KEY, 0);
 		TotalWinValue = SaveSystemHelper.get_int(TOTAL_WIN_VALUE_SAVE_KEY, 0);
 		m_letter_spin_results.Clear();
+		recalibrate();
+	}
+
+	private void recalibrate()
+	{
+		LastWinPercentageCalibration = WinPercentage > 0f ? Mathf.Clamp(DesiredWinPercentage / WinPercentage, MIN_CALIBRATION, MAX_CALIBRATION) : 1f;
+		LastWinValueModifier = WinValueAverage > 0f ? Mathf.Clamp(DesiredWinValueAverage / WinValueAverage, MIN_CALIBRATION, MAX_CALIBRATION) : 1f;
 	}
 
 	public bool is_any_letter_spin_result_queued()
@@ -120,7 +126,6 @@ public class JackpotSlotMachine : MonoBehaviourSingleton<JackpotSlotMachine>
 		SpinCount++;
 		if (payout != null && payout.WinValue > 0)
 		{
-			LastWinValueModifier = WinValueAverage > 0f ? Mathf.Clamp(DesiredWinValueAverage / WinValueAverage, MIN_CALIBRATION, MAX_CALIBRATION) : 1f;
 			int primary = Mathf.RoundToInt(payout.PrimaryCurrency * LastWinValueModifier);
 			int premium = Mathf.RoundToInt(payout.PremiumCurrency * LastWinValueModifier);
 			MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(PlayerResourceType.PrimaryCurrency, primary, PlayerResourceChangeType.Reward, payout.LeanplumID);
@@ -131,12 +136,15 @@ public class JackpotSlotMachine : MonoBehaviourSingleton<JackpotSlotMachine>
 		SaveSystemHelper.set_int(SPIN_COUNT_SAVE_KEY, SpinCount);
 		SaveSystemHelper.set_int(WINNING_SPIN_COUNT_SAVE_KEY, WinningSpinCount);
 		SaveSystemHelper.set_int(TOTAL_WIN_VALUE_SAVE_KEY, TotalWinValue);
+		if (SpinCount % ABVariables.SLOT_MACHINE_RECALIBRATION_FREQUENCY.Value == 0)
+		{
+			recalibrate();
+		}
 		return true;
 	}
 
 	private JackpotSlotMachinePayout draw_payout()
 	{
-		LastWinPercentageCalibration = WinPercentage > 0f ? Mathf.Clamp(DesiredWinPercentage / WinPercentage, MIN_CALIBRATION, MAX_CALIBRATION) : 1f;
 		float total = 0f;
 		foreach (JackpotSlotMachinePayout payout in m_payouts)
 		{

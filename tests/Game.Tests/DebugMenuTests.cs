@@ -79,6 +79,33 @@ namespace Game.Tests
             Run(typeof(DebugMenuTests), nameof(Debug_menu_body), "release");
         }
 
+        private static void Data_wipe_body(string data_path, string stage)
+        {
+            Debug.isDebugBuild = true;
+            StartGame(data_path: data_path);
+            if (stage == "second start")
+            {
+                Assert.True(StateScript.IsNewPlayer);
+                Assert.True(TutorialManager.Instance.IsTutorialShowing);
+                return;
+            }
+            TapPrompt();
+            Engine.RunSeconds(2f);
+            Press(KeyCode.D);
+            Choose("[System]");
+            Choose("Delete Data & Quit");
+            Engine.Step();
+            Assert.DoesNotContain("logoff_time", System.IO.File.ReadAllText(System.IO.Path.Combine(data_path, "PlayerPrefs.json")));
+        }
+
+        [Fact]
+        public void Delete_data_and_quit_leaves_a_new_players_first_start()
+        {
+            string data_path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Run(typeof(DebugMenuTests), nameof(Data_wipe_body), data_path, "first start");
+            Run(typeof(DebugMenuTests), nameof(Data_wipe_body), data_path, "second start");
+        }
+
         /// <summary>
         /// The jackpot machine as its scene holds it, in place of the original one: a level bonus,
         /// a coin prefab for each of its coin fields (the default coin is "Basic"), three basic
@@ -162,6 +189,87 @@ namespace Game.Tests
         public void A_scene_holding_the_jackpot_machine_starts_it_lays_its_first_board_and_initialises_its_managers()
         {
             Run(typeof(DebugMenuTests), nameof(Jackpot_body));
+        }
+
+        private static void Tap(int times)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                Input.AddTouch(new Vector2(Screen.width * 0.5f, Screen.height * 0.25f), TouchPhase.Began);
+                Engine.Step();
+            }
+        }
+
+        private static ItemCollectable[] Letters()
+        {
+            return new List<ItemCollectable>(ItemStorage.Instance.CollectablesOnField).FindAll(item => item.GroupId == JackpotLetterManager.LETTER_GROUP_ID).ToArray();
+        }
+
+        /// <summary>
+        /// The jackpot machine with its letters, one prefab a letter, its die (worth no coins of its
+        /// own) and a slot machine whose only payout always wins 10 coins; the A/B variables aim at an
+        /// average win of 40 and recalibrate every 3 spins, and a die pays 9 coins.
+        /// </summary>
+        private static void Jackpot_tuning_body()
+        {
+            StartGame(() =>
+            {
+                Jackpot_scene();
+                ItemCollectable[] letters = Array.ConvertAll(JackpotSlotMachine.LETTERS.ToCharArray(), letter =>
+                {
+                    GameObject prefab = new GameObject("Letter" + letter);
+                    prefab.AddComponent<Rigidbody>();
+                    return (ItemCollectable)create_unit_test_object<Coin>(prefab, new Dictionary<string, object>
+                    {
+                        { "m_system_id", ItemInterface.SystemType.Coin.ToString() }, { "m_group_id", JackpotLetterManager.LETTER_GROUP_ID }, { "m_item_id", letter.ToString() },
+                    });
+                });
+                create_unit_test_object<JackpotLetterManager>(null, new Dictionary<string, object> { { "m_letter_prefabs", letters } });
+                GameObject die = new GameObject(DiceManager.DIE_GROUP_ID);
+                die.AddComponent<Rigidbody>();
+                create_unit_test_object<DiceManager>(null, new Dictionary<string, object> { { "m_die_prefab", create_unit_test_object<Coin>(die, new Dictionary<string, object>
+                {
+                    { "m_system_id", ItemInterface.SystemType.Coin.ToString() }, { "m_group_id", DiceManager.DIE_GROUP_ID }, { "m_value", 0 },
+                }) } });
+                JackpotSlotMachinePayout payout = new JackpotSlotMachinePayout();
+                set_field(payout, "m_leanplum_id", "Jackpot.SlotMachine.Payouts.Plum");
+                create_unit_test_object<JackpotSlotMachine>(null, new Dictionary<string, object> { { "m_payouts", new[] { payout } } });
+            }, ab_variable_overrides: "{\"Jackpot.SlotMachine.DesiredWinValueAverage\": 40, \"Jackpot.SlotMachine.RecalibrationFrequency\": 3, \"Jackpot.Die.RewardPrimaryCurrency\": 9}");
+            List<PlayerResourceChangeType> changes = new List<PlayerResourceChangeType>();
+            PlayerResource.on_player_resource_changed_event += (type, amount, delta, change_type, source, id) => changes.Add(change_type);
+            int coins = PlayerResourceManager.Instance.get_amount(PlayerResourceType.PrimaryCurrency);
+            CoinCollectionTests.Fall<DetectorCollection>(DiceManager.Instance.spawn_die().GetComponent<Coin>());
+            Assert.Equal(coins + 9, PlayerResourceManager.Instance.get_amount(PlayerResourceType.PrimaryCurrency));
+            Assert.Equal(new[] { PlayerResourceChangeType.JackpotDice }, changes);
+            Assert.Equal(0, JackpotSlotMachine.Instance.Spins);
+
+            Tap(9);
+            Assert.Empty(Letters());
+            Tap(1);
+            Assert.Equal("J", Assert.Single(Letters()).ItemId);
+            CoinCollectionTests.Fall<DetectorCollection>(Letters());
+            Assert.Equal(1, JackpotSlotMachine.Instance.Spins);
+            Tap(10);
+            Assert.Empty(Letters());
+            Tap(1);
+            Assert.Equal("A", Assert.Single(Letters()).ItemId);
+
+            JackpotSlotMachine.Instance.spin();
+            JackpotSlotMachine.Instance.add_spins(4);
+            List<int> wins = new List<int>();
+            for (int i = 0; i < 4; i++)
+            {
+                coins = PlayerResourceManager.Instance.get_amount(PlayerResourceType.PrimaryCurrency);
+                JackpotSlotMachine.Instance.spin();
+                wins.Add(PlayerResourceManager.Instance.get_amount(PlayerResourceType.PrimaryCurrency) - coins);
+            }
+            Assert.Equal(new[] { 10, 10, 10, 20 }, wins);
+        }
+
+        [Fact]
+        public void The_jackpot_machine_pays_dice_drops_letters_and_tunes_its_slot_machine_by_its_ab_variables()
+        {
+            Run(typeof(DebugMenuTests), nameof(Jackpot_tuning_body));
         }
     }
 }
