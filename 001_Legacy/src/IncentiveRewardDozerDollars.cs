@@ -42,7 +42,7 @@ public class IncentiveRewardDozerDollars : IncentiveReward
 		// numeric value grants the A/B-configured amount instead.
 		if (int.TryParse(reward, out reward_amount))
 		{
-			MonoBehaviourSingleton<DozerDollarManager>.Instance.add_dozer_dollars(ABVariables.DOZER_DOLLAR_VIDEO_ADS_REWARD.Value, DozerDollarEarnType.VideoAd, null);
+			MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(PlayerResourceType.PremiumCurrency, ABVariables.DOZER_DOLLAR_VIDEO_ADS_REWARD.Value, PlayerResourceChangeType.IncentiveAd);
 			// Runs only after a successful grant, so failed parses are not counted as views.
 			update_videos_watched_for_current_date();
 		}

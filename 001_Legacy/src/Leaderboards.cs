@@ -46,6 +46,7 @@ public class Leaderboards : MonoBehaviourSingleton<Leaderboards>
 
 		CollectionsManager.on_prize_collected_event  += this.on_prize_collected_listener;
 		PuzzleManager.on_puzzle_piece_collected_event += this.on_puzzle_piece_collected_listener;
+		Main.on_before_save_event += this.save_data;
 
 		// Reposting after login is only set up on Google Play platforms, so that a score posted
 		// before sign-in is sent again.
@@ -56,7 +57,7 @@ public class Leaderboards : MonoBehaviourSingleton<Leaderboards>
 	}
 
 	/// <summary>
-	/// Callers have to invoke this themselves, because no save event is subscribed to here.
+	/// Runs whenever the game saves (Main.on_before_save_event).
 	/// </summary>
 	public void save_data()
 	{

@@ -108,6 +108,7 @@ public class Main : MonoBehaviourSingleton<Main> {
 
         // These need to come before everything so time is available.
         Singleton<TimeManager>.Instance.initialize();
+        MetricsHeartbeat.Instance.initialize();
         Singleton<AccountsManager>.Instance.initialize();
         SocialGamesManager.Instance.init();
         Utility.VibrationEnabled = SaveSystemHelper.load_bool(GameSaveKeys.get_save_key(GameSaveKeys.Ids.VibrationEnabled), true);
@@ -133,7 +134,6 @@ public class Main : MonoBehaviourSingleton<Main> {
         // Resources must be setup before machine.
         PlayerResourceManager.Instance.init();
         PremiumCurrencyUI.Instance.init();
-        DozerDollarManager.Instance.init();
         Statistics.init();
         RegenManager.Instance.init();
         RegenManagerUI.Instance.init();

@@ -4,7 +4,6 @@ using UnityEngine;
 /// <summary>
 /// The analytics client. There is no metrics server for this build, so each event is recorded with
 /// the global event data and logged, never sent. Events tracked before initialize wait for it.
-/// initialize also starts the heartbeat (MetricsHeartbeat), which runs when its A/B flag is on.
 /// </summary>
 public class Metrics : Singleton<Metrics> {
 
@@ -35,7 +34,6 @@ public class Metrics : Singleton<Metrics> {
 			metrics.record(pending);
 		}
 		metrics.m_pending_events.Clear();
-		MetricsHeartbeat.Instance.initialize();
 	}
 
 	public static void track_event(MetricEventData event_data) {

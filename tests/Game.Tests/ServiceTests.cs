@@ -37,6 +37,51 @@ namespace Game.Tests
             Run(typeof(ServiceTests), nameof(Leaderboards_body));
         }
 
+        /// <summary>The scores posted to the leaderboards from here on, as the sign-in service logs them.</summary>
+        private static List<string> Posts()
+        {
+            List<string> posts = new List<string>();
+            Application.logMessageReceived += (text, stack, type) =>
+            {
+                if (text.StartsWith("Google Play Games: score "))
+                {
+                    posts.Add(text);
+                }
+            };
+            return posts;
+        }
+
+        private static void Leaderboard_totals_body(string data_path, string stage)
+        {
+            List<string> posts = null;
+            StartGame(() => posts = Posts(), data_path: data_path);
+            if (stage == "restart")
+            {
+                Assert.Equal("Google Play Games: score 3 for " + Leaderboards.LEADERBOARD_TOTAL_PRIZES_AND_PUZZLE_PIECES + " refused", posts[0]);
+                return;
+            }
+            TapPrompt();
+            foreach (string colour in new[] { "Pink", "Blue" })
+            {
+                ItemCollectable prize = CollectionsManager.Instance.create_item("Bear", colour);
+                ItemStorage.Instance.add_item_collectable(prize);
+                CoinCollectionTests.Fall<DetectorCollection>(prize);
+            }
+            ItemCollectable piece = ItemCollector.Instance.create_item(PuzzleManager.ITEM_SYSTEM_IDENTIFIER, "Castle", "Left", false);
+            ItemStorage.Instance.add_item_collectable(piece);
+            CoinCollectionTests.Fall<DetectorCollection>(piece);
+            Assert.EndsWith("score 3 for " + Leaderboards.LEADERBOARD_TOTAL_PRIZES_AND_PUZZLE_PIECES + " refused", posts[posts.Count - 1]);
+            Engine.Quit();
+        }
+
+        [Fact]
+        public void The_boot_score_post_after_a_restart_sends_the_saved_prize_and_puzzle_piece_totals()
+        {
+            string data_path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Run(typeof(ServiceTests), nameof(Leaderboard_totals_body), data_path, "collect");
+            Run(typeof(ServiceTests), nameof(Leaderboard_totals_body), data_path, "restart");
+        }
+
         /// <summary>
         /// The heartbeat server: answers each post with the next answer given (the last one
         /// repeats) and keeps the bodies it was sent.
@@ -111,6 +156,7 @@ namespace Game.Tests
                 Run(typeof(ServiceTests), nameof(Heartbeat_body), data_path, server.Port, 40f);
                 List<string> taken = new List<string>(server.Posts.GetConsumingEnumerable(new CancellationTokenSource(10000).Token).GetEnumerator().Take(2));
                 Assert.Contains("hb_fail_first", taken[0]);
+                Assert.True(float.Parse(System.Text.RegularExpressions.Regex.Match(taken[0], "\"time\":\\s*([0-9.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) >= 75f, taken[0]);
                 Assert.DoesNotContain("hb_fail_first", taken[1]);
             }
         }

@@ -137,29 +137,37 @@ namespace Game.Tests
             Run(typeof(ShopTests), nameof(Out_of_coins_body));
         }
 
-        private static void Video_reward_body()
+        private static void Video_reward_body(string data_path, string stage)
         {
             StartGame(() =>
             {
                 GameObject incentives = new GameObject("IncentiveManager");
                 create_unit_test_object<IncentiveRewardDozerDollars>(new GameObject("PremiumCurrency"), null).transform.SetParent(incentives.transform);
                 create_unit_test_object<IncentiveManager>(incentives, null);
-            });
-            int dozer_dollars = DozerDollarManager.Instance.PlayerDozerDollars;
+            }, data_path: data_path);
+            int dozer_dollars = PlayerResourceManager.Instance.get_amount(PlayerResourceType.PremiumCurrency);
+            if (stage == "restart")
+            {
+                Assert.Equal(ABVariables.PREMIUM_CURRENCY_STARTING_AMOUNT.Value + 2 * ABVariables.DOZER_DOLLAR_VIDEO_ADS_REWARD.Value, dozer_dollars);
+                return;
+            }
             for (int video = 0; video < 2; video++)
             {
                 IncentiveManager.Instance.set_current_incentive(IncentiveRewardType.PremiumCurrency);
                 RewardInfo info = new RewardInfo(AdSystem.PROVIDER, IncentVideoPlacement.BonusDialog.ToString(), string.Empty, false, 1, string.Empty, string.Empty);
                 IncentiveManager.Instance.on_video_success(ref info);
             }
-            Assert.Equal(dozer_dollars + 2 * ABVariables.DOZER_DOLLAR_VIDEO_ADS_REWARD.Value, DozerDollarManager.Instance.PlayerDozerDollars);
+            Assert.Equal(dozer_dollars + 2 * ABVariables.DOZER_DOLLAR_VIDEO_ADS_REWARD.Value, PlayerResourceManager.Instance.get_amount(PlayerResourceType.PremiumCurrency));
             Assert.Equal(1, IncentiveRewardDozerDollars.num_videos_watched_for_current_date());
+            Engine.Quit();
         }
 
         [Fact]
-        public void The_premium_currency_video_reward_adds_its_amount_and_counts_the_days_videos()
+        public void The_premium_currency_video_reward_adds_its_amount_to_the_players_premium_currency_kept_after_a_restart_and_counts_the_days_videos()
         {
-            Run(typeof(ShopTests), nameof(Video_reward_body));
+            string data_path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Run(typeof(ShopTests), nameof(Video_reward_body), data_path, "videos");
+            Run(typeof(ShopTests), nameof(Video_reward_body), data_path, "restart");
         }
 
         private static void Remove_ads_body(string data_path, string purchase)

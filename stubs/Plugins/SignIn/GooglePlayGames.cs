@@ -1,6 +1,7 @@
 // Stand-in for the Google Play Games sign-in service and the achievements and leaderboards shown
 // through it. There is no service here: the player is never signed in, so a login is refused (no
-// login completes), a score post is refused and there are no achievements or leaderboards to show.
+// login completes), a score post is refused (and logged with its score) and there are no achievements
+// or leaderboards to show.
 using System;
 using UnityEngine;
 
@@ -21,6 +22,7 @@ public class GCGooglePlayGamesManager
     /// <summary>Posts a score to a leaderboard; on_result gets whether it was taken, and else why.</summary>
     public void submit_score(string leaderboard_id, long score, Action<bool, string> on_result)
     {
+        Debug.Log("Google Play Games: score " + score + " for " + leaderboard_id + " refused");
         on_result(false, NOT_SIGNED_IN);
     }
 
