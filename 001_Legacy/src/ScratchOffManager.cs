@@ -3,9 +3,11 @@ using UnityEngine;
 
 /// <summary>
 /// The scratch-off mini game of the jackpot machine. The machine starts it (init) and stops it
-/// (shutdown); while its screen is up IsGameShowing is true, so other features wait. A game played
-/// and a chest collected are announced. The points of a game left unfinished stay saved, so the
-/// machine resumes that game.
+/// (shutdown); while its screen is up IsGameShowing is true, so other features wait. The screen's
+/// buttons end the game: collect gives the scratch-off chest of the highest tier the points reach
+/// (ABVariables.SCRATCH_OFF_CHEST_POINT_REQUIREMENTS, chest types "Tier1" up), leave gives none. A
+/// game played and a chest collected are announced. The points of a game left unfinished stay saved,
+/// so the machine resumes that game.
 /// </summary>
 public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 {
@@ -36,6 +38,7 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 	public static bool SystemForceDisabled { get; set; }
 
 	private const string POINTS_EARNED_SAVE_KEY = "ScratchOffManager.CurrentPointsEarned";
+	private const string CHEST_TYPE_FORMAT = "Tier{0}";
 
 	/// <summary>
 	/// The points of the game in progress; 0 when no game is left unfinished.
@@ -54,6 +57,8 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 	{
 		Initialized = true;
 		SystemEnabled = !SystemForceDisabled;
+		DefaultCallbackRegistry.Instance.register_callback("ScratchOff.on_collect_receiver", on_collect_receiver);
+		DefaultCallbackRegistry.Instance.register_callback("ScratchOff.on_leave_receiver", on_leave_receiver);
 	}
 
 	public void shutdown()
@@ -100,7 +105,8 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 	}
 
 	/// <summary>
-	/// The game's screen closes with its chest collected at that tier, or with none (a negative tier).
+	/// The game's screen closes with its chest collected at that tier (the index of its point
+	/// requirement), which the rewarded chest then pays, or with none (a negative tier).
 	/// </summary>
 	public void hide_game(int collected_reward_tier)
 	{
@@ -109,6 +115,22 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 		{
 			SaveSystemHelper.set_int(POINTS_EARNED_SAVE_KEY, 0);
 			on_scratch_off_chest_collected_event?.Invoke(collected_reward_tier);
+			MonoBehaviourSingleton<RewardedChestManager>.Instance.show_rewarded_chest(RewardedChestSource.ScratchOff, string.Format(CHEST_TYPE_FORMAT, collected_reward_tier + 1), true);
 		}
+	}
+
+	private void on_collect_receiver(int index, GameObject button)
+	{
+		int tier = -1;
+		while (tier + 1 < ABVariables.SCRATCH_OFF_CHEST_POINT_REQUIREMENTS.Length && CurrentPointsEarned >= ABVariables.SCRATCH_OFF_CHEST_POINT_REQUIREMENTS[tier + 1].Value)
+		{
+			tier++;
+		}
+		hide_game(tier);
+	}
+
+	private void on_leave_receiver(int index, GameObject button)
+	{
+		hide_game(-1);
 	}
 }

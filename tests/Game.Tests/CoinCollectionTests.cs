@@ -80,22 +80,106 @@ namespace Game.Tests
             Run(typeof(CoinCollectionTests), nameof(Special_coins_body));
         }
 
-        private static void Scratch_off_body()
+        /// <summary>
+        /// The original machine's scratch-off chest of the first tier (one guaranteed gift coin and
+        /// three coins), a spawn point for what it pays, and the rewarded chest dialog, as the scene
+        /// holds them.
+        /// </summary>
+        private static void Scratch_off_chest_scene()
         {
-            StartGame();
+            MachineOriginal machine = Object.FindObjectOfType<MachineOriginal>();
+            GameObject spawn_point = new GameObject("CoinSpawn");
+            spawn_point.transform.SetParent(machine.transform);
+            create_unit_test_object<NamedTransform>(spawn_point, new Dictionary<string, object> { { "m_name", "CoinSpawn" }, { "m_add_to_random_transform_list", true } });
+            GameObject chest = new GameObject("ScratchOffTier1");
+            chest.transform.SetParent(GameObject.Find("RedBrickChests").transform);
+            create_unit_test_object<Chest>(chest, new Dictionary<string, object>
+            {
+                { "m_identifier", "ScratchOffTier1" }, { "m_source", RewardedChestSource.ScratchOff }, { "m_chest_type", "Tier1" },
+                { "m_num_rewards", 1 }, { "m_min_coins", 3 }, { "m_max_coins", 3 },
+            });
+            GameObject gift = new GameObject("Gift");
+            gift.AddComponent<Rigidbody>();
+            create_unit_test_object<ChestReward>(new GameObject("GiftCoin"), new Dictionary<string, object>
+            {
+                { "m_reward", create_unit_test_object<Coin>(gift, new Dictionary<string, object> { { "m_system_id", ItemInterface.SystemType.Coin.ToString() }, { "m_group_id", "Gift" } }) },
+                { "m_guaranteed_spawn", true },
+            }).transform.SetParent(chest.transform);
+
+            GameObject dialog = create_unit_test_object<DialogBase>(new GameObject("RewardedChest"), new Dictionary<string, object>
+            {
+                { "m_name", "RewardedChest" }, { "m_additional_prefabs", new GameObject[0] }, { "m_on_create_resource_ids", new ResourceID[0] },
+            }).gameObject;
+            AnimationClip[] clips = System.Array.ConvertAll(new[] { "Open1", "Open2", "Open3", "Open4", "Open5", "ChestIdle", "ChestOpen" }, name => new AnimationClip { name = name });
+            Animation animation = create_unit_test_object<Animation>(dialog, new Dictionary<string, object> { { "m_animations", clips } });
+            create_unit_test_object<RewardedChestDialogUI>(dialog, new Dictionary<string, object>
+            {
+                { "m_open_animation", animation }, { "m_open_animation_clips", clips[0..5] }, { "m_chest_idle_animation", clips[5] }, { "m_chest_open_animation", clips[6] },
+            });
+            Resources.Register("Dialogs/RewardedChest", dialog);
+            set_field(Object.FindObjectOfType<RewardedChestManager>(), "m_reward_screen_id", new ResourceID("Dialogs/RewardedChest"));
+        }
+
+        private static int Count(string group)
+        {
+            return ItemStorage.Instance.count_items(ItemInterface.SystemType.Coin.ToString(), group);
+        }
+
+        private static void Scratch_off_body(string data_path, string stage)
+        {
+            StartGame(Scratch_off_chest_scene, ab_variable_overrides: "{\"ScratchOff.ChestRequirements.Tier1\": 2, \"ScratchOff.ChestRequirements.Tier2\": 3}", data_path: data_path);
+            if (stage == "next start")
+            {
+                // The player closes the welcome-back dialog once its close button shows.
+                Engine.RunSeconds(7f);
+                DefaultCallbackRegistry.Instance.call("WelcomeBack.on_close_click", 0, null);
+                Engine.RunSeconds(1f);
+                Assert.True(ScratchOffManager.IsGameShowing);
+                Assert.Equal(1, ScratchOffManager.Instance.CurrentPointsEarned);
+                return;
+            }
+            TapPrompt();
             List<bool> games = new List<bool>();
+            List<int> chests = new List<int>();
             ScratchOffManager.on_scratch_off_played_event += games.Add;
+            ScratchOffManager.on_scratch_off_chest_collected_event += chests.Add;
 
             Fall<DetectorCollection>(Spawn("ScratchOff"));
             Assert.Equal(1, ScratchOffManager.Instance.CurrentPointsEarned);
             Assert.True(ScratchOffManager.IsGameShowing);
-            Assert.Equal(new[] { true }, games);
+            DefaultCallbackRegistry.Instance.call("ScratchOff.on_leave_receiver", 0, null);
+            Assert.False(ScratchOffManager.IsGameShowing);
+            Assert.Equal(1, ScratchOffManager.Instance.CurrentPointsEarned);
+
+            Fall<DetectorCollection>(Spawn("ScratchOff"));
+            Assert.Equal(new[] { true, false }, games);
+            DefaultCallbackRegistry.Instance.call("ScratchOff.on_collect_receiver", 0, null);
+            Assert.False(ScratchOffManager.IsGameShowing);
+            Assert.Equal(0, ScratchOffManager.Instance.CurrentPointsEarned);
+            Assert.Equal(new[] { 0 }, chests);
+            Assert.Equal(1, DialogManager.Instance.NumDialogs);
+            Assert.True(MachineProxy.CurrentMachine.IsPaused);
+
+            int basic_coins = Count(Coin.BASIC_GROUP_ID);
+            DefaultCallbackRegistry.Instance.call("RewardedChest.OnOpenBoxButtonClicked", 0, null);
+            DefaultCallbackRegistry.Instance.call("RewardedChest.on_claim_rewards_button_clicked", 0, null);
+            Engine.RunSeconds(2f);
+            Assert.Equal(0, DialogManager.Instance.NumDialogs);
+            Assert.False(MachineProxy.CurrentMachine.IsPaused);
+            Assert.Equal(basic_coins + 3, Count(Coin.BASIC_GROUP_ID));
+            Assert.Equal(1, Count("Gift"));
+
+            Fall<DetectorCollection>(Spawn("ScratchOff"));
+            DefaultCallbackRegistry.Instance.call("ScratchOff.on_leave_receiver", 0, null);
+            Engine.Quit();
         }
 
         [Fact]
-        public void A_scratch_off_coin_earns_points_and_opens_the_scratch_off_game()
+        public void Scratch_off_coins_open_the_game_which_ends_with_the_chest_its_points_reach_or_none_and_a_game_left_resumes_on_the_next_start()
         {
-            Run(typeof(CoinCollectionTests), nameof(Scratch_off_body));
+            string data_path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+            Run(typeof(CoinCollectionTests), nameof(Scratch_off_body), data_path, "play");
+            Run(typeof(CoinCollectionTests), nameof(Scratch_off_body), data_path, "next start");
         }
 
         private static void Gutter_body()
