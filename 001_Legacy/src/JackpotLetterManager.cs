@@ -80,6 +80,14 @@ public class JackpotLetterManager : MonoBehaviourSingleton<JackpotLetterManager>
 			return;
 		}
 		Coin.spawn(m_letter_prefabs[m_next_letter_index].gameObject, position, Quaternion.identity, Coin.CoinSpawnType.Normal);
+		reset_cooldown();
+	}
+
+	/// <summary>
+	/// The drops left start again at the next letter's cooldown.
+	/// </summary>
+	private void reset_cooldown()
+	{
 		Cooldown = LETTER_SPAWN_COOLDOWNS[m_next_letter_index].Value;
 		SaveSystemHelper.set_int(COOLDOWN_SAVE_KEY, Cooldown);
 	}
@@ -94,7 +102,6 @@ public class JackpotLetterManager : MonoBehaviourSingleton<JackpotLetterManager>
 		MonoBehaviourSingleton<JackpotSlotMachine>.Instance.add_spins(1);
 		m_next_letter_index = (m_next_letter_index + 1) % JackpotSlotMachine.LETTERS.Length;
 		SaveSystemHelper.set_int(NEXT_LETTER_SAVE_KEY, m_next_letter_index);
-		Cooldown = LETTER_SPAWN_COOLDOWNS[m_next_letter_index].Value;
-		SaveSystemHelper.set_int(COOLDOWN_SAVE_KEY, Cooldown);
+		reset_cooldown();
 	}
 }
