@@ -12,20 +12,26 @@ namespace Game.Tests
     /// </summary>
     public class CoinCollectionTests
     {
+        /// <summary>A coin prefab as a scene holds one: its body, and its coin of the group and item.</summary>
+        internal static Coin CoinPrefab(string name, string group, string item = "")
+        {
+            GameObject prefab = new GameObject(name);
+            prefab.AddComponent<Rigidbody>();
+            return create_unit_test_object<Coin>(prefab, new Dictionary<string, object>
+            {
+                { "m_system_id", ItemInterface.SystemType.Coin.ToString() },
+                { "m_group_id", group },
+                { "m_item_id", item },
+            });
+        }
+
         /// <summary>A coin of the group, from the machine's prefab or, for a group it lacks, one made as its scene would hold it.</summary>
         internal static Coin Spawn(string group, string item = "")
         {
             GameObject prefab = MachineProxy.CurrentMachine.get_coin_prefab_from_type(group, item);
             if (prefab == null)
             {
-                prefab = new GameObject(group);
-                prefab.AddComponent<Rigidbody>();
-                create_unit_test_object<Coin>(prefab, new Dictionary<string, object>
-                {
-                    { "m_system_id", ItemInterface.SystemType.Coin.ToString() },
-                    { "m_group_id", group },
-                    { "m_item_id", item },
-                });
+                prefab = CoinPrefab(group, group, item).gameObject;
                 Resources.Register("Coins/" + group, prefab);
             }
             return Coin.spawn(prefab, Vector3.zero, Quaternion.identity, Coin.CoinSpawnType.Normal);
@@ -98,11 +104,9 @@ namespace Game.Tests
                 { "m_identifier", "ScratchOffTier1" }, { "m_source", RewardedChestSource.ScratchOff }, { "m_chest_type", "Tier1" },
                 { "m_num_rewards", 1 }, { "m_min_coins", 3 }, { "m_max_coins", 3 },
             });
-            GameObject gift = new GameObject("Gift");
-            gift.AddComponent<Rigidbody>();
             create_unit_test_object<ChestReward>(new GameObject("GiftCoin"), new Dictionary<string, object>
             {
-                { "m_reward", create_unit_test_object<Coin>(gift, new Dictionary<string, object> { { "m_system_id", ItemInterface.SystemType.Coin.ToString() }, { "m_group_id", "Gift" } }) },
+                { "m_reward", CoinPrefab("Gift", "Gift") },
                 { "m_guaranteed_spawn", true },
             }).transform.SetParent(chest.transform);
 
@@ -177,7 +181,7 @@ namespace Game.Tests
         [Fact]
         public void Scratch_off_coins_open_the_game_which_ends_with_the_chest_its_points_reach_or_none_and_a_game_left_resumes_on_the_next_start()
         {
-            string data_path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+            string data_path = NewDataPath();
             Run(typeof(CoinCollectionTests), nameof(Scratch_off_body), data_path, "play");
             Run(typeof(CoinCollectionTests), nameof(Scratch_off_body), data_path, "next start");
         }
@@ -247,13 +251,7 @@ namespace Game.Tests
             StartGame(() =>
             {
                 MachineOriginal machine = Object.FindObjectOfType<MachineOriginal>();
-                GameObject ghost = new GameObject("Ghost");
-                ghost.AddComponent<Rigidbody>();
-                Coin ghost_coin = create_unit_test_object<Coin>(ghost, new Dictionary<string, object>
-                {
-                    { "m_system_id", ItemInterface.SystemType.Coin.ToString() },
-                    { "m_group_id", "Ghost" },
-                });
+                Coin ghost_coin = CoinPrefab("Ghost", "Ghost");
                 GhostCoinBoxPremiumItem box = create_unit_test_object<GhostCoinBoxPremiumItem>(new GameObject("GhostCoinBox"), new Dictionary<string, object> { { "m_identifier", "GhostCoinBox" } });
                 box.transform.SetParent(machine.transform);
                 GameObject spawn_point = new GameObject("CoinSpawn");

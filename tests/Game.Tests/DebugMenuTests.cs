@@ -101,7 +101,7 @@ namespace Game.Tests
         [Fact]
         public void Delete_data_and_quit_leaves_a_new_players_first_start()
         {
-            string data_path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            string data_path = NewDataPath();
             Run(typeof(DebugMenuTests), nameof(Data_wipe_body), data_path, "first start");
             Run(typeof(DebugMenuTests), nameof(Data_wipe_body), data_path, "second start");
         }
@@ -143,13 +143,9 @@ namespace Game.Tests
                         continue;
                     }
                     string group = field.Name == "m_default_coin_prefab" ? Coin.BASIC_GROUP_ID : field.Name.Replace("m_", string.Empty).Replace("_prefab", string.Empty);
-                    GameObject prefab = new GameObject(group);
-                    prefab.AddComponent<Rigidbody>();
-                    fields[field.Name] = create_unit_test_object<Coin>(prefab, new Dictionary<string, object>
-                    {
-                        { "m_system_id", ItemInterface.SystemType.Coin.ToString() }, { "m_group_id", group }, { "m_item_id", string.Empty },
-                    });
-                    Resources.Register("Coins/" + group, prefab);
+                    Coin prefab = CoinCollectionTests.CoinPrefab(group, group);
+                    fields[field.Name] = prefab;
+                    Resources.Register("Coins/" + group, prefab.gameObject);
                 }
             }
             GameObject basic = ((Coin)fields["m_default_coin_prefab"]).gameObject;
@@ -215,22 +211,12 @@ namespace Game.Tests
             StartGame(() =>
             {
                 Jackpot_scene();
-                ItemCollectable[] letters = Array.ConvertAll(JackpotSlotMachine.LETTERS.ToCharArray(), letter =>
-                {
-                    GameObject prefab = new GameObject("Letter" + letter);
-                    prefab.AddComponent<Rigidbody>();
-                    return (ItemCollectable)create_unit_test_object<Coin>(prefab, new Dictionary<string, object>
-                    {
-                        { "m_system_id", ItemInterface.SystemType.Coin.ToString() }, { "m_group_id", JackpotLetterManager.LETTER_GROUP_ID }, { "m_item_id", letter.ToString() },
-                    });
-                });
+                ItemCollectable[] letters = Array.ConvertAll(JackpotSlotMachine.LETTERS.ToCharArray(),
+                    letter => (ItemCollectable)CoinCollectionTests.CoinPrefab("Letter" + letter, JackpotLetterManager.LETTER_GROUP_ID, letter.ToString()));
                 create_unit_test_object<JackpotLetterManager>(null, new Dictionary<string, object> { { "m_letter_prefabs", letters } });
-                GameObject die = new GameObject(DiceManager.DIE_GROUP_ID);
-                die.AddComponent<Rigidbody>();
-                create_unit_test_object<DiceManager>(null, new Dictionary<string, object> { { "m_die_prefab", create_unit_test_object<Coin>(die, new Dictionary<string, object>
-                {
-                    { "m_system_id", ItemInterface.SystemType.Coin.ToString() }, { "m_group_id", DiceManager.DIE_GROUP_ID }, { "m_value", 0 },
-                }) } });
+                Coin die = CoinCollectionTests.CoinPrefab(DiceManager.DIE_GROUP_ID, DiceManager.DIE_GROUP_ID);
+                set_field(die, "m_value", 0);
+                create_unit_test_object<DiceManager>(null, new Dictionary<string, object> { { "m_die_prefab", die } });
                 JackpotSlotMachinePayout payout = new JackpotSlotMachinePayout();
                 set_field(payout, "m_leanplum_id", "Jackpot.SlotMachine.Payouts.Plum");
                 create_unit_test_object<JackpotSlotMachine>(null, new Dictionary<string, object> { { "m_payouts", new[] { payout } } });

@@ -36,6 +36,12 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A data folder of its own, for a new game or for the starts of one game in turn.</summary>
+        public static string NewDataPath()
+        {
+            return Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        }
+
         /// <summary>
         /// In the body: the Loading scene loads and the game runs its first seconds. The Main scene
         /// holds what the Player's holds, and what the test adds to it; the A/B variables take the
@@ -44,7 +50,7 @@ namespace Game.Tests
         /// </summary>
         public static void StartGame(Action main_scene_content = null, float seconds = 3f, string ab_variable_overrides = null, string data_path = null)
         {
-            Engine.Reset(data_path ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+            Engine.Reset(data_path ?? NewDataPath());
             if (ab_variable_overrides != null)
             {
                 File.WriteAllText(Path.Combine(Application.persistentDataPath, ABVariableFileOverrides.OVERRIDES_FILE_NAME), ab_variable_overrides);

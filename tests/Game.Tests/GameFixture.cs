@@ -10,7 +10,7 @@ namespace Game.Tests
     /// <summary>Gives each test a fresh engine on a fresh data folder.</summary>
     public abstract class EngineTest : IDisposable
     {
-        protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        protected readonly string DataPath = FreshGame.NewDataPath();
 
         protected EngineTest() { Engine.Reset(DataPath); }
 

@@ -165,7 +165,7 @@ namespace Game.Tests
         [Fact]
         public void A_season_from_its_bundle_starts_its_points_progress_an_objective_a_completed_tier_pays_and_the_rest_is_claimed_after_it_ends()
         {
-            string data_path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            string data_path = NewDataPath();
             Run(typeof(SeasonalTests), nameof(Season_body), data_path, "first start");
             Directory.CreateDirectory(Path.Combine(data_path, "DLC"));
             File.WriteAllText(Path.Combine(data_path, "DLC", BUNDLE), "bundle");

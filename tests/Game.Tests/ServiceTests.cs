@@ -77,7 +77,7 @@ namespace Game.Tests
         [Fact]
         public void The_boot_score_post_after_a_restart_sends_the_saved_prize_and_puzzle_piece_totals()
         {
-            string data_path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            string data_path = NewDataPath();
             Run(typeof(ServiceTests), nameof(Leaderboard_totals_body), data_path, "collect");
             Run(typeof(ServiceTests), nameof(Leaderboard_totals_body), data_path, "restart");
         }
@@ -143,7 +143,7 @@ namespace Game.Tests
         [Fact]
         public void With_its_flag_on_the_heartbeat_posts_every_30_seconds_and_keeps_its_failures_until_a_post_is_taken()
         {
-            string data_path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            string data_path = NewDataPath();
             using (HeartbeatServer server = new HeartbeatServer())
             {
                 Run(typeof(ServiceTests), nameof(Heartbeat_body), data_path, server.Port, 75f);

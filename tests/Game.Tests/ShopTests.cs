@@ -165,7 +165,7 @@ namespace Game.Tests
         [Fact]
         public void The_premium_currency_video_reward_adds_its_amount_to_the_players_premium_currency_kept_after_a_restart_and_counts_the_days_videos()
         {
-            string data_path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            string data_path = NewDataPath();
             Run(typeof(ShopTests), nameof(Video_reward_body), data_path, "videos");
             Run(typeof(ShopTests), nameof(Video_reward_body), data_path, "restart");
         }
@@ -195,7 +195,7 @@ namespace Game.Tests
         [Fact]
         public void After_ads_are_removed_no_interstitial_is_asked_for_even_after_a_restart()
         {
-            string data_path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            string data_path = NewDataPath();
             Run(typeof(ShopTests), nameof(Remove_ads_body), data_path, "buy");
             Run(typeof(ShopTests), nameof(Remove_ads_body), data_path, "restart");
         }
