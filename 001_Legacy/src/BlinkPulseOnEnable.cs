@@ -34,7 +34,13 @@ public class BlinkPulseOnEnable : MonoBehaviour
 	
 	private void OnEnable()
 	{
+		m_is_pulsing = true;
+		m_last_interval = false;
 		m_start_time = Time.time;
+		if (!m_is_hidden)
+		{
+			set_visible(true);
+		}
 	}
 	
 	public void disable()
