@@ -132,6 +132,16 @@ public class BonusTestTimer : MonoBehaviour
         BonusItemSlideInButtonsManager.on_purchase_made_event -= bonus_purchased_listener;
         BonusItemSlideInButtonsManager.on_confirmation_cancelled_event -= confirmation_cancelled_listener;
         BonusItemSlideInButtonsManager.on_ad_watch_event -= watch_ad_listener;
+
+        CollectionsManager.on_prize_guttered_event -= on_prize_guttered_listener;
+
+        Singleton<ItemCollector>.Instance.on_item_guttered_event -= on_item_guttered_listener;
+        Singleton<ItemCollector>.Instance.on_item_collected_event -= on_item_collected_listener;
+
+        ImpulseSaveDialog.on_dialog_resolved_event -= on_impulse_save_dialog_resolved_listener;
+        OfferPackBase.on_offer_awarded_event -= on_offer_awarded_listener;
+
+        HUDManager.on_menu_screen_changed_event -= on_menu_screen_enabled_changed_listener;
     }
 
     private void start_interval_timer()
@@ -143,8 +153,8 @@ public class BonusTestTimer : MonoBehaviour
             m_is_show_bonus_timer_initialized = true;
             m_show_bonus_timer.init_one_shot_timer(m_bonus_interval, show_bonus_listener);
         }
-        // Restarts the countdown from zero, so the next show check comes one full interval later.
-        m_show_bonus_timer.reset(0);
+        // Restarts the countdown at the full interval, so the next show check comes one full interval later.
+        m_show_bonus_timer.reset(m_bonus_interval);
     }
 
     private void start_duration_timer()
