@@ -102,7 +102,9 @@ public class CollectionUI : MonoBehaviour, ICDNamedValueRegistry, ICallbackRegis
 		m_collection.on_tier_limit_unlock_event += on_tier_limit_unlock_listener;
 		// Instance listener on a static event: every panel hears every collection's bonus change
 		// and filters by prize line type itself.
+		Collection.on_prize_bonus_level_changed_event -= on_prize_bonus_level_changed_listener;
 		Collection.on_prize_bonus_level_changed_event += on_prize_bonus_level_changed_listener;
+		Collection.on_prize_sold_event -= on_prize_sold_listener;
 		Collection.on_prize_sold_event += on_prize_sold_listener;
 		m_collection.on_prize_count_changed_event += refresh_count_display;
 
@@ -424,6 +426,12 @@ public class CollectionUI : MonoBehaviour, ICDNamedValueRegistry, ICallbackRegis
 	public bool will_selling_lock_bonus(int prize_index)
 	{
 		return m_collection.will_selling_lock_bonus(prize_index);
+	}
+
+	private void OnDestroy()
+	{
+		Collection.on_prize_bonus_level_changed_event -= on_prize_bonus_level_changed_listener;
+		Collection.on_prize_sold_event -= on_prize_sold_listener;
 	}
 	#endregion Functions
 }
