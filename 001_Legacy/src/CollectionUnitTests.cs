@@ -33,6 +33,7 @@ public class CollectionUnitTests : UnitTest.TestCase
 
 	public override void class_setup()
 	{
+		s_item_prefabs = new ItemTypePrize[4];
 		// Create some ItemTypePrizes with no texture overrides
 		s_item_prefabs[0] = UnityUnitTestHelper.create_unit_test_object<ItemTypePrize>(null,
 			new Dictionary<string, object>
