@@ -29,7 +29,7 @@ public class CollectionsManagerDialog : ScreenScrollable, IDialogCallbacks, ICal
 	public static string CollectionToSeek { get; set; } // awkward crossover for menu system
 	private Collection m_selected_collection;
 	private bool m_initialized;
-	private List<SimpleTextFlyoff> m_sell_flyoff_pool;
+	private List<SimpleTextFlyoff> m_sell_flyoff_pool = new List<SimpleTextFlyoff>();
 	private CollectionInfoWidget collection_info_widget;
 
 	public CollectionsManagerDialog() : base()
