@@ -112,13 +112,14 @@ using UnityEngine;
                 NamedValueRegistry.Root.set_string("CraftingManager.SuperRareKeyPrizeName", super_rare_collection.PrizeLineIdentifier);
             }
 
-            // The registry values are created with false here and then set from the current level,
-            // so the unlock state is recomputed on every start and the saved value is never read.
+            // The registry values are created with false here and then set from the current level
+            // and the first crafting tutorial, so the unlock state is recomputed on every start.
             m_crafting_unlocked = NamedValueRegistry.Root.set_bool("CraftingManager.IsUnlocked", false);
             m_crafting_unlock_level = NamedValueRegistry.Root.set_int("CraftingManager.UnlockLevel", ABVariables.CRAFTING_SYSTEM_UNLOCK_LEVEL.Value);
             // Crafting unlocks once the current level reaches the A/B unlock level, for example
-            // level 12 with an unlock level of 12.
-            IsUnlocked = Progression.Instance.CurrentLevel >= m_crafting_unlock_level.Value;
+            // level 12 with an unlock level of 12, or once a spawned key has shown its tutorial.
+            IsUnlocked = Progression.Instance.CurrentLevel >= m_crafting_unlock_level.Value
+                || TutorialManager.Instance.get_has_been_shown(m_crafting_tutorial_prompt);
 
             m_super_rare_key_unlocked = NamedValueRegistry.Root.set_bool("CraftingManager.IsSuperRareKeyUnlocked", false);
             // A player who already has a rare key spawn chance level above zero starts unlocked,
