@@ -255,6 +255,7 @@ public class DailyGiftSystem : MonoBehaviourSingleton<DailyGiftSystem>
 	
 	private void on_video_complete_listener()
 	{
+		update_status();
 		m_gifts_collected_count++;
 		TotalGiftsCollectedCount++;
 		update_status();
