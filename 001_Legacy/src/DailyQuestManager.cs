@@ -158,7 +158,7 @@ public class DailyQuestManager : MonoBehaviourSingleton<DailyQuestManager>
 		if (resource_type == PlayerResourceType.QuestTokens && delta != 0)
 		{
 			m_quest_tokens.Value = PlayerResourceManager.Instance.get_amount(PlayerResourceType.QuestTokens);
-			for (int i = 0; i < QUEST_COUNT; ++i)
+			for (int i = 0; m_current_quests != null && i < QUEST_COUNT; ++i)
 			{
 				// The displayed finish cost changes whenever the token count moves between zero
 				// and non-zero.
