@@ -152,8 +152,9 @@ public class DialogTransition : MonoBehaviour, IDialogCallbacks
 		// don't scale
 		if (m_transition_type != TransitionType.Scale)
 		{
-			// With TransitionType.None the mode is recorded but no finished callback is ever
-			// raised from here.
+			// With TransitionType.None the transition completes at once without scaling.
+			m_is_hidden = is_hide_transition;
+			call_base_dialog_on_finished();
 			return;
 		}
 		
@@ -373,6 +374,7 @@ public class DialogTransition : MonoBehaviour, IDialogCallbacks
 		
 		// Reports hidden immediately when the dialog is already hidden, instead of animating from
 		// full size down to 1%.
+		stop_scale_animation();
 		if (m_is_hidden)
 		{
 			m_transition_mode = TransitionMode.Hiding;
