@@ -110,6 +110,7 @@ public class DisplayValueManager : MonoBehaviourSingleton<DisplayValueManager>
 		//Just intstantly jump to the new value
 		if (Mathf.Abs(DisplayCoins - amount) <= 1)
 		{
+			m_display_coin_coroutine_info.m_target_value = amount;
 			DisplayCoins = amount;
 			return;
 		}
