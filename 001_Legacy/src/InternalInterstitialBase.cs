@@ -36,7 +36,7 @@ public abstract class InternalInterstitialBase : InternalInterstitial
 				return m_current_cooldown;
 			}
 			string save_key = string.Format(SAVE_KEY_TIME_CURRENT_COOLDOWN, Identifier);
-			m_current_cooldown = SaveSystem.get_double(save_key, 0d);
+			m_current_cooldown = SaveSystem.get_double(save_key, -1d);
 			if (m_current_cooldown >= 0d)
 			{
 				return m_current_cooldown;
