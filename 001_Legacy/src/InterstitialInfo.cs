@@ -153,7 +153,7 @@ public class InterstitialInfo : MonoBehaviourSingleton<InterstitialInfo>
 		DateTime last_frequency_cap_shown_date = TimeUtility.get_date_from_key(GameSaveKeys.get_save_key(GameSaveKeys.Ids.FrequencyCapDisplayTime), DateTime.Now.Subtract(GlobalFrequencyCapTimeBlock));
 
 		// if the frequency cap counter hasn't reset, increment
-		if(DateTime.Now.Subtract(last_frequency_cap_shown_date) <= GlobalFrequencyCapTimeBlock)
+		if(DateTime.Now.Subtract(last_frequency_cap_shown_date) < GlobalFrequencyCapTimeBlock)
 		{
 			// Example: a 60-minute block starting at 10:00 counts every show up to 11:00; the
 			// first show after that restarts the count at 1.
