@@ -129,8 +129,8 @@ public class KeySpawnManager : MonoBehaviourSingleton<KeySpawnManager>
 		Singleton<ItemCollector>.Instance.add_interface(ItemInterface.SystemType.CraftingKey, itemInterface);
 		MachineProxy.on_post_machine_set_event += on_post_machine_set_listener;
 		MonoBehaviourSingleton<BonusSystem>.Instance.RareKeySpawnChance.on_level_changed_event += on_rare_key_spawn_level_changed_listener;
-		// This boost may be absent; it is only listened to when it exists, but
-		// set_key_spawn_weights reads its ActiveFactor without a null check.
+		// This boost may be absent; it is only listened to when it exists, and
+		// set_key_spawn_weights then uses a factor of 1.
 		TimedBoostMultiplierCraftingItemRareSpawnWeight timedBoostMultiplierCraftingItemRareSpawnWeight = BoostManager.get<TimedBoostMultiplierCraftingItemRareSpawnWeight>();
 		if (timedBoostMultiplierCraftingItemRareSpawnWeight != null)
 		{
@@ -164,17 +164,18 @@ public class KeySpawnManager : MonoBehaviourSingleton<KeySpawnManager>
 	{
 		m_weighted_key_data.Clear();
 		TimedBoostMultiplierCraftingItemRareSpawnWeight timedBoostMultiplierCraftingItemRareSpawnWeight = BoostManager.get<TimedBoostMultiplierCraftingItemRareSpawnWeight>();
+		float rareFactor = (timedBoostMultiplierCraftingItemRareSpawnWeight != null) ? timedBoostMultiplierCraftingItemRareSpawnWeight.ActiveFactor : 1f;
 		// "Casino" uses the redbrick weights; every other machine id uses the chipdozer weights.
 		if (machine_id == "Casino")
 		{
 			m_weighted_key_data.Add(new WeightedObject(KeyType.Common.ToString(), m_redbrick_key_spawn_weight_common));
 			m_weighted_key_data.Add(new WeightedObject(KeyType.Uncommon.ToString(), m_redbrick_key_spawn_weight_uncommon));
-			float weight = (m_redbrick_key_spawn_weight_rare + MonoBehaviourSingleton<BonusSystem>.Instance.RareKeySpawnChance.Value) * timedBoostMultiplierCraftingItemRareSpawnWeight.ActiveFactor;
+			float weight = (m_redbrick_key_spawn_weight_rare + MonoBehaviourSingleton<BonusSystem>.Instance.RareKeySpawnChance.Value) * rareFactor;
 			m_weighted_key_data.Add(new WeightedObject(KeyType.Rare.ToString(), weight));
 			// SuperRare is only in the table once unlocked, so it cannot be drawn before that.
 			if (MonoBehaviourSingleton<CraftingManager>.Instance.SuperRareUnlocked)
 			{
-				float weight2 = (m_redbrick_key_spawn_weight_superrare + MonoBehaviourSingleton<BonusSystem>.Instance.SuperRareKeySpawnChance.Value) * timedBoostMultiplierCraftingItemRareSpawnWeight.ActiveFactor;
+				float weight2 = (m_redbrick_key_spawn_weight_superrare + MonoBehaviourSingleton<BonusSystem>.Instance.SuperRareKeySpawnChance.Value) * rareFactor;
 				m_weighted_key_data.Add(new WeightedObject(KeyType.SuperRare.ToString(), weight2));
 			}
 		}
@@ -182,11 +183,11 @@ public class KeySpawnManager : MonoBehaviourSingleton<KeySpawnManager>
 		{
 			m_weighted_key_data.Add(new WeightedObject(KeyType.Common.ToString(), m_chipdozer_key_spawn_weight_common));
 			m_weighted_key_data.Add(new WeightedObject(KeyType.Uncommon.ToString(), m_chipdozer_key_spawn_weight_uncommon));
-			float weight3 = (m_chipdozer_key_spawn_weight_rare + MonoBehaviourSingleton<BonusSystem>.Instance.RareKeySpawnChance.Value) * timedBoostMultiplierCraftingItemRareSpawnWeight.ActiveFactor;
+			float weight3 = (m_chipdozer_key_spawn_weight_rare + MonoBehaviourSingleton<BonusSystem>.Instance.RareKeySpawnChance.Value) * rareFactor;
 			m_weighted_key_data.Add(new WeightedObject(KeyType.Rare.ToString(), weight3));
 			if (MonoBehaviourSingleton<CraftingManager>.Instance.SuperRareUnlocked)
 			{
-				float weight4 = (m_chipdozer_key_spawn_weight_superrare + MonoBehaviourSingleton<BonusSystem>.Instance.SuperRareKeySpawnChance.Value) * timedBoostMultiplierCraftingItemRareSpawnWeight.ActiveFactor;
+				float weight4 = (m_chipdozer_key_spawn_weight_superrare + MonoBehaviourSingleton<BonusSystem>.Instance.SuperRareKeySpawnChance.Value) * rareFactor;
 				m_weighted_key_data.Add(new WeightedObject(KeyType.SuperRare.ToString(), weight4));
 			}
 		}
