@@ -35,10 +35,15 @@ public class LeanplumEnableBinding : LeanplumBoolBinding
 	{
 		bool something_found = false;
 
-		// Unlike the other arrays, null entries here are not skipped and would throw; every array
+		// Null entries are skipped in every array; every array
 		// must be assigned, even if empty.
 		for (int i = 0; i < m_behaviors_to_enable.Length; i++)
 		{
+			if (m_behaviors_to_enable[i] == null)
+			{
+				continue;
+			}
+			
 			m_behaviors_to_enable[i].enabled = enabled_status;
 			something_found = true;
 		}
