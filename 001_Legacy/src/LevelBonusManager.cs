@@ -127,7 +127,7 @@ public class LevelBonusManager : MonoBehaviourSingleton<LevelBonusManager>
 		{
 			// Instant bonuses pay now; activate_current_pending_bonus skips them later so they are
 			// not paid twice.
-			level_bonus_current.give_bonus(true);
+			level_bonus_current.give_bonus(should_give_unconditionally);
 		}
 		
 		if (CurrentPendingBonus == null)
