@@ -436,7 +436,7 @@ public abstract class Machine : MonoBehaviour
 		m_texture_transition_delta = 1f / m_texture_transition_duration;
 		// The starting look follows whether a timed boost is already active when the machine
 		// loads.
-		if(BoostManager.get<TimedBoostBonusMode>().IsActive)
+		if(timed_boost_bonus_mode != null && timed_boost_bonus_mode.IsActive)
 		{
             transition_to_bonus_mode_texture();
 		}
