@@ -165,6 +165,7 @@ public class MachineJackpot : Machine
 			MonoBehaviourSingleton<HUDManager>.Instance.TapHereHidden = true;
 			MonoBehaviourSingleton<TutorialManager>.Instance.add_tutorial(m_you_have_coins_ftue, on_tutorial_dismissed_listener);
 			MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial(m_you_have_coins_ftue);
+			m_has_original_ftue_been_activated = true;
 			Machine.s_welcome_screen_shown_during_session = true;
 		}
 		else if (!Machine.s_welcome_screen_shown_during_session)
