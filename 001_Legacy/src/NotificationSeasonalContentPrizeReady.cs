@@ -98,9 +98,9 @@ public class NotificationSeasonalContentPrizeReady : Notification
 	{
 		get
 		{
-			// Requires a phase other than Active and a spawn reset before the event end, so no
+			// Requires the Active phase and a spawn reset before the event end, so no
 			// reminder points past the event.
-			if (MonoBehaviourSingleton<SeasonalContentManager>.Instance.CurrentPhase != SeasonalContentManager.SeasonalContentPhase.Active && MonoBehaviourSingleton<SeasonalContentManager>.Instance.NextSpawnResetDate < MonoBehaviourSingleton<SeasonalContentManager>.Instance.EndDate)
+			if (MonoBehaviourSingleton<SeasonalContentManager>.Instance.CurrentPhase == SeasonalContentManager.SeasonalContentPhase.Active && MonoBehaviourSingleton<SeasonalContentManager>.Instance.NextSpawnResetDate < MonoBehaviourSingleton<SeasonalContentManager>.Instance.EndDate)
 			{
 				return FireTime > System.DateTime.Now;
 			}
