@@ -74,7 +74,7 @@ public class Reel : MonoBehaviour
 			all_prefabs_ordered.Add(reward.RewardIconPrefab);
 		}
 		// Past the last icon built from the pool; reset_icons writes new icons into reel slots
-		// from this index upward.
+		// from this index upward, wrapping back to slot 0 past the last slot.
 		m_next_reward_index = all_prefabs_ordered.Count;
 		
 		// Shuffle the order.
@@ -208,6 +208,7 @@ public class Reel : MonoBehaviour
 			
 			if (!icon_exists)
 			{	
+				m_next_reward_index %= m_reel_slot_icons.Length;
 				Destroy(m_reel_slot_icons[m_next_reward_index]);
 				m_reel_slot_icons[m_next_reward_index] = create_icon(all_prefabs_ordered[i], m_reel_slots[m_next_reward_index].transform);
 				m_next_reward_index++;
