@@ -170,7 +170,7 @@ public class RegenManager : MonoBehaviourSingleton<RegenManager> {
 				max_coins_added_while_logged_out *= 1+s_timed_boost_offline_regen.FactorRegenExtraCoinsOffline;
 			}
 			
-			int max_coins = this.RegenLimit + ( s_timed_boost_offline_regen.SecondsRemaining <= 0 ? 0 : s_timed_boost_offline_regen.FactorRegenLimitIncrease );
+			int max_coins = this.RegenLimit + ( s_timed_boost_offline_regen.SecondsRemaining <= 0 ? s_timed_boost_offline_regen.FactorRegenLimitIncrease : 0 );
 			if( start + max_coins_added_while_logged_out > max_coins )
 			{
 				// When the balance starts above max_coins this goes negative; the caller only adds

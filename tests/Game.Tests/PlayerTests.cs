@@ -34,6 +34,15 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The saved logoff time moves ten hours back, as if the player had been away that long.</summary>
+        private static void LeaveForTenHours(string data_path)
+        {
+            string prefs = Path.Combine(data_path, "PlayerPrefs.json");
+            string saved = File.ReadAllText(prefs);
+            string logoff = Regex.Match(saved, "\"logoff_time\":\\[\"string\",\"([^\"]*)\"").Groups[1].Value;
+            File.WriteAllText(prefs, saved.Replace(logoff, DateTime.Now.AddHours(-10).ToString("o")));
+        }
+
         [Fact]
         public void The_game_starts_on_the_original_machine_and_each_tap_drops_a_coin_for_one_of_the_players_and_the_board_is_kept_for_the_next_start()
         {
@@ -55,10 +64,7 @@ namespace Game.Tests
             Assert.Contains("Screen Main, 0 dialogs open, machine running", first);
             Assert.Contains("Automation: --- Deferred Initializations End ---", first);
 
-            string prefs = Path.Combine(DataPath, "PlayerPrefs.json");
-            string saved = File.ReadAllText(prefs);
-            string logoff = Regex.Match(saved, "\"logoff_time\":\\[\"string\",\"([^\"]*)\"").Groups[1].Value;
-            File.WriteAllText(prefs, saved.Replace(logoff, DateTime.Now.AddHours(-10).ToString("o")));
+            LeaveForTenHours(DataPath);
 
             string second = RunPlayer(0);
             Assert.DoesNotContain("Exception", second);
@@ -68,6 +74,33 @@ namespace Game.Tests
 
             string third = RunPlayer(0, "--press", "WelcomeBack.on_close_click@10");
             Assert.Contains("Screen Main, 0 dialogs open, machine running", third);
+        }
+
+        private static void Offline_boost_body(string data_path, string stage)
+        {
+            if (stage == "back")
+            {
+                LeaveForTenHours(data_path);
+            }
+            FreshGame.StartGame(data_path: data_path);
+            if (stage == "leave")
+            {
+                FreshGame.TapPrompt();
+                BoostManager.get<TimedBoostOfflineRegen>().add_seconds(20 * 3600);
+                UnityEngine.Engine.RunSeconds(2f);
+                UnityEngine.Engine.Quit();
+                return;
+            }
+            Assert.True(BoostManager.get<TimedBoostOfflineRegen>().SecondsRemaining > 0);
+            Assert.Equal(RegenManager.Instance.RegenLimit, PlayerResourceManager.Instance.get_amount(PlayerResourceType.PrimaryCurrency));
+        }
+
+        [Fact]
+        public void A_player_back_while_the_offline_regen_boost_still_runs_has_regenerated_up_to_the_boosted_limit_once()
+        {
+            string data_path = FreshGame.NewDataPath();
+            FreshGame.Run(typeof(PlayerTests), nameof(Offline_boost_body), data_path, "leave");
+            FreshGame.Run(typeof(PlayerTests), nameof(Offline_boost_body), data_path, "back");
         }
     }
 }
