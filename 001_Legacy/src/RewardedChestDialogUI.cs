@@ -129,6 +129,7 @@ public class RewardedChestDialogUI : MonoBehaviour
 
     m_box_open_started = false;
     m_box_opened.Value = false;
+    m_chest_animation_clip.Value = m_chest_idle_animation.name;
     m_coin_reward_amount.Value = num_coins;
 
     SeasonalContentManager seasonnalContentManager = MonoBehaviourSingleton<SeasonalContentManager>.Instance;
