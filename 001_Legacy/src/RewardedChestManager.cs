@@ -522,16 +522,17 @@ public class RewardedChestManager : MonoBehaviourSingleton<RewardedChestManager>
 		generate_rewards(source, chest_type);
 		RewardInfo reward_info;
 		m_current_rewards.TryGetValue(identifier, out reward_info);
-		// If nothing was generated, m_reward_in_progress stays true and later show requests are
-		// queued.
+		// If nothing was generated, the show ends here and the next queued chest, if any, is shown.
 		if (reward_info.Rewards == null || reward_info.Rewards.Count == 0)
 		{
+			end_unshown_chest();
 			return;
 		}
 
 		Chest chest = get_chest(source, chest_type);
 		if (chest == null)
 		{
+			end_unshown_chest();
 			return;
 		}
 
@@ -547,6 +548,29 @@ public class RewardedChestManager : MonoBehaviourSingleton<RewardedChestManager>
 		m_reward_dialog = rewarded_chest_gameobject.GetComponent<RewardedChestDialogUI>();
 
 		m_reward_dialog.set_values(reward_info.NumCoins, reward_info.NumSeasonalCoins, reward_info.Rewards, chest);
+	}
+
+	private void end_unshown_chest()
+	{
+		m_reward_in_progress = false;
+		if (m_queued_chests.Count > 0)
+		{
+			ChestIdentifierInfo info = m_queued_chests.Dequeue();
+			internal_show_rewarded_chest(info.Source, info.ChestType, true);
+			return;
+		}
+		MachineProxy.CurrentMachine.activate_flush_surface(false);
+		if (m_turned_off_hud)
+		{
+			MonoBehaviourSingleton<AdSystemCoinDozer>.Instance.enable_banner();
+			MachineProxy.CurrentMachine.pause(false, false, "ScratchOffClaimRewards");
+			Menus.IsScreenLocked = false;
+			MonoBehaviourSingleton<RateUsSystem>.Instance.IsEnabled = true;
+			MonoBehaviourSingleton<ShakeSystem>.Instance.ShakeEnabled = true;
+			MonoBehaviourSingleton<HUDManager>.Instance.show_hud();
+			MonoBehaviourSingleton<PopupManager>.Instance.enable_popups();
+			m_turned_off_hud = false;
+		}
 	}
 
 	private void on_claim_reward_back_button_clicked_listener(RewardedChestSource source, string chest_type)

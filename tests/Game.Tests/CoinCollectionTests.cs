@@ -173,6 +173,12 @@ namespace Game.Tests
             Assert.Equal(basic_coins + 3, Count(Coin.BASIC_GROUP_ID));
             Assert.Equal(1, Count("Gift"));
 
+            // Tier2 has no chest in the scene: the game ends with the machine running again.
+            Fall<DetectorCollection>(Spawn("ScratchOff"), Spawn("ScratchOff"), Spawn("ScratchOff"));
+            DefaultCallbackRegistry.Instance.call("ScratchOff.on_collect_receiver", 0, null);
+            Assert.Equal(new[] { 0, 1 }, chests);
+            Assert.False(MachineProxy.CurrentMachine.IsPaused);
+
             Fall<DetectorCollection>(Spawn("ScratchOff"));
             DefaultCallbackRegistry.Instance.call("ScratchOff.on_leave_receiver", 0, null);
             Engine.Quit();
