@@ -31,11 +31,17 @@ public class ScreenResourceLoader : MonoBehaviourSingleton<ScreenResourceLoader>
     // methods //////
     private void Awake()
     {
-        // The listener is subscribed here and never removed in this class.
+        // The listener is subscribed here and removed in OnDestroy.
         Instance = this;
 
         // Connect listeners
         Menus.on_before_screen_change_event += on_before_screen_change_listener;
+    }
+
+    private void OnDestroy()
+    {
+        // Disconnect listeners
+        Menus.on_before_screen_change_event -= on_before_screen_change_listener;
     }
 
     [Conditional("UNITY_EDITOR")]
