@@ -191,9 +191,9 @@ public abstract class SeasonalContentBase : MonoBehaviour
 			}
 		}
 
-		// This runs even when project_reward_base is null, in which case the call throws; rewards
+		// This is skipped when project_reward_base is null; rewards
 		// and tiers come from the same object.
-		m_mini_game_rewards = project_reward_base.GetComponent<SeasonalContentMiniGameRewards>();
+		m_mini_game_rewards = project_reward_base != null ? project_reward_base.GetComponent<SeasonalContentMiniGameRewards>() : null;
 		m_override_settings = GetComponent<UIOverrideSettings>();
 	}
 
