@@ -550,18 +550,18 @@ public class SeasonalContentManager : MonoBehaviourSingleton<SeasonalContentMana
 
 		SeasonalPrizeManager.Instance.init();
 
+	    m_seasonal_content_queue = new Queue<SeasonalContentBase>();
+		m_objective_screen_title = NamedValueRegistry.Root.set_string("SeasonalContent.ObjectiveScreenTitle", "Seasonal Prizes");
+
 		load();
 
 		// The theme from the save is kept before remote settings replace it, so a theme change can
 		// be detected when the field loads.
 		m_old_theme = Theme;
 
-	    m_seasonal_content_queue = new Queue<SeasonalContentBase>();
-
 		load_theme_data_from_leanplum();
 	
 	    m_show_pre_loaded_event = NamedValueRegistry.Root.set_bool("Seasonalcontent.ShowPreloadedEvent", false);
-		m_objective_screen_title = NamedValueRegistry.Root.set_string("SeasonalContent.ObjectiveScreenTitle", "Seasonal Prizes");
 
 		if (m_built_in_event_resource_loaders != null)
 		{
@@ -1604,11 +1604,14 @@ public class SeasonalContentManager : MonoBehaviourSingleton<SeasonalContentMana
 				continue;
 			}
 			
-			// This can return null if the theme's bundle is not on disk. The result is enqueued
-			// either way.
+			// This can return null if the theme's bundle is not on disk. Only a found result is
+			// enqueued.
 			SeasonalContentBase seasonal_content = get_seasonal_content(seasonal_theme_type);
 			
-			m_seasonal_content_queue.Enqueue(seasonal_content);
+			if (seasonal_content != null)
+			{
+				m_seasonal_content_queue.Enqueue(seasonal_content);
+			}
 		}
 		
 		if (m_seasonal_content_queue.Count > 0)
