@@ -499,7 +499,7 @@ public class ShakeSystem : MonoBehaviourSingleton<ShakeSystem>
         bool is_collectable_puzzle = obj_to_shake.GetComponent<ItemTypePuzzle>() != null;
 
         // Only 'new' items and 'coins' are affected by shake.
-        if (obj_to_shake.GetComponent<Coin>() == null && obj_to_shake.GetComponent<IsNew>() != null)
+        if (obj_to_shake.GetComponent<Coin>() == null && obj_to_shake.GetComponent<IsNew>() == null)
         {
             return;
         }
