@@ -167,6 +167,7 @@ public class SocialGamesManager : MonoBehaviourSingleton<SocialGamesManager>
 		else
 		{
 			this.m_last_social_network_type = string.Empty;
+			this.update_login_visuals();
 		}
 	}
 
