@@ -675,8 +675,13 @@ public class SpinWheelReward : MonoBehaviour, IWeightedObject
             m_reward = crafting_key_reward;
         }
 
-        // Init adds no reward component for Invalid, so the lines from here dereference m_reward
-        // without checking it.
+        // Init adds no reward component for Invalid, so such a slot stops here and keeps its
+        // serialized values.
+        if (m_reward == null)
+        {
+            return;
+        }
+
         m_reward.AmountPerLevel = new int[] { ABVariables.get_int(string.Format("FortuneWheel.Rewards.{0}.Value", m_leanplum_id)) };
 
         // The remote weight is always assigned here, replacing the serialized m_weight.
