@@ -227,6 +227,7 @@ public static class Statistics
         Main.on_before_save_event += on_before_save_listener;
         Progression.on_level_change_event += on_level_change_listener;
         PlayerResource.on_player_resource_changed_event += on_player_resource_changed_listener;
+        PlayerResource.on_player_resource_changed_event += (resource_type, amount, delta, change_type, metrics_source, metrics_id) => on_player_resource_changed_event(resource_type, amount, delta, change_type);
         CoinDropSystem.coin_drop_event += on_coin_dropped_listener;
         Progression.on_xp_changed_event += on_xp_changed_listener;
         CollectionsManager.on_prize_collected_event += on_prize_collected_listener;
@@ -376,6 +377,26 @@ public static class Statistics
         // instead of zero, so spins already held are counted as earned.
         SpinWheelSpinsEarnedLifetime = SaveSystemHelper.get_int(SPIN_WHEEL_SPINS_EARNED_LIFETIME_SAVE_KEY, PlayerResourceManager.Instance.get_amount(PlayerResourceType.SpinWheelSpins));
         ScratchOffCoinsCollectedLifetime = SaveSystemHelper.get_int(SCRATCH_OFF_COINS_COLLECTED_LIFETIME_SAVE_KEY, 0);
+        OneCoinDropsPerPlowPushNormalThisLevel = SaveSystemHelper.get_int(ONE_COIN_DROPS_PER_PLOW_PUSH_NORMAL_THIS_LEVEL_SAVE_KEY, 0);
+        TwoCoinDropsPerPlowPushNormalThisLevel = SaveSystemHelper.get_int(TWO_COIN_DROPS_PER_PLOW_PUSH_NORMAL_THIS_LEVEL_SAVE_KEY, 0);
+        ThreeCoinDropsPerPlowPushNormalThisLevel = SaveSystemHelper.get_int(THREE_COIN_DROPS_PER_PLOW_PUSH_NORMAL_THIS_LEVEL_SAVE_KEY, 0);
+        FourCoinDropsPerPlowPushNormalThisLevel = SaveSystemHelper.get_int(FOUR_COIN_DROPS_PER_PLOW_PUSH_NORMAL_THIS_LEVEL_SAVE_KEY, 0);
+        FivePlusCoinDropsPerPlowPushNormalThisLevel = SaveSystemHelper.get_int(FIVE_PLUS_COIN_DROPS_PER_PLOW_NORMAL_PUSH_THIS_LEVEL_SAVE_KEY, 0);
+        OneCoinDropsPerPlowPushNormalLifetime = SaveSystemHelper.get_int(ONE_COIN_DROPS_PER_PLOW_PUSH_NORMAL_LIFETIME_SAVE_KEY, 0);
+        TwoCoinDropsPerPlowPushNormalLifetime = SaveSystemHelper.get_int(TWO_COIN_DROPS_PER_PLOW_PUSH_NORMAL_LIFETIME_SAVE_KEY, 0);
+        ThreeCoinDropsPerPlowPushNormalLifetime = SaveSystemHelper.get_int(THREE_COIN_DROPS_PER_PLOW_PUSH_NORMAL_LIFETIME_SAVE_KEY, 0);
+        FourCoinDropsPerPlowPushNormalLifetime = SaveSystemHelper.get_int(FOUR_COIN_DROPS_PER_PLOW_PUSH_NORMAL_LIFETIME_SAVE_KEY, 0);
+        FivePlusCoinDropsPerPlowPushNormalLifetime = SaveSystemHelper.get_int(FIVE_PLUS_COIN_DROPS_PER_PLOW_NORMAL_PUSH_LIFETIME_SAVE_KEY, 0);
+        OneCoinDropsPerPlowPushLowThisLevel = SaveSystemHelper.get_int(ONE_COIN_DROPS_PER_PLOW_PUSH_LOW_THIS_LEVEL_SAVE_KEY, 0);
+        TwoCoinDropsPerPlowPushLowThisLevel = SaveSystemHelper.get_int(TWO_COIN_DROPS_PER_PLOW_PUSH_LOW_THIS_LEVEL_SAVE_KEY, 0);
+        ThreeCoinDropsPerPlowPushLowThisLevel = SaveSystemHelper.get_int(THREE_COIN_DROPS_PER_PLOW_PUSH_LOW_THIS_LEVEL_SAVE_KEY, 0);
+        FourCoinDropsPerPlowPushLowThisLevel = SaveSystemHelper.get_int(FOUR_COIN_DROPS_PER_PLOW_PUSH_LOW_THIS_LEVEL_SAVE_KEY, 0);
+        FivePlusCoinDropsPerPlowPushLowThisLevel = SaveSystemHelper.get_int(FIVE_PLUS_COIN_DROPS_PER_PLOW_LOW_PUSH_THIS_LEVEL_SAVE_KEY, 0);
+        OneCoinDropsPerPlowPushLowLifetime = SaveSystemHelper.get_int(ONE_COIN_DROPS_PER_PLOW_PUSH_LOW_LIFETIME_SAVE_KEY, 0);
+        TwoCoinDropsPerPlowPushLowLifetime = SaveSystemHelper.get_int(TWO_COIN_DROPS_PER_PLOW_PUSH_LOW_LIFETIME_SAVE_KEY, 0);
+        ThreeCoinDropsPerPlowPushLowLifetime = SaveSystemHelper.get_int(THREE_COIN_DROPS_PER_PLOW_PUSH_LOW_LIFETIME_SAVE_KEY, 0);
+        FourCoinDropsPerPlowPushLowLifetime = SaveSystemHelper.get_int(FOUR_COIN_DROPS_PER_PLOW_PUSH_LOW_LIFETIME_SAVE_KEY, 0);
+        FivePlusCoinDropsPerPlowPushLowLifetime = SaveSystemHelper.get_int(FIVE_PLUS_COIN_DROPS_PER_PLOW_LOW_PUSH_LIFETIME_SAVE_KEY, 0);
 
         // Each history is a fixed array of MAX_NUM_HISTORY slots. It is saved as one '|'-joined
         // string, and empty pieces are skipped here. Empty slots save as empty pieces, so gaps
@@ -468,6 +489,26 @@ public static class Statistics
         SaveSystemHelper.set_int(JACKPOT_SLOT_MACHINE_SPINS_EARNED_LIFETIME_SAVE_KEY, JackpotSlotMachineSpinsEarnedLifetime);
         SaveSystemHelper.set_int(SPIN_WHEEL_SPINS_EARNED_LIFETIME_SAVE_KEY, SpinWheelSpinsEarnedLifetime);
         SaveSystemHelper.set_int(SCRATCH_OFF_COINS_COLLECTED_LIFETIME_SAVE_KEY, ScratchOffCoinsCollectedLifetime);
+        SaveSystemHelper.set_int(ONE_COIN_DROPS_PER_PLOW_PUSH_NORMAL_THIS_LEVEL_SAVE_KEY, OneCoinDropsPerPlowPushNormalThisLevel);
+        SaveSystemHelper.set_int(TWO_COIN_DROPS_PER_PLOW_PUSH_NORMAL_THIS_LEVEL_SAVE_KEY, TwoCoinDropsPerPlowPushNormalThisLevel);
+        SaveSystemHelper.set_int(THREE_COIN_DROPS_PER_PLOW_PUSH_NORMAL_THIS_LEVEL_SAVE_KEY, ThreeCoinDropsPerPlowPushNormalThisLevel);
+        SaveSystemHelper.set_int(FOUR_COIN_DROPS_PER_PLOW_PUSH_NORMAL_THIS_LEVEL_SAVE_KEY, FourCoinDropsPerPlowPushNormalThisLevel);
+        SaveSystemHelper.set_int(FIVE_PLUS_COIN_DROPS_PER_PLOW_NORMAL_PUSH_THIS_LEVEL_SAVE_KEY, FivePlusCoinDropsPerPlowPushNormalThisLevel);
+        SaveSystemHelper.set_int(ONE_COIN_DROPS_PER_PLOW_PUSH_NORMAL_LIFETIME_SAVE_KEY, OneCoinDropsPerPlowPushNormalLifetime);
+        SaveSystemHelper.set_int(TWO_COIN_DROPS_PER_PLOW_PUSH_NORMAL_LIFETIME_SAVE_KEY, TwoCoinDropsPerPlowPushNormalLifetime);
+        SaveSystemHelper.set_int(THREE_COIN_DROPS_PER_PLOW_PUSH_NORMAL_LIFETIME_SAVE_KEY, ThreeCoinDropsPerPlowPushNormalLifetime);
+        SaveSystemHelper.set_int(FOUR_COIN_DROPS_PER_PLOW_PUSH_NORMAL_LIFETIME_SAVE_KEY, FourCoinDropsPerPlowPushNormalLifetime);
+        SaveSystemHelper.set_int(FIVE_PLUS_COIN_DROPS_PER_PLOW_NORMAL_PUSH_LIFETIME_SAVE_KEY, FivePlusCoinDropsPerPlowPushNormalLifetime);
+        SaveSystemHelper.set_int(ONE_COIN_DROPS_PER_PLOW_PUSH_LOW_THIS_LEVEL_SAVE_KEY, OneCoinDropsPerPlowPushLowThisLevel);
+        SaveSystemHelper.set_int(TWO_COIN_DROPS_PER_PLOW_PUSH_LOW_THIS_LEVEL_SAVE_KEY, TwoCoinDropsPerPlowPushLowThisLevel);
+        SaveSystemHelper.set_int(THREE_COIN_DROPS_PER_PLOW_PUSH_LOW_THIS_LEVEL_SAVE_KEY, ThreeCoinDropsPerPlowPushLowThisLevel);
+        SaveSystemHelper.set_int(FOUR_COIN_DROPS_PER_PLOW_PUSH_LOW_THIS_LEVEL_SAVE_KEY, FourCoinDropsPerPlowPushLowThisLevel);
+        SaveSystemHelper.set_int(FIVE_PLUS_COIN_DROPS_PER_PLOW_LOW_PUSH_THIS_LEVEL_SAVE_KEY, FivePlusCoinDropsPerPlowPushLowThisLevel);
+        SaveSystemHelper.set_int(ONE_COIN_DROPS_PER_PLOW_PUSH_LOW_LIFETIME_SAVE_KEY, OneCoinDropsPerPlowPushLowLifetime);
+        SaveSystemHelper.set_int(TWO_COIN_DROPS_PER_PLOW_PUSH_LOW_LIFETIME_SAVE_KEY, TwoCoinDropsPerPlowPushLowLifetime);
+        SaveSystemHelper.set_int(THREE_COIN_DROPS_PER_PLOW_PUSH_LOW_LIFETIME_SAVE_KEY, ThreeCoinDropsPerPlowPushLowLifetime);
+        SaveSystemHelper.set_int(FOUR_COIN_DROPS_PER_PLOW_PUSH_LOW_LIFETIME_SAVE_KEY, FourCoinDropsPerPlowPushLowLifetime);
+        SaveSystemHelper.set_int(FIVE_PLUS_COIN_DROPS_PER_PLOW_LOW_PUSH_LIFETIME_SAVE_KEY, FivePlusCoinDropsPerPlowPushLowLifetime);
         // Null slots join as empty strings, and load skips those.
         SaveSystemHelper.set_string(PREMIUM_CURRENCY_HISTORY_SAVE_KEY, string.Join("|", PremiumCurrencyHistory));
         SaveSystemHelper.set_string(IAP_HISTORY_SAVE_KEY, string.Join("|", IAPHistory));

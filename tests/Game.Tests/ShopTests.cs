@@ -151,6 +151,7 @@ namespace Game.Tests
                 Assert.Equal(ABVariables.PREMIUM_CURRENCY_STARTING_AMOUNT.Value + 2 * ABVariables.DOZER_DOLLAR_VIDEO_ADS_REWARD.Value, dozer_dollars);
                 return;
             }
+            int earned = Statistics.DozerDollarsEarnedLifetime;
             for (int video = 0; video < 2; video++)
             {
                 IncentiveManager.Instance.set_current_incentive(IncentiveRewardType.PremiumCurrency);
@@ -158,6 +159,7 @@ namespace Game.Tests
                 IncentiveManager.Instance.on_video_success(ref info);
             }
             Assert.Equal(dozer_dollars + 2 * ABVariables.DOZER_DOLLAR_VIDEO_ADS_REWARD.Value, PlayerResourceManager.Instance.get_amount(PlayerResourceType.PremiumCurrency));
+            Assert.Equal(earned + 2 * ABVariables.DOZER_DOLLAR_VIDEO_ADS_REWARD.Value, Statistics.DozerDollarsEarnedLifetime);
             Assert.Equal(1, IncentiveRewardDozerDollars.num_videos_watched_for_current_date());
             Engine.Quit();
         }
