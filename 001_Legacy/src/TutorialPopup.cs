@@ -260,6 +260,7 @@ public class TutorialPopup : MonoBehaviourSingleton<TutorialPopup> {
 
 			if (IsUsingNewCoinShopTutorial && !IsCoinShopTutorialDone) {
 				// first coin shop launch can occur after finishing out new FTUE tutorial
+				CoinDropSystem.on_out_of_coins_event -= play_coin_shop_tutorial;
 				CoinDropSystem.on_out_of_coins_event += play_coin_shop_tutorial;
 			}
 
