@@ -129,8 +129,9 @@ public class MetricsHeartbeat : Singleton<MetricsHeartbeat> {
 
 		PlayerPrefs.SetString(HEARTBEAT_COUNTER_SAVE_KEY, m_heartbeat_counter.ToString());
 
-		// With no failure pending the saved failure key is left as it is, not cleared.
+		// With no failure pending the saved failure key is cleared.
 		if (string.IsNullOrEmpty(m_first_failure_timestamp)) {
+			PlayerPrefs.DeleteKey(HEARTBEAT_FAILURE_TIMESTAMPS_SAVE_KEY);
 			return;
 		}
 

@@ -158,6 +158,11 @@ namespace Game.Tests
                 Assert.Contains("hb_fail_first", taken[0]);
                 Assert.True(float.Parse(System.Text.RegularExpressions.Regex.Match(taken[0], "\"time\":\\s*([0-9.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) >= 75f, taken[0]);
                 Assert.DoesNotContain("hb_fail_first", taken[1]);
+
+                // The failures a taken post cleared stay cleared on the next start.
+                while (server.Posts.TryTake(out _)) { }
+                Run(typeof(ServiceTests), nameof(Heartbeat_body), data_path, server.Port, 5f);
+                Assert.DoesNotContain("hb_fail_first", server.Posts.Take(new CancellationTokenSource(10000).Token));
             }
         }
     }
