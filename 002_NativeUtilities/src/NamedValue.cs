@@ -30,8 +30,8 @@ public class NamedValue<T> : NamedValueBase where T : IComparable {
 	
 	public override Type Type {
 		get {
-			// Throws when Value is null, unlike the typed subclasses, which return a fixed type.
-			return Value.GetType();
+			// Falls back to the type parameter when Value is null, unlike the typed subclasses, which return a fixed type.
+			return Value == null ? typeof( T ) : Value.GetType();
 		}
 	}
 	
