@@ -71,7 +71,10 @@ public class NamedValueRegistry : MonoBehaviour, ICDNamedValueRegistry {
 				foreach(var val in s_root.m_object_values) {
 					set_object(val.Name, val.Value);
 				}
-				// Texture values are not copied here, so a replacement root does not inherit them.
+				// Texture values are copied as well, so a replacement root inherits them.
+				foreach(var val in s_root.m_texture_values) {
+					set_texture(val.Name, val.Value);
+				}
 				foreach(var val in s_root.m_named_values) {
 					set_named_value(val);
 				}
