@@ -55,16 +55,16 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
         this.m_current_available_buttons[índice].on_watch_ad_event -= new Action<string>(this.bonus_watch_ad_listner);
       }
     }
-    if ((UnityEngine.Object) this.m_current_loader != (UnityEngine.Object) null)
+    if (this.m_current_loader != null)
     {
       this.m_current_loader.unload();
-      this.m_current_available_buttons = (BonusItemSlideInButton[]) null;
+      this.m_current_available_buttons = null;
     }
     // The array is rebuilt from the current HUD on every call, so call this again whenever the HUD
     // changes or lookups will find stale buttons.
     this.m_current_available_buttons = MonoBehaviourSingleton<HUDManager>.Instance.CurrentHUD.GetComponentsInChildren<BonusItemSlideInButton>();
     // With no buttons under the HUD the array stays empty and every lookup below returns null.
-    if (CollectionExtensions.is_null_or_empty<BonusItemSlideInButton>((ICollection<BonusItemSlideInButton>) this.m_current_available_buttons))
+    if (CollectionExtensions.is_null_or_empty<BonusItemSlideInButton>(this.m_current_available_buttons))
       return;
     int index1 = 0;
     for (int index2 = this.m_current_available_buttons.Length; index1 < index2; ++index1)
@@ -83,16 +83,16 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
   public BonusItemSlideInButton get_button_by_name(string bonus_item_button_name)
   {
     if (string.IsNullOrEmpty(bonus_item_button_name))
-      return (BonusItemSlideInButton) null;
-    if (CollectionExtensions.is_null_or_empty<BonusItemSlideInButton>((ICollection<BonusItemSlideInButton>) this.m_current_available_buttons))
-      return (BonusItemSlideInButton) null;
+      return null;
+    if (CollectionExtensions.is_null_or_empty<BonusItemSlideInButton>(this.m_current_available_buttons))
+      return null;
     int index1 = 0;
     for (int index2 = this.m_current_available_buttons.Length; index1 < index2; ++index1)
     {
-      if (!((UnityEngine.Object) this.m_current_available_buttons[index1] == (UnityEngine.Object) null) && !(this.m_current_available_buttons[index1].Identifier != bonus_item_button_name))
+      if (!(this.m_current_available_buttons[index1] == null) && !(this.m_current_available_buttons[index1].Identifier != bonus_item_button_name))
         return this.m_current_available_buttons[index1];
     }
-    return (BonusItemSlideInButton) null;
+    return null;
   }
 
   /// <summary>
@@ -102,13 +102,13 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
   public List<BonusItemSlideInButton> get_buttons_with_placement(BonusToastPlacement toast_placement)
   {
     List<BonusItemSlideInButton> bonusItemSlideInButtonList = new List<BonusItemSlideInButton>();
-    if (CollectionExtensions.is_null_or_empty<BonusItemSlideInButton>((ICollection<BonusItemSlideInButton>) this.m_current_available_buttons))
-      return (List<BonusItemSlideInButton>) null;
+    if (CollectionExtensions.is_null_or_empty<BonusItemSlideInButton>(this.m_current_available_buttons))
+      return null;
     int index = 0;
     for (int length = this.m_current_available_buttons.Length; index < length; ++index)
     {
       BonusItemSlideInButton availableButton = this.m_current_available_buttons[index];
-      if (!((UnityEngine.Object) availableButton == (UnityEngine.Object) null) && availableButton.ToastPlacement == toast_placement)
+      if (!(availableButton == null) && availableButton.ToastPlacement == toast_placement)
         bonusItemSlideInButtonList.Add(availableButton);
     }
     return bonusItemSlideInButtonList;
@@ -122,7 +122,7 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
   {
     this.m_is_offer_active.Value = true;
     BonusItemSlideInButton buttonByName = this.get_button_by_name(button_name);
-    if ((UnityEngine.Object) buttonByName == (UnityEngine.Object) null)
+    if (buttonByName == null)
       return;
     buttonByName.display(premium_item);
     // The shown event fires only if the button reports Active after display, so a button that
@@ -146,7 +146,7 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
   public void hide_bonus_button_immediate(BonusTestTimer timer, string button_name)
   {
     BonusItemSlideInButton buttonByName = this.get_button_by_name(button_name);
-    if ((UnityEngine.Object) buttonByName == (UnityEngine.Object) null)
+    if (buttonByName == null)
       return;
     buttonByName.hide_immediate();
     // Dismissal is reported only when the button is no longer Active after the hide.
@@ -155,12 +155,12 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
     // The flag is cleared after 0.7 s, the value of BUTTON_TWEEN_DURATION, and only if the timer
     // has no active test or the active test is this button. A newer offer started meanwhile keeps
     // the flag set.
-    GameHelper.wait_to_call((MonoBehaviour) this, (Action) (() =>
+    GameHelper.wait_to_call(this, () =>
     {
       if (timer.ActiveTestId != null && !(timer.ActiveTestId == button_name))
         return;
       this.m_is_offer_active.Value = false;
-    }), 0.7f, false);
+    }, 0.7f, false);
   }
 
   /// <summary>
@@ -170,12 +170,12 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
   [Conditional("DEBUG")]
   public void hide_all_bonus_buttons_immediate()
   {
-    if (CollectionExtensions.is_null_or_empty<BonusItemSlideInButton>((ICollection<BonusItemSlideInButton>) this.m_current_available_buttons))
+    if (CollectionExtensions.is_null_or_empty<BonusItemSlideInButton>(this.m_current_available_buttons))
       return;
     int index = 0;
     for (int length = this.m_current_available_buttons.Length; index < length; ++index)
     {
-      if (!((UnityEngine.Object) this.m_current_available_buttons[index] == (UnityEngine.Object) null) && this.m_current_available_buttons[index].Active)
+      if (!(this.m_current_available_buttons[index] == null) && this.m_current_available_buttons[index].Active)
       {
         this.m_current_available_buttons[index].hide_immediate();
         if (on_bonus_button_dismissed != null)

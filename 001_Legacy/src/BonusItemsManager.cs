@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class BonusItemsManager : MonoBehaviourSingleton<BonusItemsManager>
 {
-  public static Action<PremiumItem> on_bonus_purchased_event = (Action<PremiumItem>) null;
+  public static Action<PremiumItem> on_bonus_purchased_event = null;
 
   private PremiumItem[] m_available_items;
 
@@ -26,7 +26,7 @@ public class BonusItemsManager : MonoBehaviourSingleton<BonusItemsManager>
 
   public void clear_items()
   {
-    this.m_available_items = (PremiumItem[]) null;
+    this.m_available_items = null;
   }
 
   /// <summary>
@@ -36,20 +36,20 @@ public class BonusItemsManager : MonoBehaviourSingleton<BonusItemsManager>
   public PremiumItem get_item(string name)
   {
     if (this.m_available_items == null)
-      return (PremiumItem) null;
+      return null;
     int index = 0;
     for (int length = this.m_available_items.Length; index < length; ++index)
     {
       if (this.m_available_items[index].Identifier == name)
         return this.m_available_items[index];
     }
-    return (PremiumItem) null;
+    return null;
   }
 
   public bool can_activate_power(string item_name)
   {
     PremiumItem premiumItem = this.get_item(item_name);
-    if ((UnityEngine.Object) premiumItem == (UnityEngine.Object) null)
+    if (premiumItem == null)
       return false;
     return premiumItem.can_activate();
   }
@@ -57,7 +57,7 @@ public class BonusItemsManager : MonoBehaviourSingleton<BonusItemsManager>
   public bool can_afford_power(string item_name)
   {
     PremiumItem premiumItem = this.get_item(item_name);
-    if ((UnityEngine.Object) premiumItem == (UnityEngine.Object) null)
+    if (premiumItem == null)
       return false;
     return premiumItem.can_afford();
   }
@@ -69,7 +69,7 @@ public class BonusItemsManager : MonoBehaviourSingleton<BonusItemsManager>
   public bool purchase_item(string item_name, string metrics_source)
   {
     PremiumItem premiumItem = this.get_item(item_name);
-    if ((UnityEngine.Object) premiumItem == (UnityEngine.Object) null || !premiumItem.can_activate())
+    if (premiumItem == null || !premiumItem.can_activate())
       return false;
     premiumItem.apply_effects();
     MonoBehaviourSingleton<PlayerResourceManager>.Instance.remove_amount(PlayerResourceType.PremiumCurrency, premiumItem.PremiumCurrencyCost, premiumItem.ChangeType, metrics_source, premiumItem.Identifier);

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class BonusItemsSale : MonoBehaviourSingleton<BonusItemsSale>
 {
-  public static event Action on_boost_sale_changed_event = (Action) null;
+  public static event Action on_boost_sale_changed_event = null;
 
   private NamedValueBool m_boost_sale_active;
 

@@ -193,7 +193,7 @@ public class BonusTest : MonoBehaviour
   /// </summary>
   public bool is_overridden_by(BonusTest test_to_compare)
   {
-    if (!this.m_allow_override || (UnityEngine.Object) test_to_compare == (UnityEngine.Object) null || (UnityEngine.Object) test_to_compare == (UnityEngine.Object) this)
+    if (!this.m_allow_override || test_to_compare == null || test_to_compare == this)
       return false;
     if (test_to_compare.Priority != 0 && this.Priority != 0)
       return this.Priority > test_to_compare.Priority;

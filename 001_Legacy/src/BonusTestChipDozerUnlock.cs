@@ -13,7 +13,7 @@ public class BonusTestChipDozerUnlock : BonusTest
 
   protected override void Awake()
   {
-    this.Duration = (float) ABVariables.TOAST_CHIP_DOZER_UNLOCK_DURATION.Value;
+    this.Duration = ABVariables.TOAST_CHIP_DOZER_UNLOCK_DURATION.Value;
     this.DisplayCooldown = ABVariables.TOAST_CHIP_DOZER_UNLOCK_DISPLAY_COOLDOWN.Value;
     this.Priority = ABVariables.TOAST_CHIP_DOZER_UNLOCK_PRIORITY.Value;
     // Starting the last count at minus the cooldown makes IsCooldownExpired true from the first

@@ -15,7 +15,7 @@ public class BonusTestCraftingTreasureReady : BonusTest
 
   protected override void Awake()
   {
-    this.Duration = (float) ABVariables.TOAST_CRAFTING_TREASURE_READY_DURATION.Value;
+    this.Duration = ABVariables.TOAST_CRAFTING_TREASURE_READY_DURATION.Value;
     this.DisplayCooldown = ABVariables.TOAST_CRAFTING_TREASURE_READY_DISPLAY_COOLDOWN.Value;
     this.Priority = ABVariables.TOAST_CRAFTING_TREASURE_READY_PRIORITY.Value;
     this.LastDisplayCountValue = -this.DisplayCooldown;

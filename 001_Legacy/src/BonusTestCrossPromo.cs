@@ -4,7 +4,7 @@ public class BonusTestCrossPromo : BonusTest
 {
   protected override void Awake()
   {
-    this.Duration = (float) ABVariables.TOAST_CROSS_PROMO_DURATION.Value;
+    this.Duration = ABVariables.TOAST_CROSS_PROMO_DURATION.Value;
     this.DisplayCooldown = ABVariables.TOAST_CROSS_PROMO_DISPLAY_COOLDOWN.Value;
     this.Priority = ABVariables.TOAST_CROSS_PROMO_PRIORITY.Value;
     this.LastDisplayCountValue = -this.DisplayCooldown;

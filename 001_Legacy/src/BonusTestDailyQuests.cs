@@ -39,7 +39,7 @@ public class BonusTestDailyQuests : BonusTest
 
   protected override void Awake()
   {
-    this.Duration = (float) ABVariables.TOAST_DAILY_QUESTS_DURATION.Value;
+    this.Duration = ABVariables.TOAST_DAILY_QUESTS_DURATION.Value;
     this.DisplayCooldown = ABVariables.TOAST_DAILY_QUESTS_DISPLAY_COOLDOWN.Value;
     this.Priority = ABVariables.TOAST_DAILY_QUESTS_PRIORITY.Value;
     this.LastDisplayCountValue = -this.DisplayCooldown;

@@ -12,7 +12,7 @@ public class BonusTestFreeCoins : BonusTest
 
   protected override void Awake()
   {
-    this.Duration = (float) ABVariables.TOAST_FREE_COINS_DURATION.Value;
+    this.Duration = ABVariables.TOAST_FREE_COINS_DURATION.Value;
     this.DisplayCooldown = ABVariables.TOAST_FREE_COINS_DISPLAY_COOLDOWN.Value;
     this.Priority = ABVariables.TOAST_FREE_COINS_PRIORITY.Value;
     this.LastDisplayCountValue = -this.DisplayCooldown;

@@ -12,7 +12,7 @@ public class BonusTestFreePremiumCurrency : BonusTest
 
   protected override void Awake()
   {
-    this.Duration = (float) ABVariables.TOAST_FREE_PREMIUM_CURRENCY_DURATION.Value;
+    this.Duration = ABVariables.TOAST_FREE_PREMIUM_CURRENCY_DURATION.Value;
     this.DisplayCooldown = ABVariables.TOAST_FREE_PREMIUM_CURRENCY_DISPLAY_COOLDOWN.Value;
     this.Priority = ABVariables.TOAST_FREE_PREMIUM_CURRENCY_PRIORITY.Value;
     this.LastDisplayCountValue = -this.DisplayCooldown;

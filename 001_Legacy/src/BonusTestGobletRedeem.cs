@@ -12,7 +12,7 @@ public class BonusTestGobletRedeem : BonusTest
 
   protected override void Awake()
   {
-    this.Duration = (float) ABVariables.TOAST_GOBLET_REDEEM_DURATION.Value;
+    this.Duration = ABVariables.TOAST_GOBLET_REDEEM_DURATION.Value;
     this.DisplayCooldown = ABVariables.TOAST_GOBLET_REDEEM_DISPLAY_COOLDOWN.Value;
     this.Priority = ABVariables.TOAST_GOBLET_REDEEM_PRIORITY.Value;
     this.LastDisplayCountValue = -this.DisplayCooldown;

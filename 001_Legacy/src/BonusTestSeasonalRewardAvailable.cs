@@ -10,7 +10,7 @@ public class BonusTestSeasonalRewardAvailable : BonusTest
     if (MonoBehaviourSingleton<SeasonalContentManager>.Instance.ActiveTheme == SeasonalContentThemeType.Invalid)
       return false;
     SeasonalContentBase currentSeasonalContent = MonoBehaviourSingleton<SeasonalContentManager>.Instance.CurrentSeasonalContent;
-    if ((UnityEngine.Object) currentSeasonalContent == (UnityEngine.Object) null)
+    if (currentSeasonalContent == null)
       return false;
     return currentSeasonalContent.HasClaimableReward;
   }

@@ -11,7 +11,7 @@ public class BonusTestSpecialOffer : BonusTest
       return false;
     // Writes the display name as a side effect of the check, so the toast text follows the current
     // pack.
-    if ((UnityEngine.Object) MonoBehaviourSingleton<OfferPackManager>.Instance.CurrentPack != (UnityEngine.Object) null)
+    if (MonoBehaviourSingleton<OfferPackManager>.Instance.CurrentPack != null)
       this.m_special_offer_name.Value = MonoBehaviourSingleton<OfferPackManager>.Instance.CurrentPack.Title;
     else
       this.m_special_offer_name.Value = "Sale!";
@@ -22,7 +22,7 @@ public class BonusTestSpecialOffer : BonusTest
   {
     // Awake creates the named value, so conditions_are_met must not run before it.
     this.m_special_offer_name = NamedValueRegistry.Root.set_string("Toast.SpecialOffer.Name", "Welcome Pack");
-    this.Duration = (float) ABVariables.TOAST_SPECIAL_OFFER_DURATION.Value;
+    this.Duration = ABVariables.TOAST_SPECIAL_OFFER_DURATION.Value;
     this.DisplayCooldown = ABVariables.TOAST_SPECIAL_OFFER_DISPLAY_COOLDOWN.Value;
     this.Priority = ABVariables.TOAST_SPECIAL_OFFER_PRIORITY.Value;
     this.LastDisplayCountValue = -this.DisplayCooldown;

@@ -14,7 +14,7 @@ public class BonusTestSpinWheel : BonusTest
 
   protected override void Awake()
   {
-    this.Duration = (float) ABVariables.TOAST_SPIN_WHEEL_DURATION.Value;
+    this.Duration = ABVariables.TOAST_SPIN_WHEEL_DURATION.Value;
     this.DisplayCooldown = ABVariables.TOAST_SPIN_WHEEL_DISPLAY_COOLDOWN.Value;
     this.Priority = ABVariables.TOAST_SPIN_WHEEL_PRIORITY.Value;
     this.LastDisplayCountValue = -this.DisplayCooldown;

@@ -50,7 +50,7 @@ public class CollectionDisplayInfoUnitTests : TestCase
 		test_display_prefabs[0] = new GameObject();
 		s_collection_display_info.display_prefabs = test_display_prefabs;
 		// Both arrays are cast to object so they are compared as single values.
-		Assert.isEqual((object)test_display_prefabs, (object)s_collection_display_info.display_prefabs);
+		Assert.isEqual(test_display_prefabs, s_collection_display_info.display_prefabs);
 		// The prefab is destroyed once the check passes, but the property still holds the array
 		// containing it.
 		Object.Destroy(test_display_prefabs[0]);

@@ -515,7 +515,7 @@ public class CollectionsManager : MonoBehaviourSingleton<CollectionsManager>
     // specified by the limits parameters 
     public ItemTypePrize get_random_prize(string machine_name,
         PrizeLineType allowed_types = PrizeLineType.Prize | PrizeLineType.Treasure,
-        Rarity allowed_rarities = (Rarity)0)
+        Rarity allowed_rarities = 0)
     {
         // A zero mask would make only a zero key pass the subset test, which would leave nothing
         // eligible, so zero is treated as "use the defaults".

@@ -89,7 +89,7 @@ public class GooglePlayGamesManager : MonoBehaviour
 		
 		if(GCGooglePlayGamesManager.Instance.IsLoggedIn)
 		{
-			LeaderboardsManager.show_leaderboards("GooglePlayGamesLeaderboardsAdapter", (string)null);
+			LeaderboardsManager.show_leaderboards("GooglePlayGamesLeaderboardsAdapter", null);
 		}
 		else
 		{

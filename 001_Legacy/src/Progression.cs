@@ -212,7 +212,7 @@ public class Progression : MonoBehaviourSingleton<Progression>
 	private int calc_xp_to_reach_next_level( int level, int xp_at_level_start, int version_number )
 	{
 		if (level == 1)	{
-			return get_value_for_version( version_number, (int)XP_REQUIRED_FOR_FIRST_LEVEL_VERSION_1, (int)XP_REQUIRED_FOR_FIRST_LEVEL );
+			return get_value_for_version( version_number, XP_REQUIRED_FOR_FIRST_LEVEL_VERSION_1, XP_REQUIRED_FOR_FIRST_LEVEL );
 		}
 
 		// Levels 2 through 4 each need a flat 60 XP; level 1 needs 40 in both versions.

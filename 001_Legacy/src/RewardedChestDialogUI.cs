@@ -92,8 +92,8 @@ public class RewardedChestDialogUI : MonoBehaviour
     m_tap_to_open_enabled = NamedValueRegistry.Root.set_bool("RewardedChest.TapToOpenEnabled", false);
     m_tap_to_claim_enabled = NamedValueRegistry.Root.set_bool("RewardedChest.TapToClaimEnabled", false);
     m_box_opened = NamedValueRegistry.Root.set_bool("RewardedChest.BoxOpened", false);
-    m_background = NamedValueRegistry.Root.set_texture("RewardedChest.Background", (Texture)null);
-    m_chest_object = NamedValueRegistry.Root.set_object("RewardedChest.ChestObject", (GameObject)null);
+    m_background = NamedValueRegistry.Root.set_texture("RewardedChest.Background", null);
+    m_chest_object = NamedValueRegistry.Root.set_object("RewardedChest.ChestObject", null);
     // The chest starts on its idle clip; on_open_box_clicked switches this name to the open clip.
     m_chest_animation_clip = NamedValueRegistry.Root.set_string("RewardedChest.ChestAnimation", m_chest_idle_animation.name);
     m_coin_reward_amount = NamedValueRegistry.Root.set_int("RewardedChest.CoinRewardAmount", 0);
@@ -102,7 +102,7 @@ public class RewardedChestDialogUI : MonoBehaviour
     for (int i = 0; i < 5; i++)
     {
       // Slot names are 1-based (RewardObject_1 to _5), while the arrays are 0-based.
-      m_reward_objects[i] = NamedValueRegistry.Root.set_object($"RewardedChest.RewardObject_{i+1}", (GameObject)null);
+      m_reward_objects[i] = NamedValueRegistry.Root.set_object($"RewardedChest.RewardObject_{i+1}", null);
       m_reward_rarity_values[i] = NamedValueRegistry.Root.set_int($"RewardedChest.RewardRarity_{i+1}", 0);
       m_reward_amounts[i] = NamedValueRegistry.Root.set_int($"RewardedChest.RewardAmount_{i+1}", 0);
       m_reward_texts[i] = NamedValueRegistry.Root.set_string($"RewardedChest.RewardText_{i+1}", string.Empty);

@@ -761,7 +761,7 @@ public class SeasonalContentManager : MonoBehaviourSingleton<SeasonalContentMana
 				return null;
 			}
 
-			seasonal_event = build_event.GetComponent<SeasonalContentBase>() as SeasonalContentBase;
+			seasonal_event = build_event.GetComponent<SeasonalContentBase>();
 		
 			if (seasonal_event == null)
 			{

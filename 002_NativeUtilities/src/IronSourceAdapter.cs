@@ -199,9 +199,9 @@ public class IronSourceAdapter : AdWrapperBase, IIncentivized
 			if (m_heartbeat_index < (m_get_points_heartbeat_seconds.Length - 1)) { m_heartbeat_index++; }
 
 			// Running total of waited seconds, reset by show() along with the index.
-			m_heartbeat_elapsed += (float)(m_get_points_heartbeat_seconds[current_index]);
+			m_heartbeat_elapsed += m_get_points_heartbeat_seconds[current_index];
 
-			yield return new WaitForSeconds((float)(m_get_points_heartbeat_seconds[current_index]));
+			yield return new WaitForSeconds(m_get_points_heartbeat_seconds[current_index]);
 			// Runs after the wait, so the first check comes one delay after start or reset.
 			send_get_points_request();
 		}

@@ -37,7 +37,7 @@ public class NamedValueUtility {
 		for ( int loop_counter = 0; loop_counter < array.Length; loop_counter++ ) {
 			// Null uses reference comparison here, so destroyed Unity objects that are not null
 			// references pass.
-			if ( (T)array[ loop_counter ] == null ) {
+			if ( array[ loop_counter ] == null ) {
 				if ( output_debug_logs ) {
 					Debug.LogWarning( ("array[" + loop_counter + "] is null"), context );
 				}
