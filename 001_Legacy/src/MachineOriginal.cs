@@ -126,7 +126,7 @@ public class MachineOriginal : Machine
         {
             MonoBehaviourSingleton<CoinManagerUI>.Instance.update_coin_amount();
 
-            // Scratch-off takes precedence over seasonal spin - P-5136
+            // Scratch-off takes precedence over seasonal spin
             if (MonoBehaviourSingleton<ScratchOffManager>.Instance.CurrentPointsEarned > 0)
             {
                 MonoBehaviourSingleton<ScratchOffManager>.Instance.resume_play_from_quit();
