@@ -101,9 +101,8 @@ public class LevelBonusManager : MonoBehaviourSingleton<LevelBonusManager>
 		// Levels start at 1, so level 1 maps to index 0 and the list wraps around, for example
 		// level 7 with 3 bonuses gives index 0. An empty list would divide by zero.
 		m_level_bonus_counter = (current_level - 1) % ordered_level_bonuses.Count;
-		int level_bonus_counter = m_level_bonus_counter;	
 		
-		m_level_bonus_sprite_name.Value = ordered_level_bonuses[level_bonus_counter].SpriteName;
+		m_level_bonus_sprite_name.Value = ordered_level_bonuses[m_level_bonus_counter].SpriteName;
 	}
 	
 	private void activate_level_bonus(bool should_give_unconditionally)
