@@ -66,13 +66,13 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
     // With no buttons under the HUD the array stays empty and every lookup below returns null.
     if (CollectionExtensions.is_null_or_empty<BonusItemSlideInButton>(this.m_current_available_buttons))
       return;
-    int index1 = 0;
-    for (int index2 = this.m_current_available_buttons.Length; index1 < index2; ++index1)
+    int index = 0;
+    for (int count = this.m_current_available_buttons.Length; index < count; ++index)
     {
-      this.m_current_available_buttons[index1].on_button_pressed_event += new Action<string, bool>(this.bonus_button_pressed_listener);
-      this.m_current_available_buttons[index1].on_purchase_made_event += new Action<string, string>(this.bonus_purchased_listener);
-      this.m_current_available_buttons[index1].on_confirmation_cancelled_event += new Action<string>(this.confirmation_cancelled_listener);
-      this.m_current_available_buttons[index1].on_watch_ad_event += new Action<string>(this.bonus_watch_ad_listner);
+      this.m_current_available_buttons[index].on_button_pressed_event += new Action<string, bool>(this.bonus_button_pressed_listener);
+      this.m_current_available_buttons[index].on_purchase_made_event += new Action<string, string>(this.bonus_purchased_listener);
+      this.m_current_available_buttons[index].on_confirmation_cancelled_event += new Action<string>(this.confirmation_cancelled_listener);
+      this.m_current_available_buttons[index].on_watch_ad_event += new Action<string>(this.bonus_watch_ad_listner);
     }
   }
 
@@ -86,11 +86,11 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
       return null;
     if (CollectionExtensions.is_null_or_empty<BonusItemSlideInButton>(this.m_current_available_buttons))
       return null;
-    int index1 = 0;
-    for (int index2 = this.m_current_available_buttons.Length; index1 < index2; ++index1)
+    int index = 0;
+    for (int count = this.m_current_available_buttons.Length; index < count; ++index)
     {
-      if (!(this.m_current_available_buttons[index1] == null) && !(this.m_current_available_buttons[index1].Identifier != bonus_item_button_name))
-        return this.m_current_available_buttons[index1];
+      if (!(this.m_current_available_buttons[index] == null) && !(this.m_current_available_buttons[index].Identifier != bonus_item_button_name))
+        return this.m_current_available_buttons[index];
     }
     return null;
   }

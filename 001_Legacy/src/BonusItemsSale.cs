@@ -90,10 +90,10 @@ public class BonusItemsSale : MonoBehaviourSingleton<BonusItemsSale>
 
   private void update_boost_sale()
   {
-    bool flag = this.m_boost_sale_active.Value;
+    bool wasBoostSaleActive = this.m_boost_sale_active.Value;
     this.m_boost_sale_active.Value = this.IsBoostSaleActive;
     // Listeners are told only when the active value flips.
-    if (BonusItemsSale.on_boost_sale_changed_event == null || flag == this.m_boost_sale_active.Value)
+    if (BonusItemsSale.on_boost_sale_changed_event == null || wasBoostSaleActive == this.m_boost_sale_active.Value)
       return;
     BonusItemsSale.on_boost_sale_changed_event();
   }

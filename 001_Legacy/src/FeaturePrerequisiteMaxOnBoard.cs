@@ -40,23 +40,23 @@ public class FeaturePrerequisiteMaxOnBoard : FeaturePrerequisite
 	{
 		get
 		{
-			int num = 0;
+			int num_on_board = 0;
 			if (!string.IsNullOrEmpty(m_group_id))
 			{
 				if (!string.IsNullOrEmpty(m_item_id))
 				{
-					num = MonoBehaviourSingleton<ItemStorage>.Instance.count_items(m_system_id, m_group_id, m_item_id);
+					num_on_board = MonoBehaviourSingleton<ItemStorage>.Instance.count_items(m_system_id, m_group_id, m_item_id);
 				}
 				else
 				{
-					num = MonoBehaviourSingleton<ItemStorage>.Instance.count_items(m_system_id, m_group_id);
+					num_on_board = MonoBehaviourSingleton<ItemStorage>.Instance.count_items(m_system_id, m_group_id);
 				}
 			}
 			else if (!string.IsNullOrEmpty(m_item_id))
 			{
-				num = MonoBehaviourSingleton<ItemStorage>.Instance.count_items(m_system_id, null, m_item_id);
+				num_on_board = MonoBehaviourSingleton<ItemStorage>.Instance.count_items(m_system_id, null, m_item_id);
 			}
-			return num < MaxNumOnBoard;
+			return num_on_board < MaxNumOnBoard;
 		}
 	}
 

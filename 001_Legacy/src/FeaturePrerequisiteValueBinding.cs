@@ -49,48 +49,48 @@ public class FeaturePrerequisiteValueBinding : FeaturePrerequisite
 	/// </summary>
 	public bool calc_parameter_state()
 	{
-		bool flag = false;
+		bool parameter_state = false;
 		if (m_trigger_value_bool != null)
 		{
-			flag = m_trigger_value_bool.Value;
+			parameter_state = m_trigger_value_bool.Value;
 		}
 		else
 		{
-			bool flag2 = false;
-			float num = 0f;
+			bool has_numeric_value = false;
+			float numeric_value = 0f;
 			if (m_trigger_value_float != null)
 			{
-				num = m_trigger_value_float.Value;
-				flag2 = true;
+				numeric_value = m_trigger_value_float.Value;
+				has_numeric_value = true;
 			}
 			else if (m_trigger_value_int != null)
 			{
-				num = m_trigger_value_int.Value;
-				flag2 = true;
+				numeric_value = m_trigger_value_int.Value;
+				has_numeric_value = true;
 			}
-			if (flag2)
+			if (has_numeric_value)
 			{
 				switch (m_reference_check_type)
 				{
 				case ReferenceCheckType.EqualToReference:
 					// Float equality is exact, so it suits whole numbers more than computed
 					// fractions.
-					flag = num == m_reference_value;
+					parameter_state = numeric_value == m_reference_value;
 					break;
 				case ReferenceCheckType.LessThanReference:
-					flag = num < m_reference_value;
+					parameter_state = numeric_value < m_reference_value;
 					break;
 				case ReferenceCheckType.GreaterThanReference:
-					flag = num > m_reference_value;
+					parameter_state = numeric_value > m_reference_value;
 					break;
 				}
 			}
 		}
 		if (m_invert)
 		{
-			flag = !flag;
+			parameter_state = !parameter_state;
 		}
-		return flag;
+		return parameter_state;
 	}
 
 	/// <summary>

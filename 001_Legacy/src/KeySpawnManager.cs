@@ -170,25 +170,25 @@ public class KeySpawnManager : MonoBehaviourSingleton<KeySpawnManager>
 		{
 			m_weighted_key_data.Add(new WeightedObject(KeyType.Common.ToString(), m_redbrick_key_spawn_weight_common));
 			m_weighted_key_data.Add(new WeightedObject(KeyType.Uncommon.ToString(), m_redbrick_key_spawn_weight_uncommon));
-			float weight = (m_redbrick_key_spawn_weight_rare + MonoBehaviourSingleton<BonusSystem>.Instance.RareKeySpawnChance.Value) * rareFactor;
-			m_weighted_key_data.Add(new WeightedObject(KeyType.Rare.ToString(), weight));
+			float rareWeight = (m_redbrick_key_spawn_weight_rare + MonoBehaviourSingleton<BonusSystem>.Instance.RareKeySpawnChance.Value) * rareFactor;
+			m_weighted_key_data.Add(new WeightedObject(KeyType.Rare.ToString(), rareWeight));
 			// SuperRare is only in the table once unlocked, so it cannot be drawn before that.
 			if (MonoBehaviourSingleton<CraftingManager>.Instance.SuperRareUnlocked)
 			{
-				float weight2 = (m_redbrick_key_spawn_weight_superrare + MonoBehaviourSingleton<BonusSystem>.Instance.SuperRareKeySpawnChance.Value) * rareFactor;
-				m_weighted_key_data.Add(new WeightedObject(KeyType.SuperRare.ToString(), weight2));
+				float superRareWeight = (m_redbrick_key_spawn_weight_superrare + MonoBehaviourSingleton<BonusSystem>.Instance.SuperRareKeySpawnChance.Value) * rareFactor;
+				m_weighted_key_data.Add(new WeightedObject(KeyType.SuperRare.ToString(), superRareWeight));
 			}
 		}
 		else
 		{
 			m_weighted_key_data.Add(new WeightedObject(KeyType.Common.ToString(), m_chipdozer_key_spawn_weight_common));
 			m_weighted_key_data.Add(new WeightedObject(KeyType.Uncommon.ToString(), m_chipdozer_key_spawn_weight_uncommon));
-			float weight3 = (m_chipdozer_key_spawn_weight_rare + MonoBehaviourSingleton<BonusSystem>.Instance.RareKeySpawnChance.Value) * rareFactor;
-			m_weighted_key_data.Add(new WeightedObject(KeyType.Rare.ToString(), weight3));
+			float rareWeight = (m_chipdozer_key_spawn_weight_rare + MonoBehaviourSingleton<BonusSystem>.Instance.RareKeySpawnChance.Value) * rareFactor;
+			m_weighted_key_data.Add(new WeightedObject(KeyType.Rare.ToString(), rareWeight));
 			if (MonoBehaviourSingleton<CraftingManager>.Instance.SuperRareUnlocked)
 			{
-				float weight4 = (m_chipdozer_key_spawn_weight_superrare + MonoBehaviourSingleton<BonusSystem>.Instance.SuperRareKeySpawnChance.Value) * rareFactor;
-				m_weighted_key_data.Add(new WeightedObject(KeyType.SuperRare.ToString(), weight4));
+				float superRareWeight = (m_chipdozer_key_spawn_weight_superrare + MonoBehaviourSingleton<BonusSystem>.Instance.SuperRareKeySpawnChance.Value) * rareFactor;
+				m_weighted_key_data.Add(new WeightedObject(KeyType.SuperRare.ToString(), superRareWeight));
 			}
 		}
 	}

@@ -60,8 +60,8 @@ public class RegenManager : MonoBehaviourSingleton<RegenManager> {
 
 	public DateTime time_to_max_regen_offline()
 	{
-		int foo;
-		return time_to_max_regen_offline( out foo );
+		int coins_regenerated;
+		return time_to_max_regen_offline( out coins_regenerated );
 	}
 	
 	// this method only calculated the coins you will get after full max regen

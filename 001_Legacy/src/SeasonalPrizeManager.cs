@@ -210,9 +210,9 @@ public class SeasonalPrizeManager : MonoBehaviourSingleton<SeasonalPrizeManager>
         {
             // A linear scan; true if any field item has the seasonal system id, so several prizes
             // may be on the field.
-            foreach (ItemCollectable item1 in MonoBehaviourSingleton<ItemStorage>.Instance.CollectablesOnField)
+            foreach (ItemCollectable item in MonoBehaviourSingleton<ItemStorage>.Instance.CollectablesOnField)
             {
-                if (item1.SystemId == ITEM_SYSTEM_IDENTIFIER)
+                if (item.SystemId == ITEM_SYSTEM_IDENTIFIER)
                 {
                     return true;
                 }

@@ -980,7 +980,7 @@ public static class Statistics
     public static void on_plow_fully_extended_listener(Plow plow)
     {
         // A coin counts as pushed once its world z is at or below the bottom centre of the plow.
-        float plowGouryPositionWorld = plow.PlowCenterBottomWorldPosition.z;
+        float plowCenterBottomWorldZ = plow.PlowCenterBottomWorldPosition.z;
         int numCoinDropsForThisPush = 0;
 
         // Iterate backwards so that we can remove items as we go in case our reference has been destroyed, either from being merged or from being micro washed
@@ -994,7 +994,7 @@ public static class Statistics
                 s_dropped_coins.RemoveAt(i);
                 continue;
             }
-            else if (s_dropped_coins[i].transform.position.z <= plowGouryPositionWorld)
+            else if (s_dropped_coins[i].transform.position.z <= plowCenterBottomWorldZ)
             {
                 // If there are no other pushes holding a reference to this drop, remove it from the list
                 s_dropped_coins.RemoveAt(i);

@@ -10,52 +10,52 @@ public static class SystemInfoHelper
 	/// </summary>
 	public static string get_os_version_number()
 	{
-		string text = SystemInfo.operatingSystem;
+		string operating_system = SystemInfo.operatingSystem;
 		if (Platforms.platform == Platform.AndroidPlayer)
 		{
-			text = text.Replace("Android OS ", string.Empty);
-			text = text.Substring(0, text.IndexOf(' '));
+			operating_system = operating_system.Replace("Android OS ", string.Empty);
+			operating_system = operating_system.Substring(0, operating_system.IndexOf(' '));
 		}
-		string text2 = string.Empty;
-		char[] array = new char[text.Length];
-		for (int i = text.Length - 1; i >= 0; i--)
+		string reversed_version = string.Empty;
+		char[] version_chars = new char[operating_system.Length];
+		for (int i = operating_system.Length - 1; i >= 0; i--)
 		{
-			if (text[i] == ' ')
+			if (operating_system[i] == ' ')
 			{
 				break;
 			}
-			text2 += text[i].ToString();
+			reversed_version += operating_system[i].ToString();
 		}
-		array = text2.ToCharArray();
-		Array.Reverse(array);
-		return new string(array);
+		version_chars = reversed_version.ToCharArray();
+		Array.Reverse(version_chars);
+		return new string(version_chars);
 	}
 
 	public static int get_os_version_subset(int set)
 	{
 		string os_version_number = SystemInfoHelper.get_os_version_number();
-		string[] array = os_version_number.Split(new char[]
+		string[] version_parts = os_version_number.Split(new char[]
 		{
 			'.'
 		});
 		// Out-of-range indexes return -1, and a part that does not parse returns 0.
-		if (set >= array.Length || set < 0)
+		if (set >= version_parts.Length || set < 0)
 		{
 			return -1;
 		}
 		int result = 0;
-		int.TryParse(array[set], out result);
+		int.TryParse(version_parts[set], out result);
 		return result;
 	}
 
 	public static int get_number_of_os_version_sets()
 	{
 		string os_version_number = SystemInfoHelper.get_os_version_number();
-		string[] array = os_version_number.Split(new char[]
+		string[] version_parts = os_version_number.Split(new char[]
 		{
 			'.'
 		});
-		return array.Length;
+		return version_parts.Length;
 	}
 
 	/// <summary>
@@ -68,24 +68,24 @@ public static class SystemInfoHelper
 		{
 			return false;
 		}
-		string[] array = ver.Split(new char[]
+		string[] required_parts = ver.Split(new char[]
 		{
 			'.'
 		});
-		int[] array2 = new int[array.Length];
-		for (int i = 0; i < array.Length; i++)
+		int[] device_parts = new int[required_parts.Length];
+		for (int i = 0; i < required_parts.Length; i++)
 		{
-			array2[i] = SystemInfoHelper.get_os_version_subset(i);
+			device_parts[i] = SystemInfoHelper.get_os_version_subset(i);
 		}
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < required_parts.Length; j++)
 		{
-			int num = 0;
-			int.TryParse(array[j], out num);
-			if (array2[j] < num)
+			int required_part = 0;
+			int.TryParse(required_parts[j], out required_part);
+			if (device_parts[j] < required_part)
 			{
 				return false;
 			}
-			if (array2[j] > num)
+			if (device_parts[j] > required_part)
 			{
 				return true;
 			}
