@@ -1,4 +1,4 @@
-namespace QuaviLio
+namespace AnimationOrTween
 {
 public enum Direction
 {
