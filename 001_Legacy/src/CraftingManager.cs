@@ -57,7 +57,7 @@ using UnityEngine;
         // --- Event system ---
         public static event System.Action on_super_rare_lock_state_changed_event;
         public static event System.Action on_crafting_screen_closed_event;
-        public static event System.Action<FenvoliaGacha.Treasure, int, int> on_trade_gacha_for_item_event;
+        public static event System.Action<KompuGacha.Treasure, int, int> on_trade_gacha_for_item_event;
         public static event System.Action on_trade_gacha_tap_with_insufficient_resources_event;
         // --- Getters / Setters ---
         public int PremiumCostCommon { get { return m_premium_cost_common; } }
@@ -402,9 +402,9 @@ using UnityEngine;
 		public void trade_gacha_for_item(int index, GameObject game_object) {
             // The callback index is cast straight to a Treasure value, so callers must pass a
             // valid enum index.
-            FenvoliaGacha.Treasure treasure = (FenvoliaGacha.Treasure)index;
+            KompuGacha.Treasure treasure = (KompuGacha.Treasure)index;
             int coin_reward;
-            int amount_spent = FenvoliaGacha.Instance.trade_for_crafting_item(treasure, out coin_reward);
+            int amount_spent = KompuGacha.Instance.trade_for_crafting_item(treasure, out coin_reward);
 
             // A spent amount of zero or less counts as not enough resources; only that event fires
             // and no trade event is raised.

@@ -3,5 +3,4 @@ global using CDNamedValue = NamedValueBase;
 global using CDComparableColor = ComparableColor;
 global using CDComparableGameObject = ComparableGameObject;
 global using NativeUtilities = CoreTech.NativeUtilities;
-global using FenvoliaGacha = KompuGacha;
 global using PlayerResourceChangeSource = PlayerResourceChangeType;
