@@ -152,7 +152,7 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
     // Dismissal is reported only when the button is no longer Active after the hide.
     if (on_bonus_button_dismissed != null && !buttonByName.Active)
       on_bonus_button_dismissed(button_name);
-    // The flag is cleared after 0.7 s, the value of BUTTON_TWEEN_DURATION, and only if the timer
+    // The flag is cleared after BUTTON_TWEEN_DURATION, and only if the timer
     // has no active test or the active test is this button. A newer offer started meanwhile keeps
     // the flag set.
     GameHelper.wait_to_call(this, () =>
@@ -160,7 +160,7 @@ public class BonusItemSlideInButtonsManager : MonoBehaviourSingleton<BonusItemSl
       if (timer.ActiveTestId != null && !(timer.ActiveTestId == button_name))
         return;
       this.m_is_offer_active.Value = false;
-    }, 0.7f, false);
+    }, BUTTON_TWEEN_DURATION, false);
   }
 
   /// <summary>

@@ -188,7 +188,7 @@ public class MachineOriginal : Machine
             MonoBehaviourSingleton<ItemStorage>.Instance.add_item_collectable(collectable);
             trans = collectable.transform;
             trans.position = INITIAL_SILVER_COIN_POSITION;
-            trans.Rotate(90f, 0f, 0f);
+            trans.Rotate(INITIAL_SILVER_COIN_RX, 0f, 0f);
         }
 
         // spawn Red Coin
@@ -198,7 +198,7 @@ public class MachineOriginal : Machine
             MonoBehaviourSingleton<ItemStorage>.Instance.add_item_collectable(collectable);
             trans = collectable.transform;
             trans.position = INITIAL_RED_COIN_POSITION;
-            trans.Rotate(90f, 0f, 0f);
+            trans.Rotate(INITIAL_RED_COIN_RX, 0f, 0f);
         }
 
         // spawn Blue Coin
@@ -208,7 +208,7 @@ public class MachineOriginal : Machine
             MonoBehaviourSingleton<ItemStorage>.Instance.add_item_collectable(collectable);
             trans = collectable.transform;
             trans.position = INITIAL_BLUE_COIN_POSITION;
-            trans.Rotate(90f, 0f, 0f);
+            trans.Rotate(INITIAL_BLUE_COIN_RX, 0f, 0f);
         }
 
         // Spawn a Prize
@@ -497,7 +497,7 @@ public class MachineOriginal : Machine
         // Counter wraps to 0..2 and advances whether a prize, an FTUE coin or a special coin was
         // dropped, so the prize slot keeps its place in the cycle. Example: 2 -> prize tried,
         // saved as 0; next two drops save 1 then 2.
-        special_drop_counter = special_drop_counter % 3;
+        special_drop_counter = special_drop_counter % TRINKET_DROP_INTERVAL;
         SaveSystemHelper.set_int(SPECIAL_DROP_COUNTER_SAVE_KEY, special_drop_counter);
     }
 

@@ -211,21 +211,21 @@ public class Spawner : MonoBehaviourSingleton<Spawner>
 		Transform initial_spawn_transform = MachineProxy.CurrentMachine.get_named_transform("InitialItemSpawnTransform");
 		Quaternion rotation = initial_spawn_transform.rotation;
 			
-		// iPhone uses the same counts and spacing as Android, with widths 6 and 5 written as
-		// literals; if the row constants change, these literals do not follow.
+		// iPhone uses the same counts and spacing as Android; the width 5 of its last row is a
+		// literal, as no row constant holds it.
 		for(int coin_index = 0; coin_index < INITIAL_SPAWN_TOTAL_COINS_IPHONE; ++coin_index)
 		{
 			Vector3 position = initial_spawn_transform.position;
 			
 			if (coin_index < INITIAL_SPAWN_SIXTH_ROW_IPHONE)
 			{
-				position.x += (coin_index % 6) * DISTANCE_BETWEEN_COIN_SPAWNS_IPHONE;
-				position.z += (coin_index / 6) * DISTANCE_BETWEEN_COIN_SPAWNS_IPHONE;
+				position.x += (coin_index % INITIAL_SPAWN_ROW_WIDTH_IPHONE) * DISTANCE_BETWEEN_COIN_SPAWNS_IPHONE;
+				position.z += (coin_index / INITIAL_SPAWN_ROW_WIDTH_IPHONE) * DISTANCE_BETWEEN_COIN_SPAWNS_IPHONE;
 			}
 			else if (coin_index < INITIAL_SPAWN_SEVENTH_ROW_IPHONE)
 			{
 				int seventh_row_index = coin_index - INITIAL_SPAWN_SIXTH_ROW_IPHONE;
-				position.x += (seventh_row_index % 6) * DISTANCE_BETWEEN_COIN_SPAWNS_IPHONE + 0.165f;
+				position.x += (seventh_row_index % INITIAL_SPAWN_ROW_WIDTH_IPHONE) * DISTANCE_BETWEEN_COIN_SPAWNS_IPHONE + 0.165f;
 				position.z += 1.954f;
 			}
 			else
