@@ -56,10 +56,16 @@ public sealed class CraftingKeysDisplay : MonoBehaviour
 		m_key_is_affordable[PlayerResourceType.CraftingItemSuperRare] = NamedValueRegistry.Root.set_bool(
 				"CraftingManager.Keys.PurchaseIndividual.SuperRare.IsAffordable", false);
 
-		// Neither the registration nor the static event subscription is removed in this class.
+		// Both the registration and the static event subscription are removed in OnDestroy.
 		DefaultCallbackRegistry.Instance.register_callback("CraftingManager.Keys.purchase_keys_receiver", new CallbackRegistryDelegate(on_purchase_keys_receiver));
 
 		PlayerResource.on_player_resource_changed_event += on_player_resource_changed_listener;
+	}
+
+	public void OnDestroy()
+	{
+		DefaultCallbackRegistry.Instance.unregister_callback("CraftingManager.Keys.purchase_keys_receiver");
+		PlayerResource.on_player_resource_changed_event -= on_player_resource_changed_listener;
 	}
 
 	public void OnEnable()

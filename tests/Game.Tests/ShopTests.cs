@@ -194,6 +194,46 @@ namespace Game.Tests
             Engine.Quit();
         }
 
+        private static void Crafting_keys_body()
+        {
+            // The common crafting keys, a resource of the player's as the scene holds it.
+            StartGame(() =>
+            {
+                GameObject keys_resource = new GameObject("CraftingItemCommon");
+                keys_resource.transform.SetParent(UnityEngine.Object.FindObjectOfType<PlayerResourceManager>().transform);
+                create_unit_test_object<PlayerResource>(keys_resource, new Dictionary<string, object>
+                {
+                    { "m_identifier", "CraftingItemCommon" }, { "m_player_resource_type", PlayerResourceType.CraftingItemCommon },
+                });
+            });
+            TapPrompt();
+            CraftingKeysDisplay display = create_unit_test_object<CraftingKeysDisplay>(null, new Dictionary<string, object> { { "m_flyoff_resource_id", new ResourceID("Flyoffs/CraftingKeys") } });
+            int cost = CraftingManager.Instance.PremiumCostCommon;
+            int premium = Amount(PlayerResourceType.PremiumCurrency);
+            Assert.True(premium < cost);
+            PlayerResourceManager.Instance.add_amount(PlayerResourceType.PremiumCurrency, cost, PlayerResourceChangeType.IncentiveAd);
+            Assert.True(NamedValueRegistry.Root.get_bool("CraftingManager.Keys.PurchaseIndividual.Common.IsAffordable"));
+            int keys = Amount(PlayerResourceType.CraftingItemCommon);
+            Assert.True(DefaultCallbackRegistry.Instance.call("CraftingManager.Keys.purchase_keys_receiver", (int)PlayerResourceType.CraftingItemCommon, display.gameObject));
+            Assert.Equal(premium, Amount(PlayerResourceType.PremiumCurrency));
+            Assert.Equal(keys + CraftingManager.Instance.PremiumRewardCommon, Amount(PlayerResourceType.CraftingItemCommon));
+            Assert.False(NamedValueRegistry.Root.get_bool("CraftingManager.Keys.PurchaseIndividual.Common.IsAffordable"));
+
+            // The display closed: its button and currency listener go with it.
+            UnityEngine.Object.Destroy(display.gameObject);
+            Engine.Step();
+            PlayerResourceManager.Instance.add_amount(PlayerResourceType.PremiumCurrency, cost, PlayerResourceChangeType.IncentiveAd);
+            Assert.False(NamedValueRegistry.Root.get_bool("CraftingManager.Keys.PurchaseIndividual.Common.IsAffordable"));
+            Assert.False(DefaultCallbackRegistry.Instance.call("CraftingManager.Keys.purchase_keys_receiver", (int)PlayerResourceType.CraftingItemCommon, null));
+            Assert.Equal(premium + cost, Amount(PlayerResourceType.PremiumCurrency));
+        }
+
+        [Fact]
+        public void The_crafting_keys_display_sells_keys_for_dozer_dollars_until_it_is_closed()
+        {
+            Run(typeof(ShopTests), nameof(Crafting_keys_body));
+        }
+
         [Fact]
         public void After_ads_are_removed_no_interstitial_is_asked_for_even_after_a_restart()
         {
