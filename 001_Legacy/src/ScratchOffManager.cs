@@ -21,9 +21,10 @@ public class ScratchOffManager : MonoBehaviourSingleton<ScratchOffManager>
 	public static bool IsGameShowing { get; private set; }
 
 	/// <summary>
-	/// On once a machine with the game has started it, unless the game is turned off.
+	/// On from the start, so the statistics count the game from the first one played, until the
+	/// game is turned off or its machine stops it; a machine with the game starts it again.
 	/// </summary>
-	public static bool SystemEnabled { get; set; }
+	public static bool SystemEnabled { get; set; } = true;
 
 	/// <summary>
 	/// On once a machine with the game has started it.

@@ -151,6 +151,7 @@ namespace Game.Tests
             Fall<DetectorCollection>(Spawn("ScratchOff"));
             Assert.Equal(1, ScratchOffManager.Instance.CurrentPointsEarned);
             Assert.True(ScratchOffManager.IsGameShowing);
+            Assert.Equal(1, Statistics.ScratchOffCoinsCollectedLifetime);
             DefaultCallbackRegistry.Instance.call("ScratchOff.on_leave_receiver", 0, null);
             Assert.False(ScratchOffManager.IsGameShowing);
             Assert.Equal(1, ScratchOffManager.Instance.CurrentPointsEarned);
