@@ -1693,6 +1693,7 @@ public class SeasonalContentManager : MonoBehaviourSingleton<SeasonalContentMana
 	private void on_reward_dialog_destroyed_listener(DialogBase dialog)
 	{
 		Menus.IsScreenLocked = false;
+		PopupManager.Instance.enable_popups(false);
 		m_minigame_seasonal_content = null;
 		m_minigame_dialog = null;
 
@@ -1705,6 +1706,7 @@ public class SeasonalContentManager : MonoBehaviourSingleton<SeasonalContentMana
 	private void on_objectives_dialog_destroyed_listener(DialogBase dialog)
 	{
 		Menus.IsScreenLocked = false;
+		PopupManager.Instance.enable_popups(false);
 		MonoBehaviourSingleton<RateUsSystem>.Instance.IsEnabled = true;
 		HUDManager.Instance.show_hud();
 		ShakeSystem.Instance.ShakeEnabled = true;

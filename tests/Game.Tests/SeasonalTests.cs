@@ -145,6 +145,8 @@ namespace Game.Tests
                 Engine.RunSeconds(5f);
                 Assert.Equal(coins + 7, PlayerResourceManager.Instance.get_amount(PlayerResourceType.PrimaryCurrency));
                 Assert.True(seasons.CurrentSeasonalContent.Tiers[0].HasBeenRewarded);
+                PopupManager.Instance.request_popup(false, PopupManager.PopupLocations.Center, "Tier", "Seasonal");
+                Assert.True(PopupManager.Instance.IsPopupShowing);
                 Engine.Quit();
                 return;
             }
